@@ -1,5 +1,3 @@
-using Bralerio.AppServices.DataAccess.IDAL.FENMETOR;
-using Bralerio.AppServices.DataAccess.DAL.FENMETOR;
 using Bralerio.AppServices.Info;
 using System;
 

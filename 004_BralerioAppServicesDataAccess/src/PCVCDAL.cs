@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
-using Bralerio.AppServices.DataAccess.IDAL.PCVC;
 using Bralerio.AppServices.Info;
 using SQLite;
 using Bralerio.AppServices.DataAccess;
@@ -1466,9 +1465,6 @@ namespace Bralerio.AppServices.DataAccess
                         DateTime dt = Convert.ToDateTime(CommonDAL.GetDate(Capitem.Modion));
                         SQLiteDatabase dbcmd = new SQLiteDatabase(dbPlatform);
                         Dictionary<string, string> dic = new Dictionary<string, string>();
-                        // The quote doubling changes the caller's CaptionMaster object as well,
-                        // not just the stored copy.
-                        Capitem.CaptText = Capitem.CaptText.Replace("'", "''"); //Replaced single quotes with double single quotes for the SQL statement.
                         dic.Add("CaptID", Convert.ToString(Capitem.CaptID));
                         dic.Add("CaptText", Capitem.CaptText);
                         dic.Add("FieldEmb", Convert.ToString(Capitem.FieldEmb));
@@ -1503,7 +1499,6 @@ namespace Bralerio.AppServices.DataAccess
                         DateTime dt = Convert.ToDateTime(CommonDAL.GetDate(Capitem.Modion));
                         SQLiteDatabase dbcmd = new SQLiteDatabase(dbPlatform);
                         Dictionary<string, string> dic = new Dictionary<string, string>();
-                        Capitem.CaptText = Capitem.CaptText.Replace("'", "''"); //Replaced single quotes with double single quotes for the SQL statement.
 
                         dic.Add("CaptLangID", Convert.ToString(Capitem.CaptLangID));
                         dic.Add("CaptText", Capitem.CaptText);
@@ -2086,13 +2081,10 @@ namespace Bralerio.AppServices.DataAccess
                 foreach (ScreenDownload scrdata in screenDownload)
                 {
                     DateTime dt = Convert.ToDateTime(CommonDAL.GetDate(scrdata.Modion));
-                    // The existence check runs before the quote doubling, so ScreID is the key and
-                    // it is unaffected.
                     param = new chkparam();
                     param = GetParams(scrdata.ScreID, "ScreMast", "ScreID", 1);
                     this.Recount = param.list[0].Parmcount;
                     this.ReDate = param.list[0].Modion;
-                    scrdata.ScreDesc = scrdata.ScreDesc.Replace("'", "''");
                     SQLiteDatabase dbcmd = new SQLiteDatabase(dbPlatform);
                     Dictionary<string, string> dic = new Dictionary<string, string>();
                     dic.Add("ScreID", Convert.ToString(scrdata.ScreID));
@@ -2153,8 +2145,6 @@ namespace Bralerio.AppServices.DataAccess
                     param = GetParams(pritem.ProdID, "ProdMast", "ProdID", 1);
                     this.Recount = param.list[0].Parmcount;
                     this.ReDate = param.list[0].Modion;
-                    // Quotes are doubled because SQLiteDatabase places the values in the SQL text.
-                    pritem.ProdName = pritem.ProdName.Replace("'", "''");// "c'mon" - "c''mon" 
                     DateTime dt = Convert.ToDateTime(CommonDAL.GetDate(pritem.Modion));
                     dic.Add("ProdID", Convert.ToString(pritem.ProdID));
                     dic.Add("ProdName", pritem.ProdName);
@@ -2270,10 +2260,8 @@ namespace Bralerio.AppServices.DataAccess
                     SQLiteDatabase dbcmd = new SQLiteDatabase(dbPlatform);
                     Dictionary<string, string> dic = new Dictionary<string, string>();
                     DateTime dt2 = Convert.ToDateTime(GetDate1(Aurtemp.ModiOn));
-                    // Single quotes are doubled before the text goes into the dictionary for
-                    // SQLiteDatabase. The text is also trimmed, which keeps it comparable with the
+                    // The text is trimmed, which keeps it comparable with the
                     // upper(TRIM(WritScript)) lookup in GetAudioMasters.
-                    Aurtemp.WritScript = Aurtemp.WritScript.Replace("'", "''");
                     dic.Add("AudioPiecID", Convert.ToString(Aurtemp.AudioPiecID));
                     dic.Add("LangID", Convert.ToString(Aurtemp.LangID));
                     dic.Add("AudioType", Aurtemp.AudioType);
@@ -3091,8 +3079,8 @@ public bool CleanTable(string DbVersion)
             dbcmd.Deletescript("delete from ScriptDeta");
             dbcmd.Deletescript("delete from ScriptMapping");
             dbcmd.Deletescript("delete from ProdGrouScreMappMast");
-            dbcmd.Deletescript("update UserMast set IsDownloaded = 0,LastDownloadDate=''");
-            return dbcmd.Deletescript("update LangMast set IsDownloaded = 0,LastDownloadDate=''");
+            dbcmd.Deletescript("update UserMast set IsDownloaded = 0,LastDownloadDate=NULL");
+            return dbcmd.Deletescript("update LangMast set IsDownloaded = 0,LastDownloadDate=NULL");
 
         }
         #endregion

@@ -128,7 +128,7 @@ namespace Bralerio.AppServices.Info
         /// Shared verified-details caption used when no channel-specific variant is selected.
         /// </summary>
         public string CommonForAllVerifiedDetails { get; set; }
-        public string VerifiedDetailsDeutscheBank { get; set; }
+        public string VerifiedDetailsDraraTia { get; set; }
         public string VerifiedDetailsTorreliaParNonSelf { get; set; }
         public string VerifiedDetailsTorreliaNonParNonSelf { get; set; }
         public string VerifiedDetailsTorreliaULIPNonSelf { get; set; }
@@ -141,6 +141,6 @@ namespace Bralerio.AppServices.Info
         public string VerifiedDetailsNonTorreliaParNew { get; set; }
         public string VerifiedDetailsNonTorreliaNonParNew { get; set; }
         public string VerifiedDetailsNonTorreliaUlipNew { get; set; }
-        public string VerifiedDetailsAxisBank { get; set; }
+        public string VerifiedDetailsAllaTro { get; set; }
     }
 }

@@ -23,6 +23,12 @@ namespace Bralerio.AppServices.Info
         T_PolicyDetail = 5,
         TM_OTPScreen = 6,
         TM_Thankyou = 7,
-        TM_DisagreeScr = 8
+        TM_DisagreeScr = 8,
+        TM_CommunicationOne = 18,
+        TM_ComboCommunicationOne = 19,
+        Fr_PolicySum = 20,
+        Fr_ComboPolicySum = 21,
+        Disclaimer = 22,
+        CameraPreview = 23
     }
 }

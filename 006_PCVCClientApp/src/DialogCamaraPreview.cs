@@ -8,7 +8,6 @@ using Android.Text;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Bralerio.AppServices.UIService.PCVC.UiController_And;
 
 
 namespace PCVCClientApp

@@ -111,6 +111,9 @@ namespace PCVCClientApp
             string title = "<b><font color='#000000'>" + Android.Text.Html.FromHtml(CommonVariables.CaptionMasterResultInfo.OTP).ToString() + ".</font></b>";
             builder.SetTitle(Android.Text.Html.FromHtml(title));
             builder.SetView(view);
+            // The buttons OnCreateDialog reads below (yes: disagree, no: regenerate); their Click handlers are attached there.
+            builder.SetPositiveButton(Android.Text.Html.FromHtml(CommonVariables.CaptionMasterResultInfo.btnyes).ToString(), (s, e) => { });
+            builder.SetNegativeButton(Android.Text.Html.FromHtml(CommonVariables.CaptionMasterResultInfo.btnNo).ToString(), (s, e) => { });
             // Create the Dialog here
             dialog = builder.Create();
             dialog.SetCanceledOnTouchOutside(false);

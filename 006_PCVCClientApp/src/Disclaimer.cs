@@ -8,9 +8,7 @@ using Android.Media;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using PCVC;
 using Android.Util;
-using SwipeDetector;
 using Bralerio.AppServices.Info;
 using Android.Content;
 using System.Text;
@@ -436,7 +434,7 @@ namespace PCVCClientApp
 
             try
             {
-                if (CommonFunctions.langChange(Activity, mCompleted, tracks1, btnPause, btndisagree, btnagreee, langChange))
+                if (CommonFunctions.langChange(Activity, mCompleted, CommonVariables.tracks, btnPause, btndisagree, btnagreee, langChange))
                 {
 
                     langhead.SetBackgroundColor(Color.ParseColor("#b2b2b2"));

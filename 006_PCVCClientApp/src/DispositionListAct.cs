@@ -91,7 +91,7 @@ namespace PCVCClientApp
                     // Sorted again by download time, newest first, as text in the yyyy-MM-dd
                     // HH:mm:ss form.
                     adapter = new IncompletePSCAdapter(CommonVariables.incompleteList.OrderByDescending(x => x.Downloadedon).ToList(), this.Activity);
-                    IncompletePCVC_lv.SetAdapter(adapter);
+                    IncompletePCVC_lv.Adapter = adapter;
                 });
             }
 

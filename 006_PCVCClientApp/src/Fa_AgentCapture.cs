@@ -17,8 +17,6 @@ using Android.Hardware;
 using Android.Views.InputMethods;
 using Android.Runtime;
 using Bralerio.AppServices.Info;
-using Bralerio.AppServices.Bridge;
-using Bralerio.AppServices.Utility;
 using Newtonsoft.Json;
 
 namespace PCVCClientApp

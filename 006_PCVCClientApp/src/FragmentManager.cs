@@ -12,6 +12,7 @@ using Android.Locations;
 using Android.Media;
 using Android.Net;
 using Android.OS;
+using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Views.InputMethods;

@@ -7,13 +7,9 @@ using Android.Views;
 using Android.Hardware;
 using Android.Graphics;
 using System.Collections.Generic;
-using Bralerio.AppServices.UIService.PCVC;
-using Bralerio.AppServices.Info.PCVC;
 using Android.Runtime;
 using Android.Widget;
-using Bralerio.AppServices.BridgeFactory.PCVC;
 using Newtonsoft.Json;
-using Bralerio.AppServices.ManagerService.PCVC;
 using Java.Net;
 using Bralerio.AppServices.Info;
 using Android.Locations;
@@ -22,7 +18,6 @@ using Android.Media;
 using PCLCrypto;
 using Android.Provider;
 using static Android.Provider.ContactsContract.Contacts;
-using static Bralerio.AppServices.Info.CCTDeclarationInputInfo;
 
 namespace PCVCClientApp
 {

@@ -20,7 +20,6 @@ using Android.Provider;
 using Android.Net;
 using Android.Text;
 using Java.Interop;
-using PCVCCrypto;
 using System.Data.Common;
 using Bralerio.AppServices.Info;
 namespace PCVCClientApp

@@ -131,7 +131,7 @@ namespace PCVCClientApp
                 string path = string.Empty;
                 path = this.Activity.FilesDir.ToString() + "/Mp3/";
                 CommonVariables.tracks = new ArrayList();
-                StringBuilder str = new StringBuilder();
+                System.Text.StringBuilder str = new System.Text.StringBuilder();
                 foreach (var scriptID in seq)
                 {
                     CommonVariables.tracks.Add(str.Append(path).Append(scriptID.ToString()).ToString());

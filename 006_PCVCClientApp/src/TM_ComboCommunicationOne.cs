@@ -20,10 +20,7 @@ using Android.Text.Style;
 using Android.Telephony;
 using Java.IO;
 using Android.Media;
-using Bralerio.AppServices.BridgeFactory.PCVC;
-using Bralerio.AppServices.UIService.PCVC;
 using Bralerio.AppServices.Info;
-using PCVCCrypto;
 using Newtonsoft.Json;
 
 

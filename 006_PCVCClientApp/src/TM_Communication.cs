@@ -374,7 +374,7 @@ namespace PCVCClientApp
         /// </summary>
         void langChange_Click(object sender, EventArgs e)
         {
-            if (CommonFunctions.langChange(Activity, mCompleted, tracks1, btnPause, btndisagree, btnagreee, langChange))
+            if (CommonFunctions.langChange(Activity, mCompleted, CommonVariables.tracks, btnPause, btndisagree, btnagreee, langChange))
             {
                 langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#b2b2b2"));
             }

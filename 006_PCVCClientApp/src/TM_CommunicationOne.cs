@@ -13,13 +13,9 @@ using Android.Text;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
-using Bralerio.AppServices.BridgeFactory.PCVC;
-using Bralerio.AppServices.Info.PCVC;
-using Bralerio.AppServices.UIService.PCVC;
 using Java.IO;
 using Newtonsoft.Json;
 
-using MultimediaAgent;
 
 using static Android.App.Assist.AssistStructure;
 
@@ -283,7 +279,7 @@ namespace PCVCClientApp
             // langChange receives this screen's counter and controls so it can restart audio in
             // the new language; afterwards the handler is attached again to whatever player now
             // exists.
-            if (CommonFunctions.langChange(Activity, mCompleted, tracks1, btnPause, btndisagree, btnagreee))
+            if (CommonFunctions.langChange(Activity, mCompleted, CommonVariables.tracks, btnPause, btndisagree, btnagreee))
             {
                 langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#b2b2b2"));
             }

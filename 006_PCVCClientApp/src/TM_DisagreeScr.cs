@@ -256,12 +256,12 @@ namespace PCVCClientApp
             if (CommonVariables.LangID == 1)
             {
                 downlodlang = 2;
-                lang = "English";
+                lang = "Hindi";
             }
             else
             {
                 downlodlang = 1;
-                lang = "Hindi";
+                lang = "English";
             }
 
 

@@ -247,11 +247,11 @@ namespace PCVCClientApp
                     infoAudioScript.LangID = CommonVariables.LangID;
                     if (CommonVariables.ISCombo)
                     {
-                        infoAudioScript.ProductID = CommonVariables.praposalDetailResultInfo.ProductID;
+                        infoAudioScript.ProductID = CommonVariables.PraposalDetailResultInfoComboPlan.comboprodid;
                     }
                     else
                     {
-                        infoAudioScript.ProductID = CommonVariables.PraposalDetailResultInfoComboPlan.comboprodid;
+                        infoAudioScript.ProductID = CommonVariables.praposalDetailResultInfo.ProductID;
                     }
 
                     ArrayList lstScript = CommonFunctions.GetScriptSequence(Activity, infoAudioScript);

@@ -9,7 +9,6 @@ using Android.Net;
 using Android.Content;
 using System.Collections;
 using Bralerio.AppServices.Info;
-using Bralerio.AppServices.BridgeFactory.PCVC;
 using Android.Media;
 using System.Security.Policy;
 using Plugin.Clipboard;

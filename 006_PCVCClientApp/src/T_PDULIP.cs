@@ -5,8 +5,6 @@ using Android.Text;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Bralerio.AppServices.UIService.PCVC;
-using Bralerio.AppServices.BridgeFactory.PCVC;
 using Java.Security;
 using Android.Content.Res;
 using Android.Content;

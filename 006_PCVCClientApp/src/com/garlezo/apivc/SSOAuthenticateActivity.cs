@@ -11,7 +11,6 @@ using Android.Util;
 using Android.Views;
 using Com.Meldadex.Appinvoke;
 using Android.Widget;
-using Bralerio.AppServices.Bridge;
 using Bralerio.AppServices.Info;
 using PCVCClientApp;
 using Google.Android.Material.FloatingActionButton;
@@ -431,6 +430,14 @@ public class DownloadBytesProgress
             }
             catch (Exception) { return null; }
      
+        }
+
+        /// <summary>
+        /// Fetches the JSON at url on a worker (RESTDemo: one audio clip); null when it cannot be read.
+        /// </summary>
+        public System.Threading.Tasks.Task<System.Json.JsonValue> CreateDownloadTask(string url)
+        {
+            return System.Threading.Tasks.Task.Run(() => { using (WebResponse response = WebRequest.Create(url).GetResponse()) return ReadStreamFromResponse(response); });
         }
 
 
