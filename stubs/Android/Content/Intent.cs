@@ -18,14 +18,14 @@ namespace Android.Content
         public const string ExtraText = "android.intent.extra.TEXT";
 
         internal readonly Bundle Extras = new Bundle();
-        internal Type ActivityType;
+        internal Type ClassType;
 
         public Intent() { }
         public Intent(string action) { Action = action; }
         public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
         public Intent(Context context, Type type)
         {
-            ActivityType = type;
+            ClassType = type;
             Component = new ComponentName(context?.PackageName ?? Android.App.Phone.PackageName, type.FullName);
         }
 

@@ -76,9 +76,9 @@ namespace Android.OS
         {
             internal WakeLock(string tag) { Tag = tag; }
             internal string Tag { get; }
-            public bool IsHeld { get; private set; }
-            public void Acquire() => IsHeld = true;
-            public void Release() => IsHeld = false;
+            internal bool Held { get; private set; }
+            public void Acquire() => Held = true;
+            public void Release() => Held = false;
         }
     }
 

@@ -80,7 +80,7 @@ namespace Android.Views
             if (Attr("enabled") == "false") view.Enabled = false;
             var width = Attr("layout_width");
             if (width == "match_parent" || width == "fill_parent") view.Width = 1080;
-            else if (width != null && width.EndsWith("dp") && int.TryParse(width.Substring(0, width.Length - 2), out var dp)) view.Width = dp * 3;
+            else if (width != null && width.EndsWith("dp") && int.TryParse(width.Substring(0, width.Length - 2), out var dp)) view.Width = (int)(dp * 2.625f);
             if (view is TextView text)
             {
                 if (Attr("text") != null) text.Text = Resources.Text(Attr("text"));

@@ -27,7 +27,7 @@ namespace Android.Views
         public ViewGroup Parent { get; internal set; }
         public View RootView => Parent == null ? this : Parent.RootView;
         public IBinder WindowToken { get; } = new Token();
-        /// <summary>Width in pixels: layout widths in dp are taken at density 3 on a 1080-pixel-wide screen.</summary>
+        /// <summary>Width in pixels: layout widths in dp are taken at density 2.625 on a 1080-pixel-wide screen (Android.Util.DisplayMetrics).</summary>
         public int Width { get; internal set; }
         public int PaddingLeft { get; private set; }
         public int PaddingTop { get; private set; }

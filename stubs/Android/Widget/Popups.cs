@@ -25,12 +25,11 @@ namespace Android.Widget
         public PopupMenu(Context context, View anchor) { Anchor = anchor; }
 
         internal View Anchor { get; }
-        public IMenu Menu => menu;
         public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
 
         public void Inflate(int menuRes) => menu.Inflate(menuRes);
         public void Show() => Android.App.Phone.ShowPopup(this);
-        public void Dismiss() => Android.App.Phone.DismissPopup(this);
+        internal void Dismiss() => Android.App.Phone.DismissPopup(this);
 
         /// <summary>The person picks the item with this title; the menu closes.</summary>
         internal bool Pick(string title)
@@ -48,7 +47,6 @@ namespace Android.Widget
         {
             public MenuItemClickEventArgs(IMenuItem item) { Item = item; }
             public IMenuItem Item { get; }
-            public bool Handled { get; set; } = true;
         }
     }
 
@@ -58,5 +56,11 @@ namespace Android.Widget
         public int Year { get; internal set; }
         public int Month { get; internal set; }
         public int DayOfMonth { get; internal set; }
+
+        internal override void Describe(System.Text.StringBuilder s)
+        {
+            s.Append(' ').Append(Year.ToString("0000")).Append('-').Append((Month + 1).ToString("00")).Append('-').Append(DayOfMonth.ToString("00"));
+            base.Describe(s);
+        }
     }
 }

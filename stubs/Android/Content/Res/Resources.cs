@@ -25,7 +25,16 @@ namespace Android.Content.Res
 
         public Android.Util.DisplayMetrics DisplayMetrics => new Android.Util.DisplayMetrics();
 
-        public Android.Graphics.Drawables.Drawable GetDrawable(int id) => new Android.Graphics.Drawables.ColorDrawable(Android.Graphics.Color.Red);
+        public Android.Graphics.Drawables.Drawable GetDrawable(int id) =>
+            new ResourceDrawable(NameOf("Drawable", id) ?? throw new NotFoundException("Drawable resource ID #0x" + id.ToString("x")));
+
+        /// <summary>A drawable resource of the app, known by its name (drawables are placeholders; nothing is drawn).</summary>
+        sealed class ResourceDrawable : Android.Graphics.Drawables.Drawable
+        {
+            readonly string name;
+            internal ResourceDrawable(string name) { this.name = name; }
+            public override string ToString() => name;
+        }
 
         public int GetIdentifier(string name, string defType, string defPackage)
         {
