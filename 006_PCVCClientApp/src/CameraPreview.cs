@@ -20,7 +20,6 @@ using System.Timers;
 using System.Net.Http;
 using Newtonsoft.Json;
 using Android.Provider;
-using Java.Util;
 using Debug = System.Diagnostics.Debug;
 
 namespace PCVCClientApp

@@ -17,22 +17,16 @@ using Android.Content;
 using Android.OS;
 using Android.App;
 using Android.Views;
-using Android.Telephony;
 using Android.Graphics;
 using Android.Media;
-using Android.Database;
 using Android.Provider;
 using Android.Text;
-using Android.Animation;
 using Java.IO;
-using Java.Util;
-using Java.Nio.Channels;
 using Android.Net;
 using Android.Content.PM;
 using System.IO;
 using Android.Graphics.Drawables;
 using Android.Net;
-using Android.Telephony;
 
 namespace PCVCClientApp
 {

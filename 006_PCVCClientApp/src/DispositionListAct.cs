@@ -13,7 +13,6 @@ using System.IO;
 using System.Json;
 using System.Linq;
 using System.Threading;
-using static Android.Media.Midi.MidiDeviceService;
 using static Android.Views.View;
 using static Android.Widget.AdapterView;
 using static Java.IO.File;

@@ -26,22 +26,14 @@ namespace PCVCClientApp
         }
 
         /// <summary>
-        /// Sent through CallUpload like the failed dispositions, which uploads online or keeps it
-        /// for the dashboard's sync when offline. A combo is uploaded under its combo id.
+        /// Sent through CallUpload like the failed dispositions: it uploads online, or keeps the
+        /// record for the dashboard's sync when offline.
         /// </summary>
         async void uploaddocument()
         {
             ProgressDialog progress = ProgressDialog.Show(Activity, "", "Updating Disposition it may take few minutes depending on network...", true);
             CommonVariables.UploadResult.disposition = "Verification Complete";
             CommonVariables.UploadResult.dispstat = Constants.DispositionCompleted;
-            if (CommonVariables.ISCombo)
-            {
-                CommonVariables.UploadResult.applnumb = CommonVariables.PraposalDetailResultInfoComboPlan.comboid;
-            }
-            else
-            {
-                CommonVariables.UploadResult.applnumb = CommonVariables.praposalDetailResultInfo.ApplicationNumber;
-            }
             UpdateDispositionResultInfo resultStat = await CommonFunctions.CallUpload(Activity, CommonVariables.IsOffline);
 
             Activity.RunOnUiThread(() =>

@@ -8,7 +8,6 @@ using Android.Net;
 using System;
 using Android.Provider;
 using System.Timers;
-using Android.Hardware.Camera2;
 using Java.IO;
 using Android.Media;
 using System.Linq;

@@ -16,17 +16,11 @@ using System.Json;
 using Android.Hardware;
 using Android.Graphics;
 using System.IO;
-using Android.Database;
 using Android.Provider;
 using Android.Locations;
 using Android.Net;
-using static Android.Provider.ContactsContract.CommonDataKinds;
-using Org.Json;
 using Java.Net;
 using PCLCrypto;
-using Org.Apache.Http.Impl.Client;
-using static Android.Media.AudioRecord;
-using Javax.Security.Cert;
 
 namespace PCVCClientApp
 {

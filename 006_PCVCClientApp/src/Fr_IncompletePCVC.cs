@@ -12,7 +12,6 @@ using Bralerio.AppServices.UIService;
 using Android.Graphics;
 using Android.Net;
 using Java.IO;
-using Android.Bluetooth;
 
 namespace PCVCClientApp
 {

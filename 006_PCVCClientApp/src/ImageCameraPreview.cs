@@ -17,7 +17,6 @@ using Android.Content;
 using Android.Media;
 using PCLCrypto;
 using Android.Provider;
-using static Android.Provider.ContactsContract.Contacts;
 
 namespace PCVCClientApp
 {

@@ -20,7 +20,6 @@ using Android.Webkit;
 using PCVCClientApp.Views;
 using Android.Graphics;
 using AndroidX.AppCompat.App;
-using Android.Telephony;
 using Google.Android.Material.TextField;
 using Android.Views.InputMethods;
 using Android.Util;
@@ -261,7 +260,7 @@ namespace PCVCClientApp
                     msg = "Please enter the correct username and password";
                     return;
                 }
-                if (!CommonFunctions.Isfrontcamera())
+                if (!CommonFunctions.IsFrontcamera())
                 {
                     msg = "Front camera not detected on your device; please use a device with a working front camera";
                     return;

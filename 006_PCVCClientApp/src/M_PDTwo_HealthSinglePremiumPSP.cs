@@ -8,7 +8,6 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using Bralerio.AppServices.Info;
-using Org.W3c.Dom;
 using PCVCClientApp;
 using Android.Content;
 using System.Text;

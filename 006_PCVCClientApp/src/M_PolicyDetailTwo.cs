@@ -9,7 +9,6 @@ using Android.Widget;
 using Bralerio.AppServices.Info;
 using Java.IO;
 using Java.Lang;
-using Org.Json;
 using System;
 using System.Collections;
 using System.Linq;

@@ -1,4 +1,3 @@
-using Android.App;
 using Android.Content;
 
 namespace PCVCClientApp
@@ -8,7 +7,6 @@ namespace PCVCClientApp
     /// playing and refuse replay while headphones are plugged in. LoginActivity registers it for
     /// the HEADSET_PLUG broadcast; its own explicit broadcast carries no state and changes nothing.
     /// </summary>
-    [BroadcastReceiver(Enabled = true, Exported = false)]
     public class Receiver : BroadcastReceiver
     {
         public override void OnReceive(Context context, Intent intent)

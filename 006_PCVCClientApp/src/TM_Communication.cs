@@ -8,7 +8,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Plugin.Clipboard;
-using Org.Json;
 using System;
 using System.Text;
 using Android.Media;

@@ -17,7 +17,6 @@ using Java.IO;
 using Newtonsoft.Json;
 
 
-using static Android.App.Assist.AssistStructure;
 
 using Environment = Android.OS.Environment;
 using File = Java.IO.File;

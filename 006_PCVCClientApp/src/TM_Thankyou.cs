@@ -6,7 +6,6 @@ using Android.Graphics;
 using Android.OS;
 using Android.Media;
 using Android.Views;
-using Android.Views.Animations;
 using Android.Widget;
 using System.Collections;
 using System.Text;

@@ -14,10 +14,7 @@ using System.Security.Policy;
 using Plugin.Clipboard;
 using Android.Locations;
 using Android.Provider;
-using Android.Telephony;
-using static Android.InputMethodServices.Keyboard;
 using Android.Util;
-using static Android.Renderscripts.ScriptGroup;
 using Android.Graphics;
 
 namespace PCVCClientApp

@@ -5,7 +5,6 @@ using Android.Text;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Java.Security;
 using Android.Content.Res;
 using Android.Content;
 using Android.Media;

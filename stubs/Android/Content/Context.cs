@@ -15,6 +15,8 @@ namespace Android.Content
         public const string InputMethodService = "input_method";
         public const string LayoutInflaterService = "layout_inflater";
         public const string PowerService = "power";
+        public const string LocationService = "location";
+        public const string ConnectivityService = "connectivity";
 
         public virtual Context ApplicationContext => Application.Context;
         public AssetManager Assets => AssetManager.Instance;
@@ -37,6 +39,8 @@ namespace Android.Content
                 case InputMethodService: return Views.InputMethods.InputMethodManager.Instance;
                 case LayoutInflaterService: return new Views.LayoutInflater(this);
                 case PowerService: return new Android.OS.PowerManager();
+                case LocationService: return new Android.Locations.LocationManager();
+                case ConnectivityService: return new Android.Net.ConnectivityManager();
                 default: return null;
             }
         }

@@ -160,6 +160,23 @@ namespace Android.Graphics
 
     public enum TypefaceStyle { Normal = 0, Bold = 1 }
 
+    /// <summary>A font: the stand-in only checks that the font file is there.</summary>
+    public class Typeface : Java.Lang.Object
+    {
+        Typeface(string name) { Name = name; }
+
+        public string Name { get; }
+
+        public static Typeface CreateFromAsset(Android.Content.Res.AssetManager mgr, string path)
+        {
+            try { mgr.Open(path).Dispose(); }
+            catch (IOException) { throw new Java.Lang.Exception("Font asset not found " + path); }
+            return new Typeface(path);
+        }
+
+        public override string ToString() => Name;
+    }
+
     /// <summary>Pixel formats a surface reports.</summary>
     public enum Format { Unknown = 0, Rgba8888 = 1 }
 }

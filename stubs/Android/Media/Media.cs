@@ -33,6 +33,8 @@ namespace Android.Media
         static readonly Dictionary<Stream, int> volumes = new Dictionary<Stream, int>();
         static readonly HashSet<Stream> muted = new HashSet<Stream>();
 
+        public bool WiredHeadsetOn => DeviceState.HeadsetPlugged;
+
         public int GetStreamMaxVolume(Stream streamType) => streamType == Stream.Music || streamType == Stream.VoiceCall ? 15 : 7;
 
         public int GetStreamVolume(Stream streamType)
@@ -53,12 +55,13 @@ namespace Android.Media
 
     public class MediaRecorder : Java.Lang.Object
     {
-        Android.Hardware.Camera camera;
         string outputFile;
         int maxDurationMs;
         long startedAt = -1;
 
-        public void SetCamera(Android.Hardware.Camera c) { camera = c; }
+        // Every camera sees DeviceState.CameraPicture, and the recording keeps only that picture and its
+        // length, so the sources, encoders, sizes and the preview surface change nothing in the file.
+        public void SetCamera(Android.Hardware.Camera c) { }
         public void SetPreviewDisplay(Android.Views.Surface sv) { }
         public void SetVideoSource(VideoSource videoSource) { }
         public void SetAudioSource(AudioSource audioSource) { }
@@ -101,7 +104,6 @@ namespace Android.Media
         public void Reset()
         {
             if (startedAt >= 0) Stop();
-            camera = null;
             outputFile = null;
             maxDurationMs = 0;
         }
@@ -148,8 +150,8 @@ namespace Android.Media
         /// <summary>Null when the picture has no such tag.</summary>
         public string GetAttribute(string tag)
         {
-            if (tag != TagOrientation || exif == null || !exif.TryGetValue(ExifTag.Orientation, out var orientation)) return null;
-            return orientation.Value.ToString();
+            var orientation = tag == TagOrientation ? exif?.GetValue(ExifTag.Orientation) : null;
+            return orientation?.Value.ToString();
         }
     }
 }

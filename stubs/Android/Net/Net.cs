@@ -14,7 +14,7 @@ namespace Android.Net
 
         public static Uri Parse(string uriString) => new Uri(uriString);
 
-        public string Scheme { get { int i = text.IndexOf(':'); return i > 0 ? text.Substring(0, i) : null; } }
+        string Scheme { get { int i = text.IndexOf(':'); return i > 0 ? text.Substring(0, i) : null; } }
 
         /// <summary>The decoded path: for a file URI, the file's path.</summary>
         public string Path
@@ -32,7 +32,6 @@ namespace Android.Net
     public class NetworkInfo : Java.Lang.Object
     {
         public bool IsConnected => true;
-        public bool IsConnectedOrConnecting => true;
     }
 
     /// <summary>A connection is active while the device's network setting is on.</summary>

@@ -13,7 +13,6 @@ using Com.Meldadex.Appinvoke;
 using Android.Widget;
 using Bralerio.AppServices.Info;
 using PCVCClientApp;
-using Google.Android.Material.FloatingActionButton;
 using System.Net;
 using Bralerio.Shared.Common;
 using AndroidX.Core.App;
