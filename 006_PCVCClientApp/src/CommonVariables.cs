@@ -44,7 +44,7 @@ namespace PCVCClientApp
         public static string iAPassword;
         public static string iAChannel;
         public static string iAApplicationNo;
-        public static string iASessionID;
+        public static string iASessionID = "";
 
         // current proposal and verification flow
         public static PraposalDetailResultInfo praposalDetailResultInfo;

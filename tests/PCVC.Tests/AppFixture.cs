@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Device;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PCVC.Tests
+{
+    /// <summary>
+    /// One run of the app for a test: a fresh copy of the server stub's data served on the port of the
+    /// app's BaseUrl setting, a fresh phone data folder, and the Device driver that starts the app.
+    /// </summary>
+    public sealed class AppRun : IDisposable
+    {
+        public readonly Driver Phone;
+        public readonly string ServerData;
+        readonly WebApplication server;
+
+        public AppRun(params string[] extras)
+        {
+            string baseUrl = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Resources/values/settings.xml")).Root
+                .Elements("string").First(e => (string)e.Attribute("name") == "BaseUrl").Value;
+            string root = Path.Combine(Path.GetTempPath(), "pcvc-test-" + Guid.NewGuid().ToString("N"));
+            ServerData = Path.Combine(root, "server");
+            CopyDir(Path.Combine(AppContext.BaseDirectory, "ServerData"), ServerData);
+            server = PCVCServer.ServerHost.StartAsync(baseUrl, ServerData).GetAwaiter().GetResult();
+            Phone = new Driver(Path.Combine(root, "phone"), extras.Select(e => e.Split('=', 2)).ToDictionary(p => p[0], p => p[1]));
+        }
+
+        public string Start() => Phone.Start();
+
+        public string Do(params string[] commands)
+        {
+            string screen = null;
+            foreach (var c in commands) screen = Phone.Do(c);
+            return screen;
+        }
+
+        /// <summary>Grants the five permissions the launcher asks for and waits for the login screen.</summary>
+        public string ToLogin()
+        {
+            Start();
+            return Do("grant", "grant", "grant", "grant", "grant", "wait 2");
+        }
+
+        public string Login(string user = "agent1", string password = "pass1") =>
+            Do("type txt_user_name " + user, "type inputPassword " + password, "tap btnLogin");
+
+        /// <summary>The OTP the server stub last sent to a mobile number (it prints the SMS and keeps it).</summary>
+        public string Otp(string mobile) =>
+            (string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(ServerData, "state.json")))["otps"][mobile]["otp"];
+
+        static void CopyDir(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (var f in Directory.GetFiles(from)) File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
+            foreach (var d in Directory.GetDirectories(from)) CopyDir(d, Path.Combine(to, Path.GetFileName(d)));
+        }
+
+        public void Dispose()
+        {
+            try { Phone.Do("quit"); } catch { }
+            server.DisposeAsync().AsTask().GetAwaiter().GetResult();
+        }
+    }
+}
