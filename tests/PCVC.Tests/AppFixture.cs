@@ -51,6 +51,13 @@ namespace PCVC.Tests
         public string Login(string user = "agent1", string password = "pass1") =>
             Do("type txt_user_name " + user, "type inputPassword " + password, "tap btnLogin");
 
+        /// <summary>From a logged-in download screen: downloads the language shown and lands on the search screen.</summary>
+        public string Download() => Do("tap downloadfileButton", "wait 1");
+
+        /// <summary>On the search screen: fetches a proposal by number, mobile and date of birth (Y-M-D).</summary>
+        public string Fetch(string appNo, string mobile, string dob) =>
+            Do("type txtAgentNO " + appNo, "type txtMobileNo " + mobile, "tap calicon", "date " + dob, "tap btnProceed");
+
         /// <summary>The OTP the server stub last sent to a mobile number (it prints the SMS and keeps it).</summary>
         public string Otp(string mobile) =>
             (string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(ServerData, "state.json")))["otps"][mobile]["otp"];
