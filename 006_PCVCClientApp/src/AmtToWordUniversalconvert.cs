@@ -6,14 +6,13 @@ namespace PCVCClientApp
 	/// Converts an amount to Indian-style units (hundred, thousand, lakh, crore), nesting each
 	/// unit's count recursively, so 250075 becomes " 2  लाख" followed by " 50  हज़ार  75 ".
 	/// </summary>
-	class AmtToWordUniversalconvert
+	public class AmtToWordUniversalconvert
 	{
 		public Hashtable oneTo19 = new Hashtable ();
 		Hashtable twentyTo90 = new Hashtable ();
 
 		/// <summary>
-		/// lang is passed to Math.Round as the number of decimal places, and is also the flag
-		/// tested inside ConvertAmountInWords; both branches there produce the same text.
+		/// lang is the flag tested inside ConvertAmountInWords; both branches there produce the same text.
 		/// </summary>
 		public string GetAmountInWords (double amountToConvert, int lang)
 		{
@@ -23,7 +22,7 @@ namespace PCVCClientApp
 			try {
 
 				//for rounding off amountToConvert
-				amountToConvert = Math.Round (amountToConvert, lang);
+				amountToConvert = Math.Round (amountToConvert, 2);
 				//populating hashtable
 				PopulateHashTables ();
 				// Only fractional amounts take this branch, and any non-zero fraction adds a paise
@@ -37,9 +36,7 @@ namespace PCVCClientApp
 					cashWords = ConvertAmountInWords (amt, lang);
 
 					if (currency > 0) {
-						// The fraction is scaled to paise, so 12.5 gives 50 paise; with lang 1 the
-						// amount is first rounded to one place, so 12.57 becomes 12.6 and gives 60
-						// paise.
+						// The fraction is scaled to paise, so 12.5 gives 50 paise.
 						cashWords = cashWords + " and " + ConvertAmountInWords (Convert.ToInt32 (currency * 100), lang) + " paise ";
 					}
 				} else {

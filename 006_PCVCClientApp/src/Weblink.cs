@@ -271,7 +271,7 @@ namespace PCVCClientApp
                                             }
                                             // The copy icon is hidden when errorMessage is shown
                                             // so the error text cannot be copied as a link.
-                                            txtNormalLink.Text = json["errorMessage"].ToString();
+                                            txtNormalLink.Text = json["errorMessage"].ToString().TrimStart('"').TrimEnd('"');
                                             linearNormalLink.Visibility = ViewStates.Visible;
                                             imgNormalLink.Visibility = ViewStates.Gone;
                                         });
@@ -300,7 +300,7 @@ namespace PCVCClientApp
                                             {
                                                 progressDialog.Dismiss();
                                             }
-                                            txtRoLink.Text = json["errorMessage"].ToString();
+                                            txtRoLink.Text = json["errorMessage"].ToString().TrimStart('"').TrimEnd('"');
                                             linearRoLink.Visibility = ViewStates.Visible;
                                             imgRoLink.Visibility = ViewStates.Gone;
                                         });

@@ -39,6 +39,9 @@ namespace Device
         /// <summary>True once `quit` was given or the app has no activity left.</summary>
         public bool Quit { get; private set; }
 
+        /// <summary>False until Start: commands before it (`set ...`) only change the device.</summary>
+        bool started;
+
         /// <summary>Loads the app, starts its MainLauncher activity with the extras, waits until idle, returns the screen.</summary>
         public string Start()
         {
@@ -53,6 +56,7 @@ namespace Device
             var intent = new Intent(Application.Context, Phone.MainActivity).SetAction("android.intent.action.MAIN");
             foreach (var pair in extras) intent.PutExtra(pair.Key, pair.Value);
             Phone.Start();
+            started = true;
             Phone.Invoke(() => { Application.Context.StartActivity(intent); return 0; });
             Phone.WaitIdle();
             return Screen();
@@ -313,7 +317,8 @@ namespace Device
         {
             var s = new StringBuilder();
             var top = Phone.Top;
-            if (top == null)
+            if (!started) s.AppendLine("(the app is not started)");
+            else if (top == null)
             {
                 s.AppendLine("(the app has no activity open)");
                 Quit = true;
@@ -346,6 +351,8 @@ namespace Device
                 foreach (var intent in Phone.StartedIntents.Skip(intentsShown)) s.AppendLine("started: " + intent);
                 intentsShown = Phone.StartedIntents.Count;
             }
+            var clip = Plugin.Clipboard.CrossClipboard.Current.GetText();
+            if (!string.IsNullOrEmpty(clip)) s.AppendLine("clipboard: " + clip);
             lock (Phone.Crashes)
             {
                 foreach (var crash in Phone.Crashes.Skip(crashesShown)) s.AppendLine("crash: " + crash);

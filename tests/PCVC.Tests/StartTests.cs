@@ -1,3 +1,12 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using Android;
+using Android.App;
+using PCVCClientApp;
+using SQLite;
 using Xunit;
 
 namespace PCVC.Tests
@@ -16,6 +25,127 @@ namespace PCVC.Tests
             var screen = run.Do("grant", "wait 2");
             Assert.Contains("== LoginActivity", screen);
             Assert.Contains("btnLogin Button \"Login\"", screen);
+        }
+
+        [Fact]
+        public void LaunchChecksStopOnRootSdkAndDenial()
+        {
+            using var run = new AppRun();
+            try
+            {
+                Assert.Contains("(the app is not started)", run.Do("set rooted 1"));
+                var screen = run.Start();
+                Assert.Contains("\"This device is rooted. You can't use this app.\"", screen);
+                Assert.Contains("(the app has no activity open)", run.Do("button Ok"));
+
+                run.Do("set rooted 0", "set sdk 20");
+                Assert.Contains("Minimum android os version 5.0", run.Start());
+                Assert.Contains("(the app has no activity open)", run.Do("button Ok"));
+
+                run.Do("set sdk 33");
+                run.Start();
+                run.Do("grant", "grant", "grant");
+                Assert.Contains("READ_MEDIA_IMAGES, android.permission.READ_MEDIA_AUDIO", run.Do("screen"));
+
+                run.Do("set sdk 30");
+                run.Start();
+                screen = run.Do("grant", "deny");
+                Assert.Contains("toast: \"Record Audio Permission Denied\"", screen);
+                Assert.Contains("== SSOAuthenticateActivity", screen);
+                Assert.DoesNotContain("permission prompt", run.Do("wait 1.5"));
+            }
+            finally
+            {
+                DeviceState.Rooted = false;
+                DeviceState.SdkInt = 30;
+            }
+        }
+
+        [Fact]
+        public void StartCreatesThenUpgradesTheLocalDatabase()
+        {
+            using var run = new AppRun();
+            run.ToLogin();
+            string db = Directory.GetFiles(DeviceState.DataDir, "PCVC.db3", SearchOption.AllDirectories).Single();
+            using (var conn = new SQLiteConnection(db))
+            {
+                Assert.Equal(19, conn.ExecuteScalar<int>("select count(*) from sqlite_master where type='table'"));
+                Assert.Equal("1.0.0", conn.ExecuteScalar<string>("select Version from DBManagement where ID = 1"));
+                conn.Execute("update DBManagement set Version = ?", "0.9");
+                conn.Execute("delete from DisagreeMaster where id = ?", 39);
+            }
+            Assert.Contains("== LoginActivity", run.ToLogin());
+            using (var conn = new SQLiteConnection(db))
+            {
+                Assert.Equal("1.0.0", conn.ExecuteScalar<string>("select group_concat(Version) from DBManagement"));
+                Assert.Equal(1, conn.ExecuteScalar<int>("select count(*) from DisagreeMaster where id = ?", 39));
+                Assert.Equal(0, conn.ExecuteScalar<int>("select count(*) from LangMast where IsDownloaded = 1"));
+            }
+        }
+
+        [Fact]
+        public void LaunchParametersReachTheLoginScreen()
+        {
+            try
+            {
+                using (var run = new AppRun("SSO_STR=U2FsdGVkX1+sso"))
+                {
+                    var screen = run.ToLogin();
+                    Assert.Matches("wv_main WebView page=\\d+ chars js=home", screen);
+                    Assert.Contains("== FragmentManager", run.Do("js home.getdata agent1|pass1|SSO"));
+                }
+                CommonVariables.SSO_STR = null;
+
+                string[] values = { "agent1", "pass1", "AGENCY", "E100000001", " S123 " };
+                using (var run = new AppRun(values.Select((v, i) => "param" + (i + 1) + "=" + IAgentEncrypt(v)).ToArray()))
+                {
+                    Assert.Contains("== LoginActivity", run.ToLogin());
+                    Assert.True(CommonVariables.isCallFromiAgent);
+                    Assert.Equal(new[] { "agent1", "pass1", "AGENCY", "E100000001", "S123" },
+                        new[] { CommonVariables.iAUserID, CommonVariables.iAPassword, CommonVariables.iAChannel, CommonVariables.iAApplicationNo, CommonVariables.iASessionID });
+                }
+
+                var des = new PCVCClientApp.Class.Encry();
+                using (var run = new AppRun("SSO_EUN=" + des.Encrypt3DES("agent1", "<RENVIREL_KEY>"), "SSO_EP=" + des.Encrypt3DES("pass1", "<RENVIREL_KEY>"),
+                    "SSO_EAT=" + des.Encrypt3DES("token", "<RENVIREL_KEY>"), "SSO_M=OIB"))
+                {
+                    run.Phone.Do("set network 0");
+                    var screen = run.ToLogin();
+                    Assert.True(CommonVariables.CallFromOIBApp);
+                    Assert.Contains("== LoginActivity", screen);
+                    Assert.DoesNotContain("txt_app ", screen);
+                    Assert.Contains("started: Intent { act=android.intent.action.VIEW dat=https://play.google.com/store/apps/details?id=<PARENT_APP_PACKAGE>", screen);
+                }
+            }
+            finally
+            {
+                CommonVariables.SSO_STR = null;
+                CommonVariables.isCallFromiAgent = CommonVariables.CallFromOIBApp = false;
+                DeviceState.NetworkOn = true;
+            }
+        }
+
+        [Fact]
+        public void UnhandledExceptionMailsTheCrashReport()
+        {
+            using var run = new AppRun();
+            run.ToLogin();
+            Phone.Post(() => throw new InvalidOperationException("boom on the UI thread"));
+            var screen = run.Do("screen");
+            Assert.Contains("crash: System.InvalidOperationException: boom on the UI thread", screen);
+            Assert.Contains("started: Intent { act=android.intent.action.SEND typ=message/rfc822 android.intent.extra.EMAIL=[crash.reports@mail.example]", screen);
+            Assert.Contains("Cause:\n------- \nboom on the UI thread****  End of Report ***", screen);
+        }
+
+        /// <summary>The iAgent app's encryption of a launch parameter with the key the app decrypts with (Base64 AES-CBC, key = IV).</summary>
+        static string IAgentEncrypt(string text)
+        {
+            var key = new byte[16];
+            var given = Encoding.UTF8.GetBytes("<IAGENT_DECRYPTION_KEY>");
+            Array.Copy(given, key, Math.Min(16, given.Length));
+            using var aes = Aes.Create();
+            aes.Key = key;
+            return Convert.ToBase64String(aes.EncryptCbc(Encoding.UTF8.GetBytes(text), key, PaddingMode.PKCS7));
         }
     }
 }

@@ -290,6 +290,7 @@ namespace Android.App
             lock (receivers) receivers.Clear();
             Popup = null;
             Focused = null;
+            Runtime.AndroidEnvironment.Reset();
         }
     }
 }

@@ -16,6 +16,9 @@ namespace Android.Runtime
         public static event EventHandler<RaiseThrowableEventArgs> UnhandledExceptionRaiser;
 
         internal static void Raise(Exception e) => UnhandledExceptionRaiser?.Invoke(null, new RaiseThrowableEventArgs(e));
+
+        /// <summary>A new run of the app is a new process: no handler of a previous run is hooked.</summary>
+        internal static void Reset() => UnhandledExceptionRaiser = null;
     }
 
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
