@@ -106,8 +106,11 @@ namespace PCVC.Tests
                 }
 
                 var des = new PCVCClientApp.Class.Encry();
-                using (var run = new AppRun("SSO_EUN=" + des.Encrypt3DES("agent1", "<RENVIREL_KEY>"), "SSO_EP=" + des.Encrypt3DES("pass1", "<RENVIREL_KEY>"),
-                    "SSO_EAT=" + des.Encrypt3DES("token", "<RENVIREL_KEY>"), "SSO_M=OIB"))
+                var oib = new[] { "SSO_EUN=" + des.Encrypt3DES("agent1", "<RENVIREL_KEY>"), "SSO_EP=" + des.Encrypt3DES("pass1", "<RENVIREL_KEY>"),
+                    "SSO_EAT=" + des.Encrypt3DES("token", "<RENVIREL_KEY>"), "SSO_M=OIB" };
+                using (var run = new AppRun(oib))
+                    Assert.Contains("fragment RESTDemo", run.ToLogin());
+                using (var run = new AppRun(oib))
                 {
                     run.Phone.Do("set network 0");
                     var screen = run.ToLogin();
