@@ -699,7 +699,6 @@ namespace PCVCClientApp
                                     StartActivity(intent);
                                     w1.Dispose();
                                     Finish();
-                                    StartActivity(typeof(LoginActivity));
                                 }
                                 catch (Exception)
                                 {
@@ -711,7 +710,6 @@ namespace PCVCClientApp
                                     StartActivity(intent);
                                     w1.Dispose();
                                     Finish();
-                                    StartActivity(typeof(LoginActivity));
                                 }
                             }
 
@@ -1038,7 +1036,6 @@ namespace PCVCClientApp
                         StartActivity(intent);
                         w1.Dispose();
                         Finish();
-                        StartActivity(typeof(LoginActivity));
                         _logout = true;
                     });
 

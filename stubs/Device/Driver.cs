@@ -20,7 +20,7 @@ namespace Device
 {
     public class Driver
     {
-        public const string Help = "commands: tap ID | type ID TEXT | check ID | pick ID ITEM | item ID N | button TEXT | date Y-M-D | menu TITLE | back | grant | deny | "
+        public const string Help = "commands: tap ID | type ID TEXT | check ID | pick ID ITEM | item ID N | button TEXT | date Y-M-D | menu TITLE | touch | back | grant | deny | "
             + "set network|gps|headset|rooted|camera 1|0 | set location LAT,LON | set camera-picture PATH | set sdk N | wait SECONDS | js OBJECT.METHOD [ARG] | screen | quit";
 
         readonly Dictionary<string, string> extras;
@@ -92,13 +92,10 @@ namespace Device
                     return OnUi(() =>
                     {
                         var view = Usable(rest);
-                        if (!view.Tap())
-                        {
-                            var top = Phone.Top;
-                            top?.OnTouchEvent(new MotionEvent(MotionEventActions.Down));
-                            top?.OnTouchEvent(new MotionEvent(MotionEventActions.Up));
-                        }
+                        if (!view.Tap()) TouchActivity();
                     });
+                case "touch":
+                    return OnUi(() => TouchActivity());
                 case "type":
                     return OnUi(() =>
                     {
@@ -185,6 +182,14 @@ namespace Device
                 return 0;
             });
             return error;
+        }
+
+        /// <summary>A touch on the window that no view takes: the top activity's OnTouchEvent gets it.</summary>
+        static void TouchActivity()
+        {
+            var top = Phone.Top ?? throw new ArgumentException("no activity is open");
+            top.OnTouchEvent(new MotionEvent(MotionEventActions.Down));
+            top.OnTouchEvent(new MotionEvent(MotionEventActions.Up));
         }
 
         static void Back()
