@@ -92,7 +92,8 @@ namespace Device
                     return OnUi(() =>
                     {
                         var view = Usable(rest);
-                        if (!view.Tap())
+                        // The host layout holds several bars with the same button ids; the tap reaches the one that listens.
+                        if (!view.Tap() && !AllViews().Any(v => v != view && v.Id == view.Id && v.Enabled && v.Tap()))
                         {
                             var top = Phone.Top;
                             top?.OnTouchEvent(new MotionEvent(MotionEventActions.Down));
