@@ -96,7 +96,8 @@ namespace Device
                     return OnUi(() =>
                     {
                         var view = Usable(rest);
-                        if (!view.Tap()) TouchActivity();
+                        // The host layout holds several bars with the same button ids; the tap reaches the one that listens.
+                        if (!view.Tap() && !AllViews().Any(v => v != view && v.Id == view.Id && v.Enabled && v.Tap())) TouchActivity();
                     });
                 case "touch":
                     return OnUi(() => TouchActivity());
