@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
@@ -23,6 +25,7 @@ namespace PCVC.Tests
 
         public AppRun(params string[] extras)
         {
+            RestoreStatics();
             string baseUrl = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Resources/values/settings.xml")).Root
                 .Elements("string").First(e => (string)e.Attribute("name") == "BaseUrl").Value;
             string root = Path.Combine(Path.GetTempPath(), "pcvc-test-" + Guid.NewGuid().ToString("N"));
@@ -61,6 +64,24 @@ namespace PCVC.Tests
         /// <summary>The OTP the server stub last sent to a mobile number (it prints the SMS and keeps it).</summary>
         public string Otp(string mobile) =>
             (string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(ServerData, "state.json")))["otps"][mobile]["otp"];
+
+        // Each run is a new start of the app on a phone as it came: the static state that an earlier run in
+        // this test process left in the app and in the device settings is put back to what it was at first.
+        static List<(FieldInfo Field, object Value)> statics;
+
+        static void RestoreStatics()
+        {
+            if (statics == null)
+            {
+                statics = typeof(PCVCClientApp.CommonVariables).Assembly.GetTypes().Append(typeof(Android.DeviceState))
+                    .Where(t => !t.ContainsGenericParameters)
+                    .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    .Where(f => !f.IsLiteral && !f.IsInitOnly)
+                    .Select(f => (f, f.GetValue(null))).ToList();
+                return;
+            }
+            foreach (var (field, value) in statics) field.SetValue(null, value);
+        }
 
         static void CopyDir(string from, string to)
         {
