@@ -205,7 +205,7 @@ namespace PCVCClientApp
                                     // The fragment replaces itself with a fresh instance so
                                     // OnCreateView reruns and reloads the list from storage.
                                     DispositionListAct detailFrag = new DispositionListAct { Arguments = new Bundle() };
-                                    transaction2.Replace(Resource.Id.fragmentContainer, detailFrag);
+                                    transaction2.Replace(Resource.Id.fl_maincontent, detailFrag);
                                     transaction2.Commit();
                                 });
                             }
@@ -260,7 +260,7 @@ namespace PCVCClientApp
                 Activity.RunOnUiThread(() =>
                 {
                     transaction.SetCustomAnimations(Resource.Animation.up_to_down, Resource.Animation.down_to_up)
-                   .Replace(Resource.Id.fragmentContainer, new Fr_PolicySearch()).Commit();
+                   .Replace(Resource.Id.fl_maincontent, new Fr_PolicySearch()).Commit();
                 });
             }
             catch (Exception ex)
@@ -300,7 +300,7 @@ namespace PCVCClientApp
                                     if (progress != null) { progress.Dismiss(); }
                                     var transaction2 = Activity.FragmentManager.BeginTransaction();
                                     DispositionListAct detailFrag = new DispositionListAct { Arguments = new Bundle() };
-                                    transaction2.Replace(Resource.Id.fragmentContainer, detailFrag);
+                                    transaction2.Replace(Resource.Id.fl_maincontent, detailFrag);
                                     transaction2.Commit();
                                 });
                             }
@@ -1221,7 +1221,7 @@ namespace PCVCClientApp
                                     {
                                         var transaction2 = act.FragmentManager.BeginTransaction();
                                         DispositionListAct detailFrag = new DispositionListAct { Arguments = new Bundle() };
-                                        transaction2.Replace(Resource.Id.fragmentContainer, detailFrag);
+                                        transaction2.Replace(Resource.Id.fl_maincontent, detailFrag);
                                         transaction2.Commit();
                                     });
                                     alert.SetCancelable(false);

@@ -132,7 +132,7 @@ namespace PCVCClientApp
                             incompleteApplication.Arguments = new Bundle();
                             incompleteApplication.Arguments.PutString("ApplicationNumber", ApplicationNumber);
                             var transaction = activity.FragmentManager.BeginTransaction();
-                            transaction.Replace(Resource.Id.content_frame, incompleteApplication);
+                            transaction.Replace(Resource.Id.fl_maincontent, incompleteApplication);
                             transaction.Commit();
                         }
                         else

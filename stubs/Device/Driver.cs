@@ -20,7 +20,7 @@ namespace Device
 {
     public class Driver
     {
-        public const string Help = "commands: tap ID | type ID TEXT | check ID | pick ID ITEM | item ID N | button TEXT | date Y-M-D | menu TITLE | back | grant | deny | "
+        public const string Help = "commands: tap ID | type ID TEXT | check ID | pick ID ITEM | item ID N [CHILD] | button TEXT | date Y-M-D | menu TITLE | back | grant | deny | "
             + "set network|gps|headset|rooted|camera 1|0 | set location LAT,LON | set camera-picture PATH | set sdk N | wait SECONDS | js OBJECT.METHOD [ARG] | screen | quit";
 
         readonly Dictionary<string, string> extras;
@@ -127,10 +127,11 @@ namespace Device
                     return OnUi(() =>
                     {
                         if (!(Usable(First()) is AdapterView list)) throw new ArgumentException(First() + " is not a list or spinner");
-                        int n = int.Parse(Second(), CultureInfo.InvariantCulture);
+                        var row = Second().Split(' ', 2);
+                        int n = int.Parse(row[0], CultureInfo.InvariantCulture);
                         if (n < 0 || n >= list.Rows().Count()) throw new ArgumentException("no row " + n + " in " + First());
                         if (list is Spinner) list.SetSelection(n);
-                        else list.ClickItem(n);
+                        else list.ClickItem(n, row.Length > 1 ? Android.Content.Res.Resources.IdOf("Id", row[1]) : 0);
                     });
                 case "button":
                     return OnUi(() =>

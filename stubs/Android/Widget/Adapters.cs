@@ -103,11 +103,12 @@ namespace Android.Widget
             ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, RawAdapter.GetView(selected, null, this), selected, RawAdapter.GetItemId(selected)));
         }
 
-        /// <summary>The person taps row N of a list.</summary>
-        internal void ClickItem(int position)
+        /// <summary>The person taps row N of a list, or the view with id childId inside it.</summary>
+        internal void ClickItem(int position, int childId = 0)
         {
             var view = RawAdapter.GetView(position, null, this);
-            if (ItemClick != null) ItemClick(this, new ItemClickEventArgs(this, view, position, RawAdapter.GetItemId(position)));
+            if (childId != 0) (view.Find(childId) ?? throw new ArgumentException("row " + position + " has no such view")).PerformClick();
+            else if (ItemClick != null) ItemClick(this, new ItemClickEventArgs(this, view, position, RawAdapter.GetItemId(position)));
             else view.PerformClick();
         }
 
@@ -118,7 +119,8 @@ namespace Android.Widget
             for (int i = 0; adapter != null && i < adapter.Count; i++)
             {
                 var row = adapter.GetView(i, null, this);
-                var texts = new[] { row }.Concat(Descendants(row)).Where(v => v.Visibility == ViewStates.Visible).OfType<TextView>().Select(t => t.Text).Where(t => t.Length > 0);
+                var texts = new[] { row }.Concat(Descendants(row)).Where(v => v.Visibility == ViewStates.Visible)
+                    .Select(v => v is TextView t ? t.Text : v is ImageView image && !(this is Spinner) ? image.Image : null).Where(t => !string.IsNullOrEmpty(t));
                 yield return string.Join(" | ", texts);
             }
         }
