@@ -469,7 +469,7 @@ namespace PCVCClientApp
                 CommonVariables._player.Release();
                 CommonVariables._player = null;
             }
-            CommonVariables.praposalDetailResultInfo = null;
+            CommonVariables.praposalDetailResultInfo = new PraposalDetailResultInfo();
             CommonVariables.PraposalDetailResultInfoComboPlan = null;
             CommonVariables.UploadResult = null;
             CommonVariables.screenSequencResultInfo = null;

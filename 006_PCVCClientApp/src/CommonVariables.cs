@@ -47,7 +47,7 @@ namespace PCVCClientApp
         public static string iASessionID = "";
 
         // current proposal and verification flow
-        public static PraposalDetailResultInfo praposalDetailResultInfo;
+        public static PraposalDetailResultInfo praposalDetailResultInfo = new PraposalDetailResultInfo();
         public static PraposalDetailResultInfoComboPlan PraposalDetailResultInfoComboPlan;
         public static bool ISCombo;
         public static bool IsOffline;

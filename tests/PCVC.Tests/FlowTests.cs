@@ -1,0 +1,180 @@
+using System;
+using System.IO;
+using System.Linq;
+using SixLabors.ImageSharp;
+using SixLabors.ImageSharp.PixelFormats;
+using SQLite;
+using Xunit;
+
+namespace PCVC.Tests
+{
+    /// <summary>The narrated verification flow: each product group's screens after Start, the OTP step and the narration controls.</summary>
+    public class FlowTests
+    {
+        const string Clip = "wait 0.9";
+
+        static FlowTests() => Android.Media.MediaPlayer.ClipDuration = 700;
+
+        /// <summary>Logs in, downloads English, fetches the proposal, starts and opens the OTP dialog.</summary>
+        static AppRun Started(string no, string mobile, string dob, string user = "agent1", string password = "pass1")
+        {
+            var run = new AppRun();
+            run.ToLogin();
+            run.Login(user, password);
+            run.Download();
+            run.Fetch(no, mobile, dob);
+            run.Do("check PraopNameConfirmMsg", "tap btnsearch");
+            return run;
+        }
+
+        /// <summary>Through the OTP dialog with the OTP the server sent: the first narrated screen.</summary>
+        static AppRun Verified(out string screen, string no, string mobile, string dob, string user = "agent1", string password = "pass1")
+        {
+            var run = Started(no, mobile, dob, user, password);
+            screen = run.Do("type txtotp " + run.Otp(mobile), "tap btnOTPCancel");
+            return run;
+        }
+
+        /// <summary>On the photo step: the camera sees a face, the photo is taken and kept.</summary>
+        static string Photo(AppRun run)
+        {
+            string picture = Path.Combine(run.ServerData, "..", "face.png");
+            using (var image = new Image<Rgba32>(200, 150, new Rgba32(240, 240, 240)))
+            {
+                for (int x = 70; x < 130; x++)
+                    for (int y = 30; y < 120; y++) image[x, y] = new Rgba32(48, 48, 48);
+                image.SaveAsPng(picture);
+            }
+            Assert.Contains("fragment ImageCameraPreview", run.Do("screen"));
+            return run.Do("set camera-picture " + picture, "tap btnCapture", "button YES");
+        }
+
+        static int UsageLogs(AppRun run, string action) =>
+            new SQLiteConnection(Path.Combine(run.ServerData, "..", "phone", "files", "PCVC.db3"))
+                .ExecuteScalar<int>("select count(*) from UsageLogInfo where action = ?", action);
+
+        static void Shows(string screen, string fragment, params string[] lines)
+        {
+            foreach (var line in lines.Prepend("fragment " + fragment + " in fl_maincontent")) Assert.True(screen.Contains(line), line + " not in:\n" + screen);
+        }
+
+        /// <summary>The disclaimer needs its tick; then Agree goes on to the video step.</summary>
+        static void Disclaimer(AppRun run, string screen)
+        {
+            Shows(screen, "Disclaimer", "btnagreee Button \"Agree\" disabled", "showpopup ImageView disabled", "tv_content_disclaimer TextView \"Declaration (English)");
+            Assert.Contains("Please", run.Do(Clip, "tap btnagreee"));
+            Shows(run.Do("button Close", "check checBoxdisclaration", "tap btnagreee"), "CameraPreview");
+        }
+
+        [Fact]
+        public void TermWalksContactsPolicyDetailsAndDisclaimer()
+        {
+            using var run = Verified(out var s, "E100000001", "9876500001", "1985-8-15");
+            Shows(s, "TM_Communication", "btn_agree Button \"Agree\" disabled", "tv_email TextView \"E-mail\"", "txt_email TextView \"ravi@example.com\"", "txt_mobno TextView \"9876500001\"");
+            run.Do(Clip, "tap btn_agree");
+            s = Photo(run);
+            Shows(s, "M_PolicyDetailOne", "txtPoliname_Type TextView \"Plan name,Plan type\"", "txtpoliname TextView \"Secure Term Plan", "txtpreamt TextView \"Rs. 12000, Yearly\"");
+            Shows(run.Do(Clip), "M_PDTwoForTermPSP", "tx_SumAssured TextView \"Sum assured\"", "txSumAssured TextView \"Rs. 5000000\"", "btnagree Button \"Agree\" disabled");
+            Disclaimer(run, run.Do(Clip, "tap btnagree"));
+            Assert.True(UsageLogs(run, ((int)Bralerio.AppServices.Info.PCVCLogEnum.OTPValidate).ToString()) == 1);
+        }
+
+        [Fact]
+        public void UlipNeedsTheDeclarationTickOnTheContactScreen()
+        {
+            using var run = Verified(out var s, "E100000002", "9876500002", "1990-3-2", "agent002651", "pass2651");
+            s = run.Do(Clip, "tap btn_agree");
+            Assert.Contains("Please tick the checkbox for confirmation", s);
+            Shows(s, "TM_Communication", "txt_Occupation TextView \"Salaried\"", "txt_address TextView \"12 MG Road\"", "tv_proposerIncome TextView \"Proposer income\"");
+            run.Do("button Close", "check checkBoxdisclaration", "tap btn_agree");
+            Shows(Photo(run), "M_PolicyDetailOne", "txtpoliname TextView \"Wealth ULIP Plan");
+            Shows(run.Do(Clip), "M_PDTwoForULIP", "sumassuredrewHeading TextView \"Sum assured\"", "txtsumassuredrew TextView \"Rs 500000\"");
+            Disclaimer(run, run.Do(Clip, "tap dbtnagree"));
+        }
+
+        [Fact]
+        public void HealthSinglePremiumWalk()
+        {
+            using var run = Verified(out var s, "E100000003", "9876500003", "1975-11-20");
+            run.Do(Clip, "tap btn_agree");
+            Shows(Photo(run), "M_PolicyDetailOne", "txtpreamt TextView \"Rs. 40000, Single\"");
+            Shows(run.Do(Clip), "M_PDTwo_HealthSinglePremiumPSP", "sumAss TextView \"Rs. 1000000\"");
+            Disclaimer(run, run.Do(Clip, Clip, "tap dbtnagree"));
+        }
+
+        [Fact]
+        public void ImmediateAnnuityWalk()
+        {
+            using var run = Verified(out var s, "E100000004", "9876500004", "1960-1-5");
+            run.Do(Clip, "tap btn_agree");
+            Shows(Photo(run), "M_PDOne_ImmediateAnnuity", "txtAppNo TextView \"E100000004\"", "txtpreAmt TextView \"Rs. 1000000, Single\"");
+            Shows(run.Do(Clip), "M_PDTwo_ImmediateAnnuity", "txtBeniOpt TextView \"Annuity option\"", "txtBeniOptVal TextView \"Life annuity\"", "txtBeniAmtVal TextView \"Rs. 60000\"");
+            Disclaimer(run, run.Do(Clip, "tap btnagreee"));
+        }
+
+        [Fact]
+        public void GeneralWalkShowsPolicySummaryAndSecondPhoto()
+        {
+            using var run = Verified(out var s, "E100000005", "9876500005", "1980-10-10", "agent002651", "pass2651");
+            Shows(s, "TM_CommunicationOne", "tvPolicyOwner TextView \"Policy owner\"", "txtPolicyOwner TextView \"Suresh Patel\"", "txtLifeIndsured TextView \"Kiran Patel\"");
+            Shows(run.Do(Clip), "TM_Communication", "txt_alternate TextView \"9876500015\"");
+            run.Do(Clip, "check checkBoxdisclaration", "tap btn_agree");
+            Shows(Photo(run), "M_PolicyDetailOne");
+            Shows(run.Do(Clip), "M_PolicyDetailTwo");
+            s = run.Do(Clip, "tap btncurve_three");
+            Shows(s, "Fr_PolicySum");
+            run.Do(Clip, "tap btnagreee");
+            Disclaimer(run, Photo(run));
+        }
+
+        [Fact]
+        public void ComboWalkShowsBothPlans()
+        {
+            using var run = Verified(out var s, "EAS1000001", "9876500006", "1988-3-25");
+            Shows(s, "TM_ComboCommunicationOne", "txtcomboname TextView \"Combo Protection Plan\"", "txtappnum1 TextView \"E200000001\"", "txtappnum2 TextView \"E200000002\"", "txtplanname2 TextView \"Savings Plan\"");
+            Shows(run.Do(Clip), "TM_Communication", "txt_mobno TextView \"9876500006\"");
+            run.Do(Clip, "tap btn_agree");
+            Shows(Photo(run), "Fr_ComboPolicySum");
+            run.Do(Clip, "tap btnagreee");
+            Disclaimer(run, Photo(run));
+        }
+
+        [Fact]
+        public void OtpRejectsWrongRegeneratesCancelsAndAccepts()
+        {
+            using var run = Started("E100000001", "9876500001", "1985-8-15");
+            var s = run.Do("screen");
+            Assert.Contains("OTPMsg TextView \"OTP has been sent to 9876500001\"", s);
+            Assert.Contains("Invalid OTP has been entered", run.Do("type txtotp 000000", "tap btnOTPCancel"));
+            string first = run.Otp("9876500001");
+            Assert.Contains("OTP has been sent", run.Do("button Close", "tap btnregenerate", "wait 0.5"));
+            Assert.NotEqual(first, run.Otp("9876500001"));
+            s = run.Do("button Close", "type txtotp " + first, "tap btnOTPCancel");
+            Assert.Contains("Invalid OTP", s);
+            s = run.Do("button Close", "tap btnCancel");
+            Assert.DoesNotContain("DialogFrragmentOtp", s);
+            Assert.Contains("fragment Fr_PolicySearch", s);
+            Assert.Contains("OTPMsg", run.Do("tap btnsearch"));
+            Shows(run.Do("type txtotp " + run.Otp("9876500001"), "tap btnOTPCancel"), "TM_Communication");
+        }
+
+        [Fact]
+        public void NarrationPausesPlaysReplaysAndGuardsAgree()
+        {
+            using var run = Verified(out var s, "E100000003", "9876500003", "1975-11-20");
+            run.Do(Clip, "tap btn_agree");
+            Photo(run);
+            s = run.Do(Clip, "tap pausebtn");
+            Shows(s, "M_PDTwo_HealthSinglePremiumPSP", "pausebtn ImageView image=playCopy", "dbtnagree Button \"Agree\" disabled");
+            Assert.Contains("dbtnagree Button \"Agree\" disabled", run.Do(Clip));
+            Assert.Contains("pausebtn ImageView image=pauseCopy", run.Do("tap pausebtn"));
+            Assert.Contains("dbtnagree Button \"Agree\" disabled", run.Do(Clip));
+            Shows(run.Do(Clip), "M_PDTwo_HealthSinglePremiumPSP", "dbtnagree Button \"Agree\"\n");
+            Assert.Contains("Headphones are not allowed", run.Do("set headset 1", "tap replayBtn"));
+            Shows(run.Do("button Close", "set headset 0", "tap replayBtn"), "M_PolicyDetailOne");
+            Shows(run.Do(Clip, Clip, Clip, "set gps 0", "tap dbtnagree"), "M_PDTwo_HealthSinglePremiumPSP");
+            Shows(run.Do("set gps 1", "tap dbtnagree"), "Disclaimer");
+            Assert.Equal(1, UsageLogs(run, ((int)Bralerio.AppServices.Info.PCVCLogEnum.Agree).ToString()));
+        }
+    }
+}
