@@ -11,9 +11,25 @@ namespace PCVC.Tests
     /// <summary>The narrated verification flow: each product group's screens after Start, the OTP step and the narration controls.</summary>
     public class FlowTests
     {
-        const string Clip = "wait 0.9";
+        const string Clip = "wait 1.1";
 
-        static FlowTests() => Android.Media.MediaPlayer.ClipDuration = 700;
+        /// <summary>Waits (up to 15 s) until the screen shows the text, e.g. a narration has ended.</summary>
+        static string Until(AppRun run, string text)
+        {
+            string screen = "";
+            for (int i = 0; i < 75 && !screen.Contains(text); i++) screen = run.Do("wait 0.2");
+            Assert.True(screen.Contains(text), text + " not in:\n" + screen);
+            return screen;
+        }
+
+        /// <summary>Taps an Agree button once the narration has enabled it.</summary>
+        static string Agree(AppRun run, string id)
+        {
+            Until(run, id + " Button \"Agree\"\n");
+            return run.Do("tap " + id);
+        }
+
+        static FlowTests() => Android.Media.MediaPlayer.ClipDuration = 900;
 
         /// <summary>Logs in, downloads English, fetches the proposal, starts and opens the OTP dialog.</summary>
         static AppRun Started(string no, string mobile, string dob, string user = "agent1", string password = "pass1")
@@ -62,7 +78,7 @@ namespace PCVC.Tests
         static void Disclaimer(AppRun run, string screen)
         {
             Shows(screen, "Disclaimer", "btnagreee Button \"Agree\" disabled", "showpopup ImageView disabled", "tv_content_disclaimer TextView \"Declaration (English)");
-            Assert.Contains("Please", run.Do(Clip, "tap btnagreee"));
+            Assert.Contains("Please", Agree(run, "btnagreee"));
             Shows(run.Do("button Close", "check checBoxdisclaration", "tap btnagreee"), "CameraPreview");
         }
 
@@ -71,11 +87,11 @@ namespace PCVC.Tests
         {
             using var run = Verified(out var s, "E100000001", "9876500001", "1985-8-15");
             Shows(s, "TM_Communication", "btn_agree Button \"Agree\" disabled", "tv_email TextView \"E-mail\"", "txt_email TextView \"ravi@example.com\"", "txt_mobno TextView \"9876500001\"");
-            run.Do(Clip, "tap btn_agree");
+            Agree(run, "btn_agree");
             s = Photo(run);
             Shows(s, "M_PolicyDetailOne", "txtPoliname_Type TextView \"Plan name,Plan type\"", "txtpoliname TextView \"Secure Term Plan", "txtpreamt TextView \"Rs. 12000, Yearly\"");
-            Shows(run.Do(Clip), "M_PDTwoForTermPSP", "tx_SumAssured TextView \"Sum assured\"", "txSumAssured TextView \"Rs. 5000000\"", "btnagree Button \"Agree\" disabled");
-            Disclaimer(run, run.Do(Clip, "tap btnagree"));
+            Shows(Until(run, "fragment M_PDTwoForTermPSP"), "M_PDTwoForTermPSP", "tx_SumAssured TextView \"Sum assured\"", "txSumAssured TextView \"Rs. 5000000\"", "btnagree Button \"Agree\" disabled");
+            Disclaimer(run, Agree(run, "btnagree"));
             Assert.True(UsageLogs(run, ((int)Bralerio.AppServices.Info.PCVCLogEnum.OTPValidate).ToString()) == 1);
         }
 
@@ -83,33 +99,33 @@ namespace PCVC.Tests
         public void UlipNeedsTheDeclarationTickOnTheContactScreen()
         {
             using var run = Verified(out var s, "E100000002", "9876500002", "1990-3-2", "agent002651", "pass2651");
-            s = run.Do(Clip, "tap btn_agree");
+            s = Agree(run, "btn_agree");
             Assert.Contains("Please tick the checkbox for confirmation", s);
             Shows(s, "TM_Communication", "txt_Occupation TextView \"Salaried\"", "txt_address TextView \"12 MG Road\"", "tv_proposerIncome TextView \"Proposer income\"");
             run.Do("button Close", "check checkBoxdisclaration", "tap btn_agree");
             Shows(Photo(run), "M_PolicyDetailOne", "txtpoliname TextView \"Wealth ULIP Plan");
-            Shows(run.Do(Clip), "M_PDTwoForULIP", "sumassuredrewHeading TextView \"Sum assured\"", "txtsumassuredrew TextView \"Rs 500000\"");
-            Disclaimer(run, run.Do(Clip, "tap dbtnagree"));
+            Shows(Until(run, "fragment M_PDTwoForULIP"), "M_PDTwoForULIP", "sumassuredrewHeading TextView \"Sum assured\"", "txtsumassuredrew TextView \"Rs 500000\"");
+            Disclaimer(run, Agree(run, "dbtnagree"));
         }
 
         [Fact]
         public void HealthSinglePremiumWalk()
         {
             using var run = Verified(out var s, "E100000003", "9876500003", "1975-11-20");
-            run.Do(Clip, "tap btn_agree");
+            Agree(run, "btn_agree");
             Shows(Photo(run), "M_PolicyDetailOne", "txtpreamt TextView \"Rs. 40000, Single\"");
-            Shows(run.Do(Clip), "M_PDTwo_HealthSinglePremiumPSP", "sumAss TextView \"Rs. 1000000\"");
-            Disclaimer(run, run.Do(Clip, Clip, "tap dbtnagree"));
+            Shows(Until(run, "fragment M_PDTwo_HealthSinglePremiumPSP"), "M_PDTwo_HealthSinglePremiumPSP", "sumAss TextView \"Rs. 1000000\"");
+            Disclaimer(run, Agree(run, "dbtnagree"));
         }
 
         [Fact]
         public void ImmediateAnnuityWalk()
         {
             using var run = Verified(out var s, "E100000004", "9876500004", "1960-1-5");
-            run.Do(Clip, "tap btn_agree");
+            Agree(run, "btn_agree");
             Shows(Photo(run), "M_PDOne_ImmediateAnnuity", "txtAppNo TextView \"E100000004\"", "txtpreAmt TextView \"Rs. 1000000, Single\"");
-            Shows(run.Do(Clip), "M_PDTwo_ImmediateAnnuity", "txtBeniOpt TextView \"Annuity option\"", "txtBeniOptVal TextView \"Life annuity\"", "txtBeniAmtVal TextView \"Rs. 60000\"");
-            Disclaimer(run, run.Do(Clip, "tap btnagreee"));
+            Shows(Until(run, "fragment M_PDTwo_ImmediateAnnuity"), "M_PDTwo_ImmediateAnnuity", "txtBeniOpt TextView \"Annuity option\"", "txtBeniOptVal TextView \"Life annuity\"", "txtBeniAmtVal TextView \"Rs. 60000\"");
+            Disclaimer(run, Agree(run, "btnagreee"));
         }
 
         [Fact]
@@ -117,13 +133,14 @@ namespace PCVC.Tests
         {
             using var run = Verified(out var s, "E100000005", "9876500005", "1980-10-10", "agent002651", "pass2651");
             Shows(s, "TM_CommunicationOne", "tvPolicyOwner TextView \"Policy owner\"", "txtPolicyOwner TextView \"Suresh Patel\"", "txtLifeIndsured TextView \"Kiran Patel\"");
-            Shows(run.Do(Clip), "TM_Communication", "txt_alternate TextView \"9876500015\"");
-            run.Do(Clip, "check checkBoxdisclaration", "tap btn_agree");
+            Shows(Until(run, "fragment TM_Communication in"), "TM_Communication", "txt_alternate TextView \"9876500015\"");
+            run.Do("check checkBoxdisclaration");
+            Agree(run, "btn_agree");
             Shows(Photo(run), "M_PolicyDetailOne");
-            Shows(run.Do(Clip), "M_PolicyDetailTwo");
-            s = run.Do(Clip, "tap btncurve_three");
+            Until(run, "fragment M_PolicyDetailTwo");
+            s = Agree(run, "btncurve_three");
             Shows(s, "Fr_PolicySum");
-            run.Do(Clip, "tap btnagreee");
+            Agree(run, "btnagreee");
             Disclaimer(run, Photo(run));
         }
 
@@ -132,10 +149,10 @@ namespace PCVC.Tests
         {
             using var run = Verified(out var s, "EAS1000001", "9876500006", "1988-3-25");
             Shows(s, "TM_ComboCommunicationOne", "txtcomboname TextView \"Combo Protection Plan\"", "txtappnum1 TextView \"E200000001\"", "txtappnum2 TextView \"E200000002\"", "txtplanname2 TextView \"Savings Plan\"");
-            Shows(run.Do(Clip), "TM_Communication", "txt_mobno TextView \"9876500006\"");
-            run.Do(Clip, "tap btn_agree");
+            Shows(Until(run, "fragment TM_Communication in"), "TM_Communication", "txt_mobno TextView \"9876500006\"");
+            Agree(run, "btn_agree");
             Shows(Photo(run), "Fr_ComboPolicySum");
-            run.Do(Clip, "tap btnagreee");
+            Agree(run, "btnagreee");
             Disclaimer(run, Photo(run));
         }
 
@@ -162,17 +179,25 @@ namespace PCVC.Tests
         public void NarrationPausesPlaysReplaysAndGuardsAgree()
         {
             using var run = Verified(out var s, "E100000003", "9876500003", "1975-11-20");
-            run.Do(Clip, "tap btn_agree");
+            Agree(run, "btn_agree");
             Photo(run);
-            s = run.Do(Clip, "tap pausebtn");
+            Until(run, "fragment M_PDTwo_HealthSinglePremiumPSP");
+            s = run.Do("tap pausebtn");
             Shows(s, "M_PDTwo_HealthSinglePremiumPSP", "pausebtn ImageView image=playCopy", "dbtnagree Button \"Agree\" disabled");
             Assert.Contains("dbtnagree Button \"Agree\" disabled", run.Do(Clip));
-            Assert.Contains("pausebtn ImageView image=pauseCopy", run.Do("tap pausebtn"));
-            Assert.Contains("dbtnagree Button \"Agree\" disabled", run.Do(Clip));
-            Shows(run.Do(Clip), "M_PDTwo_HealthSinglePremiumPSP", "dbtnagree Button \"Agree\"\n");
+            Android.Media.MediaPlayer.ClipDuration = 2000;
+            try
+            {
+                Assert.Contains("pausebtn ImageView image=pauseCopy", run.Do("tap pausebtn"));
+                Assert.Contains("dbtnagree Button \"Agree\" disabled", run.Do(Clip));
+                Until(run, "dbtnagree Button \"Agree\"\n");
+            }
+            finally { Android.Media.MediaPlayer.ClipDuration = 900; }
             Assert.Contains("Headphones are not allowed", run.Do("set headset 1", "tap replayBtn"));
             Shows(run.Do("button Close", "set headset 0", "tap replayBtn"), "M_PolicyDetailOne");
-            Shows(run.Do(Clip, Clip, Clip, "set gps 0", "tap dbtnagree"), "M_PDTwo_HealthSinglePremiumPSP");
+            Until(run, "fragment M_PDTwo_HealthSinglePremiumPSP");
+            Until(run, "dbtnagree Button \"Agree\"\n");
+            Shows(run.Do("set gps 0", "tap dbtnagree"), "M_PDTwo_HealthSinglePremiumPSP");
             Shows(run.Do("set gps 1", "tap dbtnagree"), "Disclaimer");
             Assert.Equal(1, UsageLogs(run, ((int)Bralerio.AppServices.Info.PCVCLogEnum.Agree).ToString()));
         }
