@@ -927,7 +927,7 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
 
                 // The output file is written under the app's private files directory; every later
                 // step reads the same path.
-                internalStoragePathnew = Activity.FilesDir + "/"+ "Video/";
+                internalStoragePathnew = Activity.FilesDir + "/"+ "Video.mp4";
                 mMediaRecorder.SetOutputFile(internalStoragePathnew);
                 try
                 {

@@ -27,14 +27,14 @@ namespace PCVCClientApp
 
         /// <summary>
         /// Sent through CallUpload like the failed dispositions: it uploads online, or keeps the
-        /// record for the dashboard's sync when offline.
+        /// record for the dashboard's sync when offline or without a network.
         /// </summary>
         async void uploaddocument()
         {
             ProgressDialog progress = ProgressDialog.Show(Activity, "", "Updating Disposition it may take few minutes depending on network...", true);
             CommonVariables.UploadResult.disposition = "Verification Complete";
             CommonVariables.UploadResult.dispstat = Constants.DispositionCompleted;
-            UpdateDispositionResultInfo resultStat = await CommonFunctions.CallUpload(Activity, CommonVariables.IsOffline);
+            UpdateDispositionResultInfo resultStat = await CommonFunctions.CallUpload(Activity, CommonVariables.IsOffline || !CommonFunctions.isNetworkConnected(Activity));
 
             Activity.RunOnUiThread(() =>
             {

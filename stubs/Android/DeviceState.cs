@@ -21,5 +21,15 @@ namespace Android
         public static bool FrontCamera = true;
         /// <summary>The image file the camera sees (null: a blank picture).</summary>
         public static string CameraPicture = null;
+        /// <summary>How far the phone's clock is put ahead of real time (`set clock +SECONDS`), in ms.</summary>
+        public static long ClockAheadMs = 0;
+        /// <summary>The phone's uptime clock in ms: real time plus ClockAheadMs. Recordings are timed by it.</summary>
+        public static long Uptime => Environment.TickCount64 + ClockAheadMs;
+
+        /// <summary>Completes when the phone's clock has moved on by ms (sooner when the clock is put ahead).</summary>
+        public static async System.Threading.Tasks.Task Delay(long ms)
+        {
+            for (long end = Uptime + ms; Uptime < end;) await System.Threading.Tasks.Task.Delay((int)Math.Min(end - Uptime, 50));
+        }
     }
 }

@@ -21,7 +21,7 @@ namespace Device
     public class Driver
     {
         public const string Help = "commands: tap ID | type ID TEXT | check ID | pick ID ITEM | item ID N | button TEXT | date Y-M-D | menu TITLE | back | grant | deny | "
-            + "set network|gps|headset|rooted|camera 1|0 | set location LAT,LON | set camera-picture PATH | set sdk N | wait SECONDS | js OBJECT.METHOD [ARG] | screen | quit";
+            + "set network|gps|headset|rooted|camera 1|0 | set location LAT,LON | set camera-picture PATH | set clock +SECONDS | set sdk N | wait SECONDS | js OBJECT.METHOD [ARG] | screen | quit";
 
         readonly Dictionary<string, string> extras;
         readonly Assembly app;
@@ -213,6 +213,7 @@ namespace Device
                 case "gps": DeviceState.GpsOn = On(); break;
                 case "rooted": DeviceState.Rooted = On(); break;
                 case "camera": DeviceState.FrontCamera = On(); break;
+                case "clock": DeviceState.ClockAheadMs += (long)(double.Parse(value.TrimStart('+'), CultureInfo.InvariantCulture) * 1000); break;
                 case "sdk": DeviceState.SdkInt = int.Parse(value, CultureInfo.InvariantCulture); break;
                 case "camera-picture": DeviceState.CameraPicture = value.Length == 0 || value == "-" ? null : Path.GetFullPath(value); break;
                 case "location":

@@ -88,14 +88,14 @@ namespace Android.Media
         public void Start()
         {
             if (outputFile == null) throw new Java.Lang.IllegalStateException("start called in an invalid state");
-            startedAt = Environment.TickCount64;
+            startedAt = DeviceState.Uptime;
         }
 
         /// <summary>Ends a recording that was started: its file gets the recorded time (up to the maximum) and the picture.</summary>
         public void Stop()
         {
             if (startedAt < 0) throw new Java.Lang.IllegalStateException("stop called in an invalid state");
-            long duration = Environment.TickCount64 - startedAt;
+            long duration = DeviceState.Uptime - startedAt;
             if (maxDurationMs > 0) duration = Math.Min(duration, maxDurationMs);
             MediaFile.WriteRecording(outputFile, duration, Android.Hardware.Camera.Picture());
             startedAt = -1;

@@ -66,9 +66,9 @@ namespace Android.Media
             if (state == State.Started) return;
             if (state == State.Completed) remaining = duration;
             state = State.Started;
-            startedAt = Environment.TickCount64;
+            startedAt = DeviceState.Uptime;
             int playing = ++generation;
-            Task.Delay(remaining).ContinueWith(_ => Android.App.Phone.Post(() => Complete(playing)));
+            DeviceState.Delay(remaining).ContinueWith(_ => Android.App.Phone.Post(() => Complete(playing)));
         }
 
         void Complete(int playing)
@@ -83,7 +83,7 @@ namespace Android.Media
             Require("pause", State.Started, State.Paused, State.Completed);
             if (state != State.Started) return;
             generation++;
-            remaining = Math.Max(0, remaining - (int)(Environment.TickCount64 - startedAt));
+            remaining = Math.Max(0, remaining - (int)(DeviceState.Uptime - startedAt));
             state = State.Paused;
         }
 
