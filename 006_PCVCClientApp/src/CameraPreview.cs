@@ -365,7 +365,7 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
         private void btn_Reshoot_Click(object sender, EventArgs e)
         {
             CommonVariables.showmenu.Enabled = false;
-            FragmentManager.BeginTransaction().Replace(Resource.Id.relativeLayoutcontainer, new CameraPreview(), "CameraPreview").Commit();
+            FragmentManager.BeginTransaction().Remove(this).Replace(Resource.Id.relativeLayoutcontainer, new CameraPreview(), "CameraPreview").Commit();
         }
         /// <summary>
         /// With videobreakflag set, recording is still running, so it is stopped and the file
@@ -526,7 +526,7 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                                     // CameraPreview.
                                     CommonFunctions.ShowAlert(Activity, "Video capture", "Please recaptured the video.");
                                     CommonVariables.showmenu.Enabled = false;
-                                    FragmentManager.BeginTransaction().Replace(Resource.Id.relativeLayoutcontainer, new CameraPreview(), "CameraPreview").Commit();
+                                    FragmentManager.BeginTransaction().Remove(this).Replace(Resource.Id.relativeLayoutcontainer, new CameraPreview(), "CameraPreview").Commit();
 
                                     return;
                                 }
@@ -575,7 +575,7 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                         {
                             CommonFunctions.ShowAlert(Activity, "Video capture", "Please recaptured the video.");
                             CommonVariables.showmenu.Enabled = false;
-                            FragmentManager.BeginTransaction().Replace(Resource.Id.relativeLayoutcontainer, new CameraPreview(), "CameraPreview").Commit();
+                            FragmentManager.BeginTransaction().Remove(this).Replace(Resource.Id.relativeLayoutcontainer, new CameraPreview(), "CameraPreview").Commit();
                         }
                     });
                     alertDialog.SetButton2("Replay", (s, ev) =>
