@@ -456,7 +456,13 @@ namespace PCVCClientApp
                 }
                 else
                 {
-                    act.FragmentManager.BeginTransaction().Replace(Resource.Id.fl_maincontent, new Fr_PolicySearch(), "Fr_PolicySearch").Commit();
+                    // The verification's screens sit in several containers: all of them go.
+                    Android.App.FragmentTransaction tx = act.FragmentManager.BeginTransaction();
+                    foreach (Android.App.Fragment fragment in act.FragmentManager.Fragments)
+                    {
+                        tx.Remove(fragment);
+                    }
+                    tx.Replace(Resource.Id.fl_maincontent, new Fr_PolicySearch(), "Fr_PolicySearch").Commit();
                 }
             });
         }

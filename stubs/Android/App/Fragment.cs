@@ -119,7 +119,7 @@ namespace Android.App
             foreach (var fragment in Fragments) Detach(fragment);
         }
 
-        internal List<Fragment> Fragments
+        public IList<Fragment> Fragments
         {
             get { lock (Added) return Added.ToList(); }
         }
