@@ -21,6 +21,7 @@ namespace PCVC.Tests
         {
             Android.Media.MediaPlayer.ClipDuration = clip;
             Android.DeviceState.NetworkOn = true;
+            Android.DeviceState.CameraPicture = null;
         }
 
         /// <summary>From the search screen: fetches, starts and passes the OTP dialog.</summary>
@@ -85,10 +86,10 @@ namespace PCVC.Tests
         public void OnAPolicyScreenTheListsCascadeAndEachMissingChoiceIsAsked()
         {
             using var run = new AppRun();
-            string face = Path.Combine(run.ServerData, "face.png");
+            string face = Path.Combine(Path.GetDirectoryName(run.ServerData), "face.png");
             using (var picture = new Image<Rgb24>(32, 32))
             {
-                picture[3, 3] = new Rgb24(200, 10, 10);
+                for (int x = 0; x < 32; x++) picture[x, x] = new Rgb24(200, (byte)(x * 8), 10);
                 picture.SaveAsPng(face);
             }
             run.ToLogin();
@@ -96,8 +97,9 @@ namespace PCVC.Tests
             run.Download();
             Verify(run, "E100000002", "9876500002", "1990-3-2");
             for (int i = 0; i < 30 && !run.Do("wait 1").Contains("btn_agree Button \"Agree\"\n"); i++) { }
-            run.Do("tap btn_agree", "set camera-picture " + face, "tap btnCapture", "button YES");
-            Assert.Contains("Please select  Disposition option.", Disagree(run) + run.Do("tap btnupload"));
+            run.Do("check checkBoxdisclaration", "tap btn_agree", "set camera-picture " + face, "tap btnCapture", "button YES");
+            Assert.Matches("fragment (M|T)_P\\w+ in \\w+\n(.*\n)*fragment TM_DisagreeScr", Disagree(run));
+            Assert.Contains("Please select  Disposition option.", run.Do("tap btnupload"));
             Assert.Contains("Please select  Category  option.", run.Do("button Ok", "pick ddldispos Customer related", "tap btnupload"));
             var screen = run.Do("button Ok", "pick ddlcat Complaint");
             // Agent 002651 gets the TORRELIA list, row 39 included.
