@@ -44,6 +44,14 @@ namespace PCVC.Tests
             return screen;
         }
 
+        /// <summary>The screen once it shows text (the app's worker threads may still be busy), or the last one after 10 s.</summary>
+        public string Until(string text)
+        {
+            string screen = Phone.Screen();
+            for (int i = 0; i < 20 && !screen.Contains(text); i++) screen = Phone.Do("wait 0.5");
+            return screen;
+        }
+
         /// <summary>Grants the five permissions the launcher asks for and waits for the login screen.</summary>
         public string ToLogin()
         {

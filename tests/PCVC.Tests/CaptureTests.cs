@@ -73,7 +73,7 @@ namespace PCVC.Tests
         /// <summary>Sets a screen's countdown (a real 1 s timer) so the test does not wait for it.</summary>
         static void Countdown(string fragment, int seconds) => Phone.Invoke(() =>
         {
-            const BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+            const BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
             var top = (Activity)typeof(Phone).GetProperty("Top", any).GetValue(null);
             var added = (IEnumerable<Fragment>)typeof(Android.App.FragmentManager).GetProperty("Fragments", any).GetValue(top.FragmentManager);
             var screen = added.Last(f => f.GetType().Name == fragment);

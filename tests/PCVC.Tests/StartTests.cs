@@ -109,7 +109,10 @@ namespace PCVC.Tests
                 var oib = new[] { "SSO_EUN=" + des.Encrypt3DES("agent1", "<RENVIREL_KEY>"), "SSO_EP=" + des.Encrypt3DES("pass1", "<RENVIREL_KEY>"),
                     "SSO_EAT=" + des.Encrypt3DES("token", "<RENVIREL_KEY>"), "SSO_M=OIB" };
                 using (var run = new AppRun(oib))
-                    Assert.Contains("fragment RESTDemo", run.ToLogin());
+                {
+                    run.ToLogin();
+                    Assert.Contains("fragment RESTDemo", run.Until("fragment RESTDemo"));
+                }
                 using (var run = new AppRun(oib))
                 {
                     run.Phone.Do("set network 0");
