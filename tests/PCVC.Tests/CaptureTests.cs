@@ -205,6 +205,35 @@ namespace PCVC.Tests
         }
 
         [Fact]
+        public void ComboCompletedAndUploaded()
+        {
+            using var run = new AppRun();
+            Start(run, "EAS1000001", "9876500006", "1988-3-25");
+            Until(run, "ImageCameraPreview");
+            Capture(run, Face);
+            run.Do("button YES");
+            var s = Until(run, "ImageCameraPreview");
+            Assert.Contains("fragment Fr_ComboPolicySum", s);
+            Capture(run, Face);
+            run.Do("button YES");
+            Until(run, "CameraPreview");
+            Record(run, Face, 31);
+            run.Do("button Next", "wait 0.5", "tap btncontinue", "check txtPCVCConfirmMsg", "tap btn_ACapture_Layout", "tap imgCameraPreview");
+            Capture(run, Face);
+            s = run.Do("button YES", "wait 0.5");
+            Assert.Contains("fragment ExitPCVC", s);
+            Assert.Contains("\"Successfully completed\"", s);
+            var state = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(run.ServerData, "state.json")));
+            Assert.Equal("completed", (string)state["status"]["EAS1000001"]);
+            var upload = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(run.ServerData, "uploads", "0001_EAS1000001.json")));
+            Assert.Equal("EAS1000001", (string)upload["comboPlan"]["comboid"]);
+            foreach (var field in new[] { "propimge1", "propimge2", "propimge3", "agenimge" })
+                Assert.False(string.IsNullOrEmpty((string)upload["uploadResultInfo"][field]), field);
+            Assert.Equal("1", (string)upload["uploadResultInfo"]["dispstat"]);
+            Assert.Contains("fragment Fr_PolicySearch in fl_maincontent", run.Do("button Exit"));
+        }
+
+        [Fact]
         public void WithoutNetworkTheCompletionIsKeptForSync()
         {
             using var run = new AppRun();
