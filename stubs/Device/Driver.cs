@@ -221,7 +221,11 @@ namespace Device
             switch (setting)
             {
                 case "network": DeviceState.NetworkOn = On(); break;
-                case "gps": DeviceState.GpsOn = On(); break;
+                case "gps":
+                    DeviceState.GpsOn = On();
+                    // Switching location from the quick-settings shade pauses and resumes the activity on top.
+                    OnUi(() => { var top = Phone.Top; if (top != null && top.Resumed) { top.Pause(); top.Resume(); } });
+                    break;
                 case "rooted": DeviceState.Rooted = On(); break;
                 case "camera": DeviceState.FrontCamera = On(); break;
                 case "clock": DeviceState.ClockAheadMs += (long)(double.Parse(value.TrimStart('+'), CultureInfo.InvariantCulture) * 1000); break;

@@ -197,7 +197,7 @@ namespace PCVC.Tests
             Shows(run.Do("button Close", "set headset 0", "tap replayBtn"), "M_PolicyDetailOne");
             Until(run, "fragment M_PDTwo_HealthSinglePremiumPSP");
             Until(run, "dbtnagree Button \"Agree\"\n");
-            Shows(run.Do("set gps 0", "tap dbtnagree"), "M_PDTwo_HealthSinglePremiumPSP");
+            Shows(run.Do("set gps 0", "tap dbtnagree"), "M_PDTwo_HealthSinglePremiumPSP", "Please enable GPS / Location services on your device");
             Shows(run.Do("set gps 1", "tap dbtnagree"), "Disclaimer");
             Assert.Equal(1, UsageLogs(run, ((int)Bralerio.AppServices.Info.PCVCLogEnum.Agree).ToString()));
         }
