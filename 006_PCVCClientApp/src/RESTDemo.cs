@@ -1365,7 +1365,7 @@ namespace PCVCClientApp
                 iuseruiservice.UpdateLanguageMaster(objlangdate);
                 // Stored with the "&lastdate=" prefix included.
                 CommonVariables.downloadDate = "&lastdate=" + DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
-                flagcheck = true;
+                flagcheck = !flagComplete;
                 if (flagComplete)
                 {
                     var trans = FragmentManager.BeginTransaction();
@@ -1405,6 +1405,7 @@ namespace PCVCClientApp
             // when the download finished.
             if (flagcheck)
             {
+                flagcheck = false;
                 var trans = FragmentManager.BeginTransaction();
                 Activity.RunOnUiThread(() =>
                 {
