@@ -340,6 +340,9 @@ namespace PCVCClientApp
             return false;
         }
 
+        /// <summary>The login screen's spelling of IsFrontcamera.</summary>
+        public static bool Isfrontcamera() => IsFrontcamera();
+
         /// <summary>Android 13 or later, where media permissions replace the storage ones.</summary>
         public static bool IsHigherVersion()
         {

@@ -260,7 +260,7 @@ namespace PCVCClientApp
                     msg = "Please enter the correct username and password";
                     return;
                 }
-                if (!CommonFunctions.IsFrontcamera())
+                if (!CommonFunctions.Isfrontcamera())
                 {
                     msg = "Front camera not detected on your device; please use a device with a working front camera";
                     return;

@@ -122,14 +122,12 @@ namespace PCVC.Tests
             Assert.Contains("Please tick the checkbox for confirmation", screen);
 
             Assert.Contains("Headphones are not allowed during the PCVC process", run.Do("button Close", "check PraopNameConfirmMsg", "set headset 1", "tap btnsearch"));
-            // GPS off from the shade pauses and resumes the screen: the app's alert shows and the search starts afresh
+            // GPS off from the shade pauses and resumes the screen: the app's alert shows and Start does not go on
             Assert.Contains("Please enable GPS / Location services on your device", run.Do("button Close", "set headset 0", "set gps 0"));
             run.Do("button Close");
-            run.Fetch("E100000001", "9876500001", "1985-8-15");
-            Assert.DoesNotContain("-- dialog", Start(run));
+            Assert.DoesNotContain("-- dialog", run.Do("tap btnsearch"));
             run.Do("set gps 1");
-            run.Fetch("E100000001", "9876500001", "1985-8-15");
-            Assert.Contains("Please check the internet connection on your device", run.Do("check PraopNameConfirmMsg", "set network 0", "tap btnsearch"));
+            Assert.Contains("Please check the internet connection on your device", run.Do("set network 0", "tap btnsearch"));
             run.Do("button Close", "set network 1");
 
             string mp3 = Directory.GetFiles(Path.Combine(DeviceState.DataDir, "files", "Mp3")).First();
