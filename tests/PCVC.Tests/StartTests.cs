@@ -92,7 +92,8 @@ namespace PCVC.Tests
                 {
                     var screen = run.ToLogin();
                     Assert.Matches("wv_main WebView page=\\d+ chars js=home", screen);
-                    Assert.Contains("== FragmentManager", run.Do("js home.getdata agent1|pass1|SSO"));
+                    run.Do("js home.getdata agent1|pass1|SSO");
+                    Assert.Contains("== FragmentManager", run.Until("== FragmentManager"));
                 }
                 CommonVariables.SSO_STR = null;
 
