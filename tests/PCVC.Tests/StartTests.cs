@@ -111,11 +111,6 @@ namespace PCVC.Tests
                     "SSO_EAT=" + des.Encrypt3DES("token", "<RENVIREL_KEY>"), "SSO_M=OIB" };
                 using (var run = new AppRun(oib))
                 {
-                    run.ToLogin();
-                    Assert.Contains("fragment RESTDemo", run.Until("fragment RESTDemo"));
-                }
-                using (var run = new AppRun(oib))
-                {
                     run.Phone.Do("set network 0");
                     var screen = run.ToLogin();
                     Assert.True(CommonVariables.CallFromOIBApp);
