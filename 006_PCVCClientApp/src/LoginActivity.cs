@@ -772,7 +772,7 @@ namespace PCVCClientApp
                         txtPassword.Text = password;
                     });
                     LoginActivity login = new LoginActivity();
-                    login.btnLogin_Click(_context);
+                    act.RunOnUiThread(() => login.btnLogin_Click(_context));
                 }
 
             }
