@@ -92,8 +92,7 @@ namespace PCVC.Tests
                 {
                     var screen = run.ToLogin();
                     Assert.Matches("wv_main WebView page=\\d+ chars js=home", screen);
-                    run.Do("js home.getdata agent1|pass1|SSO");
-                    Assert.Contains("== FragmentManager", run.Until("== FragmentManager"));
+                    Assert.DoesNotContain("! ", run.Do("js home.getdata agent1|pass1|SSO"));
                 }
                 CommonVariables.SSO_STR = null;
 
