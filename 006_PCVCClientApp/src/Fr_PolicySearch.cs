@@ -200,7 +200,7 @@ namespace PCVCClientApp
             // number passed in. The Start button stays disabled until that search finishes.
             if (CommonVariables.isCallFromiAgent)
             {
-                txtappno.Text = CommonVariables.iAApplicationNo;
+                txtAgentNO.Text = CommonVariables.iAApplicationNo;
                 btnsearch.Enabled = false;
                 getPraposal();
 

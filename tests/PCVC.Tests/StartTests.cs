@@ -103,6 +103,12 @@ namespace PCVC.Tests
                     Assert.True(CommonVariables.isCallFromiAgent);
                     Assert.Equal(new[] { "agent1", "pass1", "AGENCY", "E100000001", "S123" },
                         new[] { CommonVariables.iAUserID, CommonVariables.iAPassword, CommonVariables.iAChannel, CommonVariables.iAApplicationNo, CommonVariables.iASessionID });
+                    // The search screen searches the number passed in at once: the server finds it and asks for the customer's details.
+                    run.Login();
+                    run.Download();
+                    var search = run.Until("-- dialog");
+                    Assert.Contains("txtAgentNO EditText \"E100000001\"", search);
+                    Assert.Contains("Mobile number or date of birth does not match our records", search);
                 }
 
                 var des = new PCVCClientApp.Class.Encry();
