@@ -96,7 +96,7 @@ namespace PCVC.Tests
         {
             run.Do("set camera-picture " + picture, "tap surface_camera");
             Countdown("CameraPreview", 60);
-            var s = run.Do("wait 1.5");
+            var s = run.Until("btn_Continue_Camera Button \"YES\"\n");
             Assert.Contains("btn_Continue_Camera Button \"YES\"\n", s);
             return run.Do("set clock +" + seconds, "tap btn_Continue_Camera", "wait 0.5");
         }
@@ -106,7 +106,9 @@ namespace PCVC.Tests
             ToVideo(run);
             Record(run, Face, 31);
             run.Do("button Next");
-            return run.Do("wait 0.5", "tap btncontinue");
+            // Fa_AgentCapture's timeout starts from the thank-you countdown, which is set at its first tick.
+            run.Until("coundownLbl TextView \"29");
+            return run.Do("tap btncontinue");
         }
 
         [Fact]
