@@ -65,13 +65,42 @@ namespace PCVC.Tests
         /// <summary>From a logged-in download screen: downloads the language shown and lands on the search screen.</summary>
         public string Download() => Do("tap downloadfileButton", "wait 1");
 
+        /// <summary>From the start: logs in and downloads, to the search screen.</summary>
+        public string ToSearch(string user = "agent1", string password = "pass1")
+        {
+            ToLogin();
+            Login(user, password);
+            return Download();
+        }
+
         /// <summary>On the search screen: fetches a proposal by number, mobile and date of birth (Y-M-D).</summary>
         public string Fetch(string appNo, string mobile, string dob) =>
             Do("type txtAgentNO " + appNo, "type txtMobileNo " + mobile, "tap calicon", "date " + dob, "tap btnProceed");
 
+        /// <summary>On the search screen: fetches a proposal, starts it once its name shows and waits until the server has sent the OTP (the fetch and the OTP run on worker threads).</summary>
+        public string StartVerification(string appNo, string mobile, string dob)
+        {
+            Fetch(appNo, mobile, dob);
+            Until("PraopNameConfirmMsg CheckBox [ ] \"\"\n");
+            Do("check PraopNameConfirmMsg", "tap btnsearch");
+            string state = Path.Combine(ServerData, "state.json");
+            for (int i = 0; i < 300 && !(File.Exists(state) && File.ReadAllText(state).Contains(mobile)); i++) Do("wait 0.1");
+            return Phone.Screen();
+        }
+
+        /// <summary>StartVerification, then the OTP the server sent: the first narrated screen.</summary>
+        public string Verify(string appNo, string mobile, string dob)
+        {
+            StartVerification(appNo, mobile, dob);
+            return Do("type txtotp " + Otp(mobile), "tap btnOTPCancel");
+        }
+
+        /// <summary>A JSON file that the server stub keeps in its data folder: ServerFile("state.json"), ServerFile("uploads", NAME).</summary>
+        public Newtonsoft.Json.Linq.JObject ServerFile(params string[] path) =>
+            Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(ServerData, Path.Combine(path))));
+
         /// <summary>The OTP the server stub last sent to a mobile number (it prints the SMS and keeps it).</summary>
-        public string Otp(string mobile) =>
-            (string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(ServerData, "state.json")))["otps"][mobile]["otp"];
+        public string Otp(string mobile) => (string)ServerFile("state.json")["otps"][mobile]["otp"];
 
         // Each run is a new start of the app on a phone as it came: the static state that an earlier run in
         // this test process left in the app and in the device settings is put back to what it was at first.

@@ -58,14 +58,8 @@ namespace PCVC.Tests
         /// <summary>Logs in, fetches and starts a proposal and enters its OTP.</summary>
         static void Start(AppRun run, string appNo = "E100000001", string mobile = "9876500001", string dob = "1985-8-15", string user = "agent1", string password = "pass1")
         {
-            run.ToLogin();
-            run.Login(user, password);
-            run.Download();
-            run.Fetch(appNo, mobile, dob);
-            run.Do("check PraopNameConfirmMsg", "tap btnsearch");
-            string state = Path.Combine(run.ServerData, "state.json");
-            for (int i = 0; i < 50 && !(File.Exists(state) && File.ReadAllText(state).Contains(mobile)); i++) run.Do("wait 0.1");
-            run.Do("type txtotp " + run.Otp(mobile), "tap btnOTPCancel");
+            run.ToSearch(user, password);
+            run.Verify(appNo, mobile, dob);
         }
 
         static string Capture(AppRun run, string picture) => run.Do("set camera-picture " + picture, "tap btnCapture");
@@ -197,9 +191,8 @@ namespace PCVC.Tests
             s = run.Do("button YES", "wait 0.5");
             Assert.Contains("fragment ExitPCVC", s);
             Assert.Contains("\"Successfully completed\"", s);
-            var state = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(run.ServerData, "state.json")));
-            Assert.Equal("completed", (string)state["status"]["E100000001"]);
-            var upload = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(run.ServerData, "uploads", "0001_E100000001.json")));
+            Assert.Equal("completed", (string)run.ServerFile("state.json")["status"]["E100000001"]);
+            var upload = run.ServerFile("uploads", "0001_E100000001.json");
             Assert.Equal("1", (string)upload["dispstat"]);
             foreach (var field in new[] { "propimge1", "propimge2", "agenimge", "agenimgdttmdev", "agenimggeocord", "propimg1geotagaddr" })
                 Assert.False(string.IsNullOrEmpty((string)upload[field]), field);
@@ -225,9 +218,8 @@ namespace PCVC.Tests
             s = run.Do("button YES", "wait 0.5");
             Assert.Contains("fragment ExitPCVC", s);
             Assert.Contains("\"Successfully completed\"", s);
-            var state = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(run.ServerData, "state.json")));
-            Assert.Equal("completed", (string)state["status"]["EAS1000001"]);
-            var upload = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(run.ServerData, "uploads", "0001_EAS1000001.json")));
+            Assert.Equal("completed", (string)run.ServerFile("state.json")["status"]["EAS1000001"]);
+            var upload = run.ServerFile("uploads", "0001_EAS1000001.json");
             Assert.Equal("EAS1000001", (string)upload["comboPlan"]["comboid"]);
             foreach (var field in new[] { "propimge1", "propimge2", "propimge3", "agenimge" })
                 Assert.False(string.IsNullOrEmpty((string)upload["uploadResultInfo"][field]), field);
@@ -275,7 +267,7 @@ namespace PCVC.Tests
                 Countdown("Fa_AgentCapture", 1);
                 var s = run.Do("wait 2");
                 Assert.Contains("fragment TM_DisagreeScr in content_frame", s);
-                var upload = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(run.ServerData, "uploads", "0001_E100000001.json")));
+                var upload = run.ServerFile("uploads", "0001_E100000001.json");
                 Assert.Equal("0", (string)upload["dispstat"]);
                 Assert.Equal("Agent Capture Screen", (string)upload["disposition"]);
             }

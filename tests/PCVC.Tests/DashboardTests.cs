@@ -17,7 +17,7 @@ namespace PCVC.Tests
         static AppRun Dashboard()
         {
             var run = new AppRun();
-            run.ToLogin(); run.Login(); run.Download();
+            run.ToSearch();
             run.Do("tap showpopup", "menu Dashboard", "button Ok");
             return run;
         }
@@ -50,7 +50,7 @@ namespace PCVC.Tests
             Assert.Contains("fragment DispositionListAct in fl_maincontent", screen);
             Assert.Matches(@"\[\d\] EAS1000001 \| Incomplete \| \d{4}-\d\d-\d\d", screen);
             Assert.Matches(@"\[\d\] E100000001 \| Incomplete \| \d{4}-\d\d-\d\d", screen);
-            var status = JObject.Parse(File.ReadAllText(Path.Combine(run.ServerData, "state.json")))["status"];
+            var status = run.ServerFile("state.json")["status"];
             Assert.Equal("downloaded", (string)status["E100000001"]);
             Assert.Equal("downloaded", (string)status["EAS1000001"]);
             screen = run.Do("tap imgHome");

@@ -25,16 +25,6 @@ namespace PCVC.Tests
         }
 
         /// <summary>From the search screen: fetches, starts and passes the OTP dialog.</summary>
-        static string Verify(AppRun run, string no, string mobile, string dob)
-        {
-            // The fetch and the OTP run on worker threads.
-            string screen = run.Fetch(no, mobile, dob);
-            for (int i = 0; i < 60 && !screen.Contains("PraopNameConfirmMsg CheckBox [ ] \"\"\n"); i++) screen = run.Do("wait 0.5");
-            run.Do("check PraopNameConfirmMsg", "tap btnsearch");
-            for (int i = 0; i < 60 && !File.Exists(Path.Combine(run.ServerData, "state.json")); i++) run.Do("wait 0.5");
-            return run.Do("type txtotp " + run.Otp(mobile), "tap btnOTPCancel");
-        }
-
         /// <summary>Waits for the narration to end and taps the enabled Disagree button of the screen.</summary>
         static string Disagree(AppRun run)
         {
@@ -50,7 +40,7 @@ namespace PCVC.Tests
             JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(run.ServerData, "uploads")).Single()));
 
         static string Status(AppRun run, string no) =>
-            (string)JObject.Parse(File.ReadAllText(Path.Combine(run.ServerData, "state.json")))["status"]?[no];
+            (string)run.ServerFile("state.json")["status"]?[no];
 
         static void AssertRecord(JObject record, string disposition, string reason, string category, string description, string scale, string comment)
         {
@@ -62,10 +52,8 @@ namespace PCVC.Tests
         public void DisagreeOnTheCommunicationScreenUploadsADisputedRecord()
         {
             using var run = new AppRun();
-            run.ToLogin();
-            run.Login();
-            run.Download();
-            Verify(run, "E100000001", "9876500001", "1985-8-15");
+            run.ToSearch();
+            run.Verify("E100000001", "9876500001", "1985-8-15");
             var screen = Disagree(run);
             Assert.Contains("fragment TM_DisagreeScr", screen);
             Assert.Contains("items: --Select-- | Agent related | Customer related | Policy related", screen);
@@ -92,10 +80,8 @@ namespace PCVC.Tests
                 for (int x = 0; x < 32; x++) picture[x, x] = new Rgb24(200, (byte)(x * 8), 10);
                 picture.SaveAsPng(face);
             }
-            run.ToLogin();
-            run.Login("agent002651", "pass2651");
-            run.Download();
-            Verify(run, "E100000002", "9876500002", "1990-3-2");
+            run.ToSearch("agent002651", "pass2651");
+            run.Verify("E100000002", "9876500002", "1990-3-2");
             for (int i = 0; i < 30 && !run.Do("wait 1").Contains("btn_agree Button \"Agree\"\n"); i++) { }
             run.Do("check checkBoxdisclaration", "tap btn_agree", "set camera-picture " + face, "tap btnCapture", "button YES");
             Assert.Matches("fragment (M|T)_P\\w+ in \\w+\n(.*\n)*fragment TM_DisagreeScr", Disagree(run));
@@ -121,13 +107,11 @@ namespace PCVC.Tests
         public void OfflineTheRecordIsKeptCompleteAndNotSynced()
         {
             using var run = new AppRun();
-            run.ToLogin();
-            run.Login();
-            run.Download();
+            run.ToSearch();
             run.Do("tap showpopup", "menu Dashboard", "button Ok", "type txt_search E100000001", "tap btnDownload", "wait 1");
             run.Do("set network 0", "tap showpopup", "menu Logout", "button Yes", "wait 1");
             run.Login();
-            Verify(run, "E100000001", "9876500001", "1985-8-15");
+            run.Verify("E100000001", "9876500001", "1985-8-15");
             Disagree(run);
             run.Do("pick ddldispos Policy related", "pick ddlcat Query", "pick ddldesc Customer wants to know the benefits");
             Assert.Contains("fragment Fr_PolicySearch in fl_maincontent", run.Do("tap btnupload", "wait 1"));

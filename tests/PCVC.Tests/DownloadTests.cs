@@ -78,9 +78,7 @@ namespace PCVC.Tests
         public void SwitchesTheLanguageOrOffersItsDownload()
         {
             using var run = new AppRun();
-            run.ToLogin();
-            run.Login();
-            run.Download();
+            run.ToSearch();
             Relogin(run);
             var screen = run.Do("pick spinner1 Hindi");
             Assert.Contains("\"Content Not Downloaded For Selected Language. Do you want to download\"", screen);

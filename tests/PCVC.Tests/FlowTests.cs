@@ -35,19 +35,17 @@ namespace PCVC.Tests
         static AppRun Started(string no, string mobile, string dob, string user = "agent1", string password = "pass1")
         {
             var run = new AppRun();
-            run.ToLogin();
-            run.Login(user, password);
-            run.Download();
-            run.Fetch(no, mobile, dob);
-            run.Do("check PraopNameConfirmMsg", "tap btnsearch");
+            run.ToSearch(user, password);
+            run.StartVerification(no, mobile, dob);
             return run;
         }
 
         /// <summary>Through the OTP dialog with the OTP the server sent: the first narrated screen.</summary>
         static AppRun Verified(out string screen, string no, string mobile, string dob, string user = "agent1", string password = "pass1")
         {
-            var run = Started(no, mobile, dob, user, password);
-            screen = run.Do("type txtotp " + run.Otp(mobile), "tap btnOTPCancel");
+            var run = new AppRun();
+            run.ToSearch(user, password);
+            screen = run.Verify(no, mobile, dob);
             return run;
         }
 

@@ -19,7 +19,7 @@ namespace PCVC.Tests
             Assert.Equal("", ((string)null).CheckForNull());
             Assert.Equal("Agree", "Agree".CheckForNull());
             using var run = new AppRun();
-            run.ToLogin(); run.Login(); run.Download();
+            run.ToSearch();
             var top = (Activity)typeof(Phone).GetProperty("Top", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             (string, string) Missing() => Phone.Invoke(() =>
                 (new CommonFunctions().FillCaption(1, top), new CommonFunctions().FillAudioMaster(top, new AudioMasterInputInfo { langId = 1 })));

@@ -12,9 +12,7 @@ namespace PCVC.Tests
         static AppRun Searching(string user = "agent1", string password = "pass1")
         {
             var run = new AppRun();
-            run.ToLogin();
-            run.Login(user, password);
-            run.Download();
+            run.ToSearch(user, password);
             return run;
         }
 

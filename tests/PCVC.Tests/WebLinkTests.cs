@@ -8,9 +8,7 @@ namespace PCVC.Tests
         public void WebLinkSendsGetsAndCopiesLinks()
         {
             using var run = new AppRun();
-            run.ToLogin();
-            run.Login();
-            run.Download();
+            run.ToSearch();
             Assert.Contains("fragment WebLink", run.Do("tap showpopup", "menu Web Link", "button Ok"));
             Assert.Contains("\"Please enter application no.\"", run.Do("tap btnGetLink"));
             run.Do("button Close", "type txtagentcode E100000003");
