@@ -23,8 +23,6 @@ namespace PCVC.Tests
         public void Dispose()
         {
             Android.Media.MediaPlayer.ClipDuration = clip;
-            DeviceState.NetworkOn = true;
-            DeviceState.CameraPicture = null;
         }
 
         /// <summary>A 100x100 white picture with dark squares (x, y, size): each square the detector sees as a face.</summary>

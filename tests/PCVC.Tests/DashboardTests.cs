@@ -7,11 +7,8 @@ using Xunit;
 namespace PCVC.Tests
 {
     /// <summary>The dashboard: offline download, list and resume, upload of pending results, re-sync.</summary>
-    public class DashboardTests : System.IDisposable
+    public class DashboardTests
     {
-        /// <summary>The device settings outlive a run: the network goes back on for the next test.</summary>
-        public void Dispose() => Android.DeviceState.NetworkOn = true;
-
         const string List = "incomplete_PCVC_listView_1";
 
         static AppRun Dashboard()

@@ -20,8 +20,6 @@ namespace PCVC.Tests
         public void Dispose()
         {
             Android.Media.MediaPlayer.ClipDuration = clip;
-            Android.DeviceState.NetworkOn = true;
-            Android.DeviceState.CameraPicture = null;
         }
 
         /// <summary>From the search screen: fetches, starts and passes the OTP dialog.</summary>

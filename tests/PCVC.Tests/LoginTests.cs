@@ -8,14 +8,8 @@ using Xunit;
 
 namespace PCVC.Tests
 {
-    public class LoginTests : IDisposable
+    public class LoginTests
     {
-        // The device settings are shared by all runs: put back what a test changed.
-        public void Dispose()
-        {
-            DeviceState.NetworkOn = DeviceState.GpsOn = DeviceState.FrontCamera = true;
-        }
-
         [Fact]
         public void OnlineLoginOpensTheDownloadScreenFirst()
         {

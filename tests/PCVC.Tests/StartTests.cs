@@ -31,34 +31,26 @@ namespace PCVC.Tests
         public void LaunchChecksStopOnRootSdkAndDenial()
         {
             using var run = new AppRun();
-            try
-            {
-                Assert.Contains("(the app is not started)", run.Do("set rooted 1"));
-                var screen = run.Start();
-                Assert.Contains("\"This device is rooted. You can't use this app.\"", screen);
-                Assert.Contains("(the app has no activity open)", run.Do("button Ok"));
+            Assert.Contains("(the app is not started)", run.Do("set rooted 1"));
+            var screen = run.Start();
+            Assert.Contains("\"This device is rooted. You can't use this app.\"", screen);
+            Assert.Contains("(the app has no activity open)", run.Do("button Ok"));
 
-                run.Do("set rooted 0", "set sdk 20");
-                Assert.Contains("Minimum android os version 5.0", run.Start());
-                Assert.Contains("(the app has no activity open)", run.Do("button Ok"));
+            run.Do("set rooted 0", "set sdk 20");
+            Assert.Contains("Minimum android os version 5.0", run.Start());
+            Assert.Contains("(the app has no activity open)", run.Do("button Ok"));
 
-                run.Do("set sdk 33");
-                run.Start();
-                run.Do("grant", "grant", "grant");
-                Assert.Contains("READ_MEDIA_IMAGES, android.permission.READ_MEDIA_AUDIO", run.Do("screen"));
+            run.Do("set sdk 33");
+            run.Start();
+            run.Do("grant", "grant", "grant");
+            Assert.Contains("READ_MEDIA_IMAGES, android.permission.READ_MEDIA_AUDIO", run.Do("screen"));
 
-                run.Do("set sdk 30");
-                run.Start();
-                screen = run.Do("grant", "deny");
-                Assert.Contains("toast: \"Record Audio Permission Denied\"", screen);
-                Assert.Contains("== SSOAuthenticateActivity", screen);
-                Assert.DoesNotContain("permission prompt", run.Do("wait 1.5"));
-            }
-            finally
-            {
-                DeviceState.Rooted = false;
-                DeviceState.SdkInt = 30;
-            }
+            run.Do("set sdk 30");
+            run.Start();
+            screen = run.Do("grant", "deny");
+            Assert.Contains("toast: \"Record Audio Permission Denied\"", screen);
+            Assert.Contains("== SSOAuthenticateActivity", screen);
+            Assert.DoesNotContain("permission prompt", run.Do("wait 1.5"));
         }
 
         [Fact]
@@ -86,49 +78,39 @@ namespace PCVC.Tests
         [Fact]
         public void LaunchParametersReachTheLoginScreen()
         {
-            try
+            using (var run = new AppRun("SSO_STR=U2FsdGVkX1+sso"))
             {
-                using (var run = new AppRun("SSO_STR=U2FsdGVkX1+sso"))
-                {
-                    var screen = run.ToLogin();
-                    Assert.Matches("wv_main WebView page=\\d+ chars js=home", screen);
-                    Assert.DoesNotContain("! ", run.Do("js home.getdata agent1|pass1|SSO"));
-                }
-                CommonVariables.SSO_STR = null;
-
-                string[] values = { "agent1", "pass1", "AGENCY", "E100000001", " S123 " };
-                using (var run = new AppRun(values.Select((v, i) => "param" + (i + 1) + "=" + IAgentEncrypt(v)).ToArray()))
-                {
-                    Assert.Contains("== LoginActivity", run.ToLogin());
-                    Assert.True(CommonVariables.isCallFromiAgent);
-                    Assert.Equal(new[] { "agent1", "pass1", "AGENCY", "E100000001", "S123" },
-                        new[] { CommonVariables.iAUserID, CommonVariables.iAPassword, CommonVariables.iAChannel, CommonVariables.iAApplicationNo, CommonVariables.iASessionID });
-                    // The search screen searches the number passed in at once: the server finds it and asks for the customer's details.
-                    run.Login();
-                    run.Download();
-                    var search = run.Until("-- dialog");
-                    Assert.Contains("txtAgentNO EditText \"E100000001\"", search);
-                    Assert.Contains("Mobile number or date of birth does not match our records", search);
-                }
-
-                var des = new PCVCClientApp.Class.Encry();
-                var oib = new[] { "SSO_EUN=" + des.Encrypt3DES("agent1", "<RENVIREL_KEY>"), "SSO_EP=" + des.Encrypt3DES("pass1", "<RENVIREL_KEY>"),
-                    "SSO_EAT=" + des.Encrypt3DES("token", "<RENVIREL_KEY>"), "SSO_M=OIB" };
-                using (var run = new AppRun(oib))
-                {
-                    run.Phone.Do("set network 0");
-                    var screen = run.ToLogin();
-                    Assert.True(CommonVariables.CallFromOIBApp);
-                    Assert.Contains("== LoginActivity", screen);
-                    Assert.DoesNotContain("txt_app ", screen);
-                    Assert.Contains("started: Intent { act=android.intent.action.VIEW dat=https://play.google.com/store/apps/details?id=<PARENT_APP_PACKAGE>", screen);
-                }
+                var screen = run.ToLogin();
+                Assert.Matches("wv_main WebView page=\\d+ chars js=home", screen);
+                Assert.DoesNotContain("! ", run.Do("js home.getdata agent1|pass1|SSO"));
             }
-            finally
+
+            string[] values = { "agent1", "pass1", "AGENCY", "E100000001", " S123 " };
+            using (var run = new AppRun(values.Select((v, i) => "param" + (i + 1) + "=" + IAgentEncrypt(v)).ToArray()))
             {
-                CommonVariables.SSO_STR = null;
-                CommonVariables.isCallFromiAgent = CommonVariables.CallFromOIBApp = false;
-                DeviceState.NetworkOn = true;
+                Assert.Contains("== LoginActivity", run.ToLogin());
+                Assert.True(CommonVariables.isCallFromiAgent);
+                Assert.Equal(new[] { "agent1", "pass1", "AGENCY", "E100000001", "S123" },
+                    new[] { CommonVariables.iAUserID, CommonVariables.iAPassword, CommonVariables.iAChannel, CommonVariables.iAApplicationNo, CommonVariables.iASessionID });
+                // The search screen searches the number passed in at once: the server finds it and asks for the customer's details.
+                run.Login();
+                run.Download();
+                var search = run.Until("-- dialog");
+                Assert.Contains("txtAgentNO EditText \"E100000001\"", search);
+                Assert.Contains("Mobile number or date of birth does not match our records", search);
+            }
+
+            var des = new PCVCClientApp.Class.Encry();
+            var oib = new[] { "SSO_EUN=" + des.Encrypt3DES("agent1", "<RENVIREL_KEY>"), "SSO_EP=" + des.Encrypt3DES("pass1", "<RENVIREL_KEY>"),
+                "SSO_EAT=" + des.Encrypt3DES("token", "<RENVIREL_KEY>"), "SSO_M=OIB" };
+            using (var run = new AppRun(oib))
+            {
+                run.Phone.Do("set network 0");
+                var screen = run.ToLogin();
+                Assert.True(CommonVariables.CallFromOIBApp);
+                Assert.Contains("== LoginActivity", screen);
+                Assert.DoesNotContain("txt_app ", screen);
+                Assert.Contains("started: Intent { act=android.intent.action.VIEW dat=https://play.google.com/store/apps/details?id=<PARENT_APP_PACKAGE>", screen);
             }
         }
 
