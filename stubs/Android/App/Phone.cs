@@ -58,6 +58,14 @@ namespace Android.App
                 if (thread != null) return;
                 thread = new Thread(Loop) { IsBackground = true, Name = "main" };
                 thread.Start();
+                // An exception that escapes one of the app's other threads (its workers, timers and async
+                // void handlers) is recorded and shown as one on the UI thread is; the process that holds
+                // the phone (the Device program or a test run) goes on.
+                System.Runtime.ExceptionServices.ExceptionHandling.SetUnhandledExceptionHandler(e =>
+                {
+                    lock (Crashes) Crashes.Add(e);
+                    return true;
+                });
             }
         }
 
