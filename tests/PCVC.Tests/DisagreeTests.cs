@@ -22,7 +22,6 @@ namespace PCVC.Tests
             Android.Media.MediaPlayer.ClipDuration = clip;
         }
 
-        /// <summary>From the search screen: fetches, starts and passes the OTP dialog.</summary>
         /// <summary>Waits for the narration to end and taps the enabled Disagree button of the screen.</summary>
         static string Disagree(AppRun run)
         {
