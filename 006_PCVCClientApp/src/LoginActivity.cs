@@ -178,7 +178,9 @@ namespace PCVCClientApp
             {
                 var webView = (WebView)FindViewById(Resource.Id.wv_main);
                 webView.Settings.JavaScriptEnabled = true;
+#if DEBUG
                 WebView.SetWebContentsDebuggingEnabled(true);
+#endif
                 webView.AddJavascriptInterface(new LandingPageJStoCS(this), "home");
                 webView.SetWebChromeClient(new WebChromeClient());
 
@@ -252,7 +254,7 @@ namespace PCVCClientApp
                 if (CommonVariables.headphones)
                 {
                     msg = "Headphones are not allowed during the PIVC process";
-                    btnLogin.Enabled = true;
+                    RunOnUiThread(() => btnLogin.Enabled = true);
                     return;
                 }
                 if (txtPassword.Text.ToUpper() == "" || txtUserName.Text.ToUpper() == "")
@@ -320,7 +322,7 @@ namespace PCVCClientApp
                         }
                         else
                         {
-                            btnLogin.Enabled = true;
+                            RunOnUiThread(() => btnLogin.Enabled = true);
 
                         }
                     }
@@ -606,8 +608,8 @@ namespace PCVCClientApp
                     if (version != string.Empty || version != "")
                     {
                         string apkversion = this.PackageManager.GetPackageInfo(this.PackageName, 0).VersionName;
-                        int serverVersion = System.Convert.ToInt32(version.Replace(".", "").Trim());
-                        int apkVersion = System.Convert.ToInt32(apkversion.Replace(".", "").Trim());
+                        System.Version serverVersion = new System.Version(version.Trim());
+                        System.Version apkVersion = new System.Version(apkversion.Trim());
                         if (serverVersion > apkVersion)
                         {
                             ActivityFlag = true;
@@ -771,7 +773,7 @@ namespace PCVCClientApp
                     {
                         txtPassword.Text = password;
                     });
-                    LoginActivity login = new LoginActivity();
+                    LoginActivity login = (LoginActivity)act;
                     act.RunOnUiThread(() => login.btnLogin_Click(_context));
                 }
 
