@@ -36,7 +36,7 @@ namespace PCVCClientApp
 				iuseruiservice = PCVCCLientAppBridgeFactory.GetUserManagementUIService(platformInfo);
 				if(CheckForDBmanagementTable()){
 					if( CommonVariables.DBVersion!=null && AppVersion!="" && 
-						Convert.ToInt32(AppVersion.Replace(".",""))  > Convert.ToDecimal(CommonVariables.DBVersion.Replace(".",""))){
+						new Version(AppVersion) > new Version(CommonVariables.DBVersion)){
 						if(Convert.ToDecimal(CommonVariables.DBVersion.Replace(".","")) == 110)						
 							UpdateDBFromVER11To12();						
 						else if(Convert.ToDecimal(CommonVariables.DBVersion.Replace(".","")) == 202)							

@@ -63,7 +63,8 @@ namespace PCVC.Tests
             {
                 Assert.Equal(19, conn.ExecuteScalar<int>("select count(*) from sqlite_master where type='table'"));
                 Assert.Equal("1.0.0", conn.ExecuteScalar<string>("select Version from DBManagement where ID = 1"));
-                conn.Execute("update DBManagement set Version = ?", "0.9");
+                // A stored version with a two-digit part: compared part by part it is older than 1.0.0.
+                conn.Execute("update DBManagement set Version = ?", "0.9.10");
                 conn.Execute("delete from DisagreeMaster where id = ?", 39);
             }
             Assert.Contains("== LoginActivity", run.ToLogin());
@@ -82,7 +83,10 @@ namespace PCVC.Tests
             {
                 var screen = run.ToLogin();
                 Assert.Matches("wv_main WebView page=\\d+ chars js=home", screen);
+                // The page's login runs on this login screen: with headphones plugged in it says so.
+                run.Do("set headset 1");
                 Assert.DoesNotContain("! ", run.Do("js home.getdata agent1|pass1|SSO"));
+                Assert.Contains("\"Headphones are not allowed during the PIVC process\"", run.Until("-- dialog"));
             }
 
             string[] values = { "agent1", "pass1", "AGENCY", "E100000001", " S123 " };
