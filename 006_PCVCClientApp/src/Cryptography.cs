@@ -42,8 +42,7 @@ namespace PCVCClientApp
 		}
 
 		/// <summary>
-		/// Any failure is swallowed and the stream is returned as it stands, possibly partly
-		/// written; the returned stream is positioned at its end.
+		/// Any failure gives null; the returned stream is positioned at its end.
 		/// </summary>
 		public static System.IO.MemoryStream EncryptStreamAES(System.IO.MemoryStream inputStream, string password, byte[] salt)
 		{
@@ -65,7 +64,7 @@ namespace PCVCClientApp
 				
 			}
 			catch (Exception ex)
-			{  }
+			{ encryptedStream = null; }
 
 			return encryptedStream;
 		}
@@ -89,7 +88,7 @@ namespace PCVCClientApp
 
 			}
 			catch (Exception ex)
-			{ }
+			{ decryptedStream = null; }
 
 			return decryptedStream;
 		}

@@ -46,6 +46,8 @@ namespace PCVC.Tests
             var stream = Cryptography.EncryptStreamAES(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes("photo bytes")), "secret", salt);
             var back = Cryptography.DecryptStreamAES(stream, "secret", salt);
             Assert.Equal("photo bytes", System.Text.Encoding.UTF8.GetString(back.ToArray()));
+            var fixedSalt = new byte[16];
+            Assert.Null(Cryptography.DecryptStreamAES(Cryptography.EncryptStreamAES(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes("photo bytes")), "secret", fixedSalt), "wrong", fixedSalt));
         }
     }
 }
