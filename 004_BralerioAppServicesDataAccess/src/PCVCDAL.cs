@@ -2021,8 +2021,7 @@ namespace Bralerio.AppServices.DataAccess
                     }
                     catch (Exception ex)
                     {
-                        // A failed write is swallowed here, and Issaved keeps its starting value
-                        // of true.
+                        Issaved = false;
                         ex.Message.ToString();
                     }
                 }
@@ -2045,6 +2044,7 @@ namespace Bralerio.AppServices.DataAccess
                     }
                     catch (Exception ex)
                     {
+                        Issaved = false;
                         ex.Message.ToString();
                     }
                 }
