@@ -111,7 +111,7 @@ namespace PCVCClientApp
                     Math.DivRem(amount, 100000, out modules);
                     return (ConvertAmountInWords(amount / 100000) + " lakh" + ConvertAmountInWords(modules));
                 }
-                if (amount >= 10000000 && amount <= 999999999)
+                if (amount >= 10000000)
                 {
                     Math.DivRem(amount, 10000000, out modules);
                     return (ConvertAmountInWords(amount / 10000000) + " crore" + ConvertAmountInWords(modules));

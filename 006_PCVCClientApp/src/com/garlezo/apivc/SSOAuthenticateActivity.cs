@@ -293,7 +293,7 @@ namespace com.garlezo.apivc
         }
         public void callevent(string version, string versionName)
         {
-            if (Convert.ToInt32(version.Replace(".", "").Trim()) > Convert.ToInt32(versionName.Replace(".", "").Trim()))
+            if (new Version(version.Trim()) > new Version(versionName.Trim()))
             {
                 AndroidX.AppCompat.App.AlertDialog.Builder alert = new AndroidX.AppCompat.App.AlertDialog.Builder(this);
                 alert.SetTitle("")
@@ -320,6 +320,7 @@ namespace com.garlezo.apivc
                 CommonVariables.SSO_STR = sso;
             }
 
+            AndroidEnvironment.UnhandledExceptionRaiser -= HandleAndroidException;
             AndroidEnvironment.UnhandledExceptionRaiser += HandleAndroidException;
 
             try
