@@ -87,9 +87,7 @@ namespace PCVCClientApp
                     Toast.MakeText(Application.Context, "OnCreateView - " + e1.Message, ToastLength.Long).Show();
                 }
             }
-            // The layout and audio are set up only on a fresh creation; when restoring from saved
-            // state, view keeps its earlier value (null on a new instance) and is returned as is.
-            if (savedInstanceState == null)
+            // The layout and audio are set up on every creation, saved state or not.
             {
                 view = inflater.Inflate(Resource.Layout.TM_Communication, container, false);
                
@@ -230,7 +228,7 @@ namespace PCVCClientApp
                     {
                         // Only the first clip is started here; the rest are chained from
                         // _player_Completion. An empty script list makes tracks[0] throw, which is
-                        // logged and leaves no player running and the buttons disabled.
+                        // logged and leaves no player running; the buttons unlock in the catch.
                         Android.Net.Uri filepath = Android.Net.Uri.FromFile(new File(Convert.ToString(CommonVariables.tracks[0])));
 
                         CommonVariables._player = new MediaPlayer();
@@ -264,6 +262,10 @@ namespace PCVCClientApp
                     {
                         Toast.MakeText(Application.Context, "OnCreateView - " + ex.Message, ToastLength.Long).Show();
                     }
+                    // No track could be played: the controls unlock as after the last one.
+                    btndisagree.Enabled = true;
+                    btnagreee.Enabled = true;
+                    CommonVariables.showmenu.Enabled = true;
                 }
 
                 CommonFunctions.propdetail(Activity);
@@ -381,6 +383,9 @@ namespace PCVCClientApp
                 {
                     Toast.MakeText(Application.Context, "btnReplay_Click - " + ex.Message, ToastLength.Long).Show();
                 }
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                CommonVariables.showmenu.Enabled = true;
             }
         }
 
@@ -423,16 +428,16 @@ namespace PCVCClientApp
                         {
                             break;
                         }
-                        CommonVariables._player.SetDataSource(Activity, filepath);
-                        if (CommonVariables.appVolumeStatus == false)
-                        {
-                            CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
-                        }
-                        // A clip that fails to prepare or start is logged and the chain stops
+                        // A clip that fails to load, prepare or start is logged and the chain stops
                         // there, because no further Completion event will come for it; the agree
-                        // and disagree buttons stay disabled until Replay.
+                        // and disagree buttons unlock as after the last clip.
                         try
                         {
+                            CommonVariables._player.SetDataSource(Activity, filepath);
+                            if (CommonVariables.appVolumeStatus == false)
+                            {
+                                CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
+                            }
                             CommonVariables._player.Prepare();
                             CommonVariables._player.Start();
                         }
@@ -447,6 +452,9 @@ namespace PCVCClientApp
                             {
                                 Toast.MakeText(Application.Context, "Player_Completion - " + ex.Message, ToastLength.Long).Show();
                             }
+                            btndisagree.Enabled = true;
+                            btnagreee.Enabled = true;
+                            CommonVariables.showmenu.Enabled = true;
                         }
                         break;
                     }
@@ -597,6 +605,7 @@ namespace PCVCClientApp
                 }
 
             }
+            if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }
             base.OnDestroy();
         }
     }
