@@ -185,8 +185,8 @@ namespace PCVCClientApp
                 // stay disabled.
                 if (CommonVariables.bitmapPicture == null)
                 {
-                    // If the track list is empty, tracks[0] throws and the catch swallows it. No
-                    // audio plays and the buttons stay disabled.
+                    // If the track list is empty or the file is missing, the catch below unlocks
+                    // the buttons as the last track would.
                     Android.Net.Uri contentUri = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
 
                     CommonVariables._player = new MediaPlayer();
@@ -208,7 +208,12 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 ex.Message.ToString();
-               
+                // No track could be played: the controls unlock as after the last one.
+                this.langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                CommonVariables.showmenu.Enabled  = true;
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                langChange.Enabled = true;
             }
             return view;
         }
@@ -303,7 +308,8 @@ namespace PCVCClientApp
                         CommonVariables._player.Release();
                         CommonVariables._player = null;
                     }
-
+            try
+            {
                     Android.Net.Uri contentUri = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
                     CommonVariables._player = new MediaPlayer();
                     CommonVariables._player.SetDataSource(this.Activity, contentUri);
@@ -324,9 +330,16 @@ namespace PCVCClientApp
                     btndisagree.Enabled = false;
                     btnagreee.Enabled = false;
                     langChange.Enabled = false;
-
-
-                
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+                this.langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                CommonVariables.showmenu.Enabled  = true;
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                langChange.Enabled = true;
+            }
         }
         #region Change Language
         public void ChangeCaption()
@@ -387,14 +400,26 @@ namespace PCVCClientApp
                         break;
                     else
                     {
-                        CommonVariables._player.SetDataSource(this.Activity, contentUri);
-                        if(!CommonVariables.appVolumeStatus)
-                        {//not on loud speaker
-                                CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
-                        }
-                        CommonVariables._player.Prepare();
+                        try
+                        {
+                            CommonVariables._player.SetDataSource(this.Activity, contentUri);
+                            if(!CommonVariables.appVolumeStatus)
+                            {//not on loud speaker
+                                    CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
+                            }
+                            CommonVariables._player.Prepare();
 
-                        CommonVariables._player.Start();
+                            CommonVariables._player.Start();
+                        }
+                        catch (Exception ex)
+                        {
+                            ex.Message.ToString();
+                            this.langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                            CommonVariables.showmenu.Enabled  = true;
+                            btndisagree.Enabled = true;
+                            btnagreee.Enabled = true;
+                            langChange.Enabled = true;
+                        }
                         break;
                     }
                 }
@@ -431,6 +456,7 @@ namespace PCVCClientApp
 
         public override void OnDestroy()
         {
+            if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }
             base.OnDestroy();
 
         }

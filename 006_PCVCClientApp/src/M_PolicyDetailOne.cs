@@ -159,7 +159,7 @@ namespace PCVCClientApp
                 }
 
                 // An empty sequence makes tracks[0] throw. The catch below then leaves the screen
-                // without audio and the buttons still disabled.
+                // without audio and unlocks the buttons as the last track would.
                 Android.Net.Uri track = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
                 CommonVariables._player = new MediaPlayer();
                 CommonVariables._player.SetDataSource(this.Activity, track);
@@ -179,6 +179,12 @@ namespace PCVCClientApp
             catch (Exception e)
             {
                 e.Message.ToString();
+                // No track could be played: the controls unlock as after the last one.
+                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+                CommonVariables.showmenu.Enabled = true;
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                langChange.Enabled = true;
             }
             return view;
         }
@@ -278,6 +284,11 @@ namespace PCVCClientApp
             catch (Exception he)
             {
                 he.Message.ToString();
+                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+                CommonVariables.showmenu.Enabled = true;
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                langChange.Enabled = true;
             }
         }
 
@@ -308,13 +319,25 @@ namespace PCVCClientApp
                     {
                         break;
                     }
-                    CommonVariables._player.SetDataSource(this.Activity, nexttrack);
-                    if (CommonVariables.appVolumeStatus == false)
+                    try
                     {
-                        CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
+                        CommonVariables._player.SetDataSource(this.Activity, nexttrack);
+                        if (CommonVariables.appVolumeStatus == false)
+                        {
+                            CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
+                        }
+                        CommonVariables._player.Prepare();
+                        CommonVariables._player.Start();
                     }
-                    CommonVariables._player.Prepare();
-                    CommonVariables._player.Start();
+                    catch (Exception ex)
+                    {
+                        ex.Message.ToString();
+                        langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+                        CommonVariables.showmenu.Enabled = true;
+                        btndisagree.Enabled = true;
+                        btnagreee.Enabled = true;
+                        langChange.Enabled = true;
+                    }
                     break;
                 }
                 else
@@ -355,6 +378,7 @@ namespace PCVCClientApp
         }
         public override void OnDestroy()
         {
+            if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }
             base.OnDestroy();
         }
 
