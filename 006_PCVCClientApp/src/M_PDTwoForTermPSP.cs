@@ -191,7 +191,12 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 ex.Message.ToString();
-                
+                // No track could be played: the controls unlock as after the last one.
+                CommonVariables.showmenu.Enabled  = true;
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                langChange.Enabled = true;
+                this.langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
             }
             return view;
         }
@@ -295,15 +300,25 @@ namespace PCVCClientApp
                         break;
                     else
                     {
-                        
-                        CommonVariables._player.SetDataSource(this.Activity, contentUri);
-                        if(!CommonVariables.appVolumeStatus)
-                        {//not on loud speaker
-                            CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
+                        try
+                        {
+                            CommonVariables._player.SetDataSource(this.Activity, contentUri);
+                            if(!CommonVariables.appVolumeStatus)
+                            {//not on loud speaker
+                                CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
+                            }
+                            CommonVariables._player.Prepare();
+                            CommonVariables._player.Start();
                         }
-                        CommonVariables._player.Prepare();
-                        CommonVariables._player.Start();
-
+                        catch (Exception ex)
+                        {
+                            ex.Message.ToString();
+                            CommonVariables.showmenu.Enabled  = true;
+                            btndisagree.Enabled = true;
+                            btnagreee.Enabled = true;
+                            langChange.Enabled = true;
+                            this.langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                        }
                         break;
                     }
                 }
@@ -336,6 +351,7 @@ namespace PCVCClientApp
         }
         public override void OnDestroy()
         {
+            if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }
             base.OnDestroy();
 
         }

@@ -130,7 +130,7 @@ namespace PCVCClientApp
                 if (CommonVariables.bitmapPicture == null)
                 {
                     // tracks[0] throws when the script sequence is empty. The catch below swallows
-                    // that, leaving the screen without audio and with its buttons disabled.
+                    // that, leaving the screen without audio; it then unlocks the buttons.
                     Android.Net.Uri mp32 = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
                     CommonVariables._player = new MediaPlayer();
                     CommonVariables._player.Reset();
@@ -152,6 +152,12 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 string str = ex.Message.ToString();
+                // No track could be played: the controls unlock as after the last one.
+                CommonVariables.showmenu.Enabled = true;
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                langChange.Enabled = true;
+                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
             }
 
             return view;
@@ -279,13 +285,25 @@ namespace PCVCClientApp
                 Android.Net.Uri mp32 = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[mCompleted])));
                 if (mp32 != null)
                 {
-                    CommonVariables._player.SetDataSource(Activity, mp32);
-                    if (!CommonVariables.appVolumeStatus)
+                    try
                     {
-                        CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
+                        CommonVariables._player.SetDataSource(Activity, mp32);
+                        if (!CommonVariables.appVolumeStatus)
+                        {
+                            CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
+                        }
+                        CommonVariables._player.Prepare();
+                        CommonVariables._player.Start();
                     }
-                    CommonVariables._player.Prepare();
-                    CommonVariables._player.Start();
+                    catch (Exception ex)
+                    {
+                        string str = ex.Message.ToString();
+                        CommonVariables.showmenu.Enabled = true;
+                        btndisagree.Enabled = true;
+                        btnagreee.Enabled = true;
+                        langChange.Enabled = true;
+                        langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+                    }
                 }
             }
             else
@@ -305,6 +323,7 @@ namespace PCVCClientApp
 
         public override void OnDestroy()
         {
+            if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }
             base.OnDestroy();
         }
 

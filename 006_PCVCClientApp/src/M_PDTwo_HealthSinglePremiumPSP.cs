@@ -140,6 +140,12 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 string str = ex.Message.ToString();
+                // No track could be played: the controls unlock as after the last one.
+                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+                CommonVariables.showmenu.Enabled = true;
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                langChange.Enabled = true;
             }
             return view;
         }
@@ -256,14 +262,25 @@ namespace PCVCClientApp
                     Android.Net.Uri mp32 = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[mCompleted])));
                     if (mp32 != null)
                     {
-                        CommonVariables._player.SetDataSource(Activity, mp32);
-                        if (!CommonVariables.appVolumeStatus)
+                        try
                         {
-                            CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
+                            CommonVariables._player.SetDataSource(Activity, mp32);
+                            if (!CommonVariables.appVolumeStatus)
+                            {
+                                CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
+                            }
+                            CommonVariables._player.Prepare();
+                            CommonVariables._player.Start();
                         }
-                        CommonVariables._player.Prepare();
-                        CommonVariables._player.Start();
-
+                        catch (Exception ex)
+                        {
+                            string str = ex.Message.ToString();
+                            langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+                            CommonVariables.showmenu.Enabled = true;
+                            btndisagree.Enabled = true;
+                            btnagreee.Enabled = true;
+                            langChange.Enabled = true;
+                        }
                     }
                     else break;
                 }
@@ -294,6 +311,7 @@ namespace PCVCClientApp
 
         public override void OnDestroy()
         {
+            if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }
             base.OnDestroy();
         }
 

@@ -151,6 +151,12 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 ex.Message.ToString();
+                // No track could be played: the controls unlock as after the last one.
+                CommonVariables.showmenu.Enabled = true;
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                langChange.Enabled = true;
+                langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
             }
             return view;
         }
@@ -273,14 +279,25 @@ namespace PCVCClientApp
                     }
                     else
                     {
-
-                        CommonVariables._player.SetDataSource(Activity, file);
-                        if (!CommonVariables.appVolumeStatus)
+                        try
                         {
-                            CommonVariables._player.SetAudioStreamType(Stream.Alarm);
+                            CommonVariables._player.SetDataSource(Activity, file);
+                            if (!CommonVariables.appVolumeStatus)
+                            {
+                                CommonVariables._player.SetAudioStreamType(Stream.Alarm);
+                            }
+                            CommonVariables._player.Prepare();
+                            CommonVariables._player.Start();
                         }
-                        CommonVariables._player.Prepare();
-                        CommonVariables._player.Start();
+                        catch (Exception ex)
+                        {
+                            ex.Message.ToString();
+                            CommonVariables.showmenu.Enabled = true;
+                            btndisagree.Enabled = true;
+                            btnagreee.Enabled = true;
+                            langChange.Enabled = true;
+                            langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                        }
                     }
                 }
                 else if (mCompleted >= CommonVariables.tracks.Count)
@@ -309,6 +326,7 @@ namespace PCVCClientApp
 
         public override void OnDestroy()
         {
+            if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }
             base.OnDestroy();
         }
 

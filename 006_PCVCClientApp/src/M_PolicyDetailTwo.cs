@@ -149,7 +149,7 @@ namespace PCVCClientApp
                 try
                 {
                     // If the track list is empty or the file can't be prepared, the exception is
-                    // swallowed. Nothing then plays and the decision buttons remain disabled.
+                    // swallowed. Nothing then plays and the catch unlocks the decision buttons.
                     Android.Net.Uri Uri = Android.Net.Uri.FromFile(new Java.IO.File(System.Convert.ToString(CommonVariables.tracks[0])));
                     CommonVariables._player = new Android.Media.MediaPlayer();
 
@@ -174,6 +174,11 @@ namespace PCVCClientApp
                 catch (System.Exception ex)
                 {
                     ex.Message.ToString();
+                    // No track could be played: the controls unlock as after the last one.
+                    langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+                    btndisagree.Enabled = true;
+                    btnagreee.Enabled = true;
+                    langChange.Enabled = true;
                 }
             }
 
@@ -293,14 +298,25 @@ namespace PCVCClientApp
                     {
                         return;
                     }
-                    CommonVariables._player.SetDataSource(this.Activity, Uri);
-                    if (CommonVariables.appVolumeStatus == false)
+                    try
                     {
-                        CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
-                    }
-                    CommonVariables._player.Prepare();
+                        CommonVariables._player.SetDataSource(this.Activity, Uri);
+                        if (CommonVariables.appVolumeStatus == false)
+                        {
+                            CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
+                        }
+                        CommonVariables._player.Prepare();
 
-                    CommonVariables._player.Start();
+                        CommonVariables._player.Start();
+                    }
+                    catch (System.Exception ex)
+                    {
+                        ex.Message.ToString();
+                        langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+                        btndisagree.Enabled = true;
+                        btnagreee.Enabled = true;
+                        langChange.Enabled = true;
+                    }
                 }
 
 
@@ -332,6 +348,7 @@ namespace PCVCClientApp
 
         public override void OnDestroy()
         {
+            if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }
             base.OnDestroy();
         }
         void btndisagree_Click(object sender, EventArgs e)
