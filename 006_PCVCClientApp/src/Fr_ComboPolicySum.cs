@@ -316,7 +316,10 @@ namespace PCVCClientApp
             catch (Exception ex2)
             {
                 ex2.Message.ToString();
-
+                // No track could be played: the controls unlock as after the last one.
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                CommonVariables.showmenu.Enabled = true;
             }
 
             #endregion
@@ -381,24 +384,33 @@ namespace PCVCClientApp
                 CommonVariables._player.Release();
                 CommonVariables._player = null;
             }
-            Android.Net.Uri myUri = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
-            CommonVariables._player = new Android.Media.MediaPlayer();
-            CommonVariables._player.SetDataSource(Activity, myUri);
-            if (!CommonVariables.appVolumeStatus)
+            try
             {
-                CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
+                Android.Net.Uri myUri = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
+                CommonVariables._player = new Android.Media.MediaPlayer();
+                CommonVariables._player.SetDataSource(Activity, myUri);
+                if (!CommonVariables.appVolumeStatus)
+                {
+                    CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
+                }
+                CommonVariables._player.Prepare();
+                CommonVariables._player.Start();
+
+                // A fresh player gets a fresh handler, so the handler is never attached twice to the
+                // same instance.
+                CommonVariables._player.Completion += _player_Completion;
+
+                // The answer buttons are disabled again until the replayed sequence finishes.
+                btndisagree.Enabled = false;
+                btnagreee.Enabled = false;   
             }
-            CommonVariables._player.Prepare();
-            CommonVariables._player.Start();
-
-            // A fresh player gets a fresh handler, so the handler is never attached twice to the
-            // same instance.
-            CommonVariables._player.Completion += _player_Completion;
-
-            // The answer buttons are disabled again until the replayed sequence finishes.
-            btndisagree.Enabled = false;
-            btnagreee.Enabled = false;   
-            
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                CommonVariables.showmenu.Enabled = true;
+            }
         }
 
         void image_Click(object sender, EventArgs e)
@@ -482,13 +494,23 @@ namespace PCVCClientApp
                             return;
                         }
 
-                        CommonVariables._player.SetDataSource(this.Activity, uri);
-                        if (!CommonVariables.appVolumeStatus)
+                        try
                         {
-                            CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
+                            CommonVariables._player.SetDataSource(this.Activity, uri);
+                            if (!CommonVariables.appVolumeStatus)
+                            {
+                                CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
+                            }
+                            CommonVariables._player.Prepare();
+                            CommonVariables._player.Start();
                         }
-                        CommonVariables._player.Prepare();
-                        CommonVariables._player.Start();
+                        catch (Exception ex)
+                        {
+                            ex.Message.ToString();
+                            btndisagree.Enabled = true;
+                            btnagreee.Enabled = true;
+                            CommonVariables.showmenu.Enabled = true;
+                        }
                         break;
                     }
 
@@ -520,6 +542,7 @@ namespace PCVCClientApp
         {
             btnPause.Click -= btnPause_Click;
             btnReplay.Click -= btnReplay_Click;
+            if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }
             base.OnDestroy();
         }
 
