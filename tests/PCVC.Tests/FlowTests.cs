@@ -154,6 +154,85 @@ namespace PCVC.Tests
             Disclaimer(run, Photo(run));
         }
 
+        static string Mp3(AppRun run, string clip) => Path.Combine(run.ServerData, "..", "phone", "files", "Mp3", clip);
+
+        [Fact]
+        public void TermSecondPolicyScreenUnlocksWhenItsClipIsMissing()
+        {
+            using var run = Verified(out var s, "E100000001", "9876500001", "1985-8-15");
+            File.Delete(Mp3(run, "en_s09.mp3"));
+            Agree(run, "btn_agree");
+            Photo(run);
+            Until(run, "fragment M_PDTwoForTermPSP");
+            Shows(Until(run, "btnagree Button \"Agree\"\n"), "M_PDTwoForTermPSP");
+        }
+
+        [Fact]
+        public void UlipSecondPolicyScreenUnlocksWhenItsClipIsMissing()
+        {
+            using var run = Verified(out var s, "E100000002", "9876500002", "1990-3-2", "agent002651", "pass2651");
+            File.Delete(Mp3(run, "en_s16.mp3"));
+            Agree(run, "btn_agree");
+            run.Do("button Close", "check checkBoxdisclaration", "tap btn_agree");
+            Photo(run);
+            Until(run, "fragment M_PDTwoForULIP");
+            Shows(Until(run, "dbtnagree Button \"Agree\"\n"), "M_PDTwoForULIP");
+        }
+
+        /// <summary>A missing clip first ends the policy screen's narration, then the second clip of the next screen, then its first one.</summary>
+        [Fact]
+        public void HealthWalkGoesOnWhenAClipIsMissing()
+        {
+            using var run = Verified(out var s, "E100000003", "9876500003", "1975-11-20");
+            File.Move(Mp3(run, "en_s03.mp3"), Mp3(run, "en_s03.bak"));
+            Agree(run, "btn_agree");
+            Shows(Photo(run), "M_PolicyDetailOne");
+            Shows(Agree(run, "btnAgree"), "M_PDTwo_HealthSinglePremiumPSP", "dbtnagree Button \"Agree\" disabled");
+            Until(run, "dbtnagree Button \"Agree\"\n");
+            File.Move(Mp3(run, "en_s03.bak"), Mp3(run, "en_s03.mp3"));
+            File.Delete(Mp3(run, "en_s11.mp3"));
+            Shows(run.Do("tap replayBtn"), "M_PolicyDetailOne", "btnAgree Button \"Agree\" disabled");
+            Shows(Until(run, "fragment M_PDTwo_HealthSinglePremiumPSP"), "M_PDTwo_HealthSinglePremiumPSP", "dbtnagree Button \"Agree\"\n");
+        }
+
+        [Fact]
+        public void ImmediateAnnuityGoesOnAndReplaysWhenItsClipsAreMissing()
+        {
+            using var run = Verified(out var s, "E100000004", "9876500004", "1960-1-5");
+            File.Delete(Mp3(run, "en_s13.mp3"));
+            File.Delete(Mp3(run, "en_s14.mp3"));
+            Agree(run, "btn_agree");
+            Shows(Photo(run), "M_PDOne_ImmediateAnnuity", "btnagree Button \"Agree\"\n");
+            s = run.Do("tap btnReplay");
+            Assert.DoesNotContain("crash:", s);
+            Shows(s, "M_PDOne_ImmediateAnnuity", "btnagree Button \"Agree\"\n");
+            Shows(run.Do("tap btnagree"), "M_PDTwo_ImmediateAnnuity", "btnagreee Button \"Agree\"\n");
+        }
+
+        [Fact]
+        public void GeneralFirstScreenUnlocksWhenItsClipIsMissing()
+        {
+            using var run = new AppRun();
+            run.ToSearch("agent002651", "pass2651");
+            run.StartVerification("E100000005", "9876500005", "1980-10-10");
+            File.Delete(Mp3(run, "en_s03.mp3"));
+            Shows(run.Do("type txtotp " + run.Otp("9876500005"), "tap btnOTPCancel"), "TM_CommunicationOne", "btnagree Button \"Agree\"\n");
+            Shows(run.Do("tap btnagree"), "TM_Communication");
+        }
+
+        [Fact]
+        public void ComboSummaryGoesOnAndReplaysWhenItsClipIsMissing()
+        {
+            using var run = Verified(out var s, "EAS1000001", "9876500006", "1988-3-25");
+            File.Delete(Mp3(run, "en_s14.mp3"));
+            Until(run, "fragment TM_Communication in");
+            Agree(run, "btn_agree");
+            Shows(Photo(run), "Fr_ComboPolicySum", "btnagreee Button \"Agree\"\n");
+            s = run.Do("tap btnReplay");
+            Assert.DoesNotContain("crash:", s);
+            Shows(s, "Fr_ComboPolicySum", "btnagreee Button \"Agree\"\n");
+        }
+
         [Fact]
         public void OtpRejectsWrongRegeneratesCancelsAndAccepts()
         {
