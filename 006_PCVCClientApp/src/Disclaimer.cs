@@ -91,9 +91,8 @@ namespace PCVCClientApp
                     global::Android.Widget.Toast.MakeText(global::Android.App.Application.Context, "OnCreateView - " + ex.Message, global::Android.Widget.ToastLength.Long).Show();
                 }
             }
-            // The view is built only on a fresh creation. On a restore with saved state, view
-            // keeps whatever this instance already held and may be returned null.
-            if (savedInstanceState == null)
+            // The view is built whatever the saved state, so a restored screen is set up like a
+            // fresh one.
             {
                 view = inflater.Inflate(Resource.Layout.Disclaimer, container, false);
 
@@ -225,8 +224,8 @@ namespace PCVCClientApp
                     if (CommonVariables.bitmapPicture == null)
                     {
 
-                        // If the track list is empty, tracks[0] throws. The catch below logs it
-                        // and the screen stays without audio, with agree and disagree disabled.
+                        // If the track list is empty or the first track cannot be played, the
+                        // catch below logs it and unlocks agree and disagree as after the last track.
                         global::Android.Net.Uri u = global::Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
                         CommonVariables._player = new MediaPlayer();
                         CommonVariables._player.Reset();
@@ -256,6 +255,10 @@ namespace PCVCClientApp
                     {
                         global::Android.Widget.Toast.MakeText(global::Android.App.Application.Context, "OnCreateView - " + ex.Message, global::Android.Widget.ToastLength.Long).Show();
                     }
+                    // No track could be played: the controls unlock as after the last one.
+                    btndisagree.Enabled = true;
+                    btnagreee.Enabled = true;
+                    CommonVariables.showmenu.Enabled = true;
                 }
 
                 if (CommonVariables.ISCombo)
@@ -602,14 +605,13 @@ namespace PCVCClientApp
                         {
                             break;
                         }
-                        CommonVariables._player.SetDataSource(Activity, u);
-                        if (CommonVariables.appVolumeStatus == false) CommonVariables._player.SetAudioStreamType(Stream.Alarm);
-
-                        // A prepare or start failure is only logged, and no further Completion
-                        // will fire for this track. The playlist then stalls and agree and
-                        // disagree stay disabled until Replay.
+                        // A track that cannot be opened, prepared or started is logged, and no
+                        // further Completion will fire for it; agree and disagree then unlock as
+                        // after the last track.
                         try
                         {
+                            CommonVariables._player.SetDataSource(Activity, u);
+                            if (CommonVariables.appVolumeStatus == false) CommonVariables._player.SetAudioStreamType(Stream.Alarm);
                             CommonVariables._player.Prepare();
                             CommonVariables._player.Start();
                         }
@@ -623,6 +625,9 @@ namespace PCVCClientApp
                             {
                                 global::Android.Widget.Toast.MakeText(global::Android.App.Application.Context, "Player_Prepared - " + ex.Message, global::Android.Widget.ToastLength.Long).Show();
                             }
+                            btndisagree.Enabled = true;
+                            btnagreee.Enabled = true;
+                            CommonVariables.showmenu.Enabled = true;
                         }
                         // Each completion starts exactly one track. The next track's Completion
                         // event drives the following step, so no loop is needed.
