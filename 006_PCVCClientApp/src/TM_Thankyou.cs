@@ -155,9 +155,9 @@ namespace PCVCClientApp
                     // accumulating earlier names.
                     sb.Clear();
                 }
-                // If the script sequence is empty, tracks[0] throws and the catch below logs it.
-                // No audio plays and Continue stays disabled, but the countdown below is started
-                // outside this try, so it still runs.
+                // If the script sequence is empty or the first track cannot be played, the catch
+                // below logs it and unlocks Continue and the menu as after the last track; the
+                // countdown below is started outside this try, so it still runs.
                 Android.Net.Uri urutrack1 = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
                 CommonVariables._player = new MediaPlayer();
                 CommonVariables._player.Reset();
@@ -186,6 +186,9 @@ namespace PCVCClientApp
                 {
                     Toast.MakeText(Android.App.Application.Context, "OnCreateView - " + ex.Message, ToastLength.Long).Show();
                 }
+                // No track could be played: the controls unlock as after the last one.
+                CommonVariables.showmenu.Enabled = true;
+                btncontinue.Enabled = true;
             }
             // Elapsed fires on a thread-pool thread, not the UI thread, so label updates are
             // posted through RunOnUiThread.
@@ -356,9 +359,10 @@ namespace PCVCClientApp
             ChangeCaption();
 
             // A new MediaPlayer instance has no handlers attached, so completion is subscribed
-            // again here.
+            // again here; it is detached first, as a player that was only paused already has it.
             if (CommonVariables._player != null)
             {
+                CommonVariables._player.Completion -= _player_Completion;
                 CommonVariables._player.Completion += _player_Completion;
             }
         }
@@ -408,9 +412,10 @@ namespace PCVCClientApp
                 // into a destroyed fragment.
                 btnPause.Click -= btnPause_Click;
                 btnReplay.Click -= btnReplay_Click;
-                // Only the shared reference is cleared here; the player itself is not released in
-                // this method.
-                CommonVariables._player = null;
+                // The countdown and the player are released with the screen, so no tick runs on a
+                // destroyed fragment and its audio does not keep playing.
+                if (_timer != null) { _timer.Stop(); _timer.Dispose(); }
+                if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }
 
             }
             catch (Exception ex)
@@ -551,8 +556,8 @@ namespace PCVCClientApp
                             {
                                 CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
                             }
-                            // A track that fails to prepare is logged, and playback stops there.
-                            // Later tracks are not tried, so Continue stays disabled.
+                            // A track that fails to open or prepare is logged, and playback stops
+                            // there; Continue and the menu unlock as after the last track.
                             try
                             {
                                 CommonVariables._player.Prepare();
@@ -570,6 +575,8 @@ namespace PCVCClientApp
                                 {
                                     Toast.MakeText(Android.App.Application.Context, "Player_Completion - " + ex.Message, ToastLength.Long).Show();
                                 }
+                                CommonVariables.showmenu.Enabled = true;
+                                btncontinue.Enabled = true;
                                 break;
 
                             }
@@ -603,6 +610,8 @@ namespace PCVCClientApp
                 {
                     Toast.MakeText(Android.App.Application.Context, "Player_Completion - " + ex.Message, ToastLength.Long).Show();
                 }
+                CommonVariables.showmenu.Enabled = true;
+                btncontinue.Enabled = true;
             }
         }
         private void btncontinue_Click(object sender, EventArgs e)

@@ -165,6 +165,29 @@ namespace PCVC.Tests
             Assert.Contains("fragment TM_Thankyou in relativeLayoutcontainer", s);
             Assert.True(CommonVariables.UploadResult.videoMillisec >= 31000);
             Assert.NotEmpty(CommonVariables.UploadResult.propimge2);
+            // Leaving the thank-you screen by Logout ends its countdown: no tick runs on the closed screen.
+            run.Do("wait 1.2", "tap showpopup", "menu Logout");
+            s = run.Do("button Yes", "wait 1.5");
+            Assert.Contains("== LoginActivity", s);
+            Assert.DoesNotContain("OnTimedEvent", s);
+        }
+
+        [Fact]
+        public void DisclaimerAndThankYouUnlockWhenTheirClipIsMissing()
+        {
+            using var run = new AppRun();
+            Start(run);
+            var mp3 = Path.Combine(run.ServerData, "..", "phone", "files", "Mp3");
+            File.Delete(Path.Combine(mp3, "en_s06.mp3"));
+            File.Delete(Path.Combine(mp3, "en_s08.mp3"));
+            Until(run, "ImageCameraPreview");
+            Capture(run, Face);
+            run.Do("button YES");
+            Until(run, "CameraPreview");
+            Record(run, Face, 31);
+            var s = run.Do("button Next", "wait 0.3");
+            Assert.Contains("btncontinue Button \"Continue\"\n", s);
+            Assert.Contains("fragment Fa_AgentCapture", run.Do("tap btncontinue"));
         }
 
         [Fact]
