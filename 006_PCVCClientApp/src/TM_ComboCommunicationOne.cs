@@ -142,9 +142,7 @@ namespace PCVCClientApp
             {
             }
 
-            // The screen is built and the audio started only on a fresh creation. On a restore,
-            // view stays as it was and may be null.
-            if (savedInstanceState == null)
+            // The screen is built and the audio started whether or not a saved state is given.
             {
                 try
                 {
@@ -276,6 +274,9 @@ namespace PCVCClientApp
 
                 try
                 {
+                    // The track list is emptied first, so a failed lookup leaves no earlier
+                    // screen's tracks to play here.
+                    CommonVariables.tracks = new ArrayList();
                     // The track list is built from the channel, screen, language and combo
                     // product. Each entry becomes a full file path under FilesDir/Mp3.
                     AudioScriptInputInfo objdata2 = new AudioScriptInputInfo();
@@ -287,7 +288,6 @@ namespace PCVCClientApp
                     ArrayList list = CommonFunctions.GetScriptSequence(Activity, objdata2);
 
                     string path = Activity.FilesDir + "/Mp3/";
-                    CommonVariables.tracks = new ArrayList();
                     StringBuilder sb = new StringBuilder();
 
                     foreach (object value in list)
@@ -311,7 +311,7 @@ namespace PCVCClientApp
 
 
                     // Audio starts only when no bitmapPicture is held. tracks must hold at least
-                    // one entry, or tracks[0] throws and the error is swallowed.
+                    // one entry, or tracks[0] throws into the catch below.
                     if (CommonVariables.bitmapPicture == null)
                     {
                         Android.Net.Uri MyUri = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
@@ -340,6 +340,9 @@ namespace PCVCClientApp
                 catch (Exception ex)
                 {
                     ex.Message.ToString();
+                    // No track could be played: the screen moves on as after the last one.
+                    CommonVariables.showmenu.Enabled = true;
+                    CommonFunctions.ScreenSequence(Activity);
                 }
 
                 CommonFunctions.ComboPropdetail(Activity);
@@ -460,15 +463,15 @@ namespace PCVCClientApp
                         if (MyUri == null)
                             break;
 
-                        CommonVariables._player.SetDataSource(Activity, MyUri);
-                        if (CommonVariables.appVolumeStatus == false)
-                        {
-                            CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
-                        }
                         try
                         {
-                            // If prepare or start fails, the error is swallowed and no new
-                            // completion fires, so the sequence stops on this track.
+                            // If the track cannot be loaded, prepared or started, no new
+                            // completion fires, so the screen moves on as after the last one.
+                            CommonVariables._player.SetDataSource(Activity, MyUri);
+                            if (CommonVariables.appVolumeStatus == false)
+                            {
+                                CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
+                            }
                             CommonVariables._player.Prepare();
                             CommonVariables._player.Start();
 
@@ -477,6 +480,8 @@ namespace PCVCClientApp
                         catch (Exception ex)
                         {
                             ex.Message.ToString();
+                            CommonVariables.showmenu.Enabled = true;
+                            CommonFunctions.ScreenSequence(Activity);
                         }
                     }
                     else
@@ -546,7 +551,8 @@ namespace PCVCClientApp
         /// <summary>
         /// Detaches the click handlers from the action bar buttons, which outlive this fragment.
         /// Otherwise a later screen's clicks would still reach this one. If the buttons were never
-        /// assigned, the resulting error is ignored.
+        /// assigned, the resulting error is ignored. The player is released, so a paused or playing
+        /// script does not outlive the screen.
         /// </summary>
         public override void OnDestroy()
         {
@@ -554,6 +560,7 @@ namespace PCVCClientApp
             {
                 btnPause.Click -= btnPause_Click;
                 btnReplay.Click -= btnReplay_Click;
+                if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }
             }
             catch (Exception e)
             {

@@ -87,9 +87,7 @@ namespace PCVCClientApp
                 }
             }
 
-            // The view is only built on a fresh creation. On a restore with saved state, view is
-            // never assigned and this method returns null.
-            if (savedInstanceState == null)
+            // The view is built whether or not a saved state is given.
             {
                 view = inflater.Inflate(Resource.Layout.TM_Communication, container, false);
 
@@ -349,6 +347,10 @@ namespace PCVCClientApp
                     {
                         Android.Widget.Toast.MakeText(Android.App.Application.Context, "OnCreateView - " + ex.Message, ToastLength.Long).Show();
                     }
+                    // No track could be played: the controls unlock as after the last one.
+                    btndisagree.Enabled = true;
+                    btnagreee.Enabled = true;
+                    CommonVariables.showmenu.Enabled = true;
                 }
 
                 // Contact details for the proposer are loaded after audio setup. This call is
@@ -467,6 +469,10 @@ namespace PCVCClientApp
                 {
                     Android.Widget.Toast.MakeText(Android.App.Application.Context, "btnReplay_Click - " + ex.Message, ToastLength.Long).Show();
                 }
+                // No track could be played: the controls unlock as after the last one.
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                CommonVariables.showmenu.Enabled = true;
             }
         }
 
@@ -503,16 +509,16 @@ namespace PCVCClientApp
                         {
                             break;
                         }
-                        CommonVariables._player.SetDataSource(Activity, uri1);
-                        if (!(CommonVariables.appVolumeStatus))
-                        {
-                            CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
-                        }
-
-                        // A failing Prepare or Start only logs, so playback stops on that track
-                        // and the agree and disagree buttons stay disabled until Replay is used.
+                        // A track that cannot be loaded, prepared or started is logged and ends
+                        // the script: the controls unlock as after the last one.
                         try
                         {
+                            CommonVariables._player.SetDataSource(Activity, uri1);
+                            if (!(CommonVariables.appVolumeStatus))
+                            {
+                                CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
+                            }
+
                             CommonVariables._player.Prepare();
                             CommonVariables._player.Start();
                         }
@@ -526,6 +532,9 @@ namespace PCVCClientApp
                             {
                                 Android.Widget.Toast.MakeText(Android.App.Application.Context, "Player_Completion - " + ex.Message, ToastLength.Long).Show();
                             }
+                            btndisagree.Enabled = true;
+                            btnagreee.Enabled = true;
+                            CommonVariables.showmenu.Enabled = true;
                         }
 
                         break;
@@ -780,8 +789,8 @@ namespace PCVCClientApp
 
         /// <summary>
         /// The click handlers are detached here and again in OnDetach, because either callback may
-        /// run first. Removing a handler that is not attached does nothing. The player reference is
-        /// cleared but not released here.
+        /// run first. Removing a handler that is not attached does nothing. The player is released
+        /// here, so a paused or playing script does not outlive the screen.
         /// </summary>
         public override void OnDestroy()
         {
@@ -791,7 +800,7 @@ namespace PCVCClientApp
                 btnReplay.Click -= btnReplay_Click;
                 btndisagree.Click -= btndisagree_Click;
                 btnagreee.Click -= btnagreee_Click;
-                CommonVariables._player = null;
+                if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }
             }
             catch (Exception ex)
             {
@@ -808,9 +817,8 @@ namespace PCVCClientApp
         }
 
         /// <summary>
-        /// Runs the same cleanup as OnDestroy. If the views were never found, because the fragment
-        /// was restored from saved state, the first unsubscribe throws and the exception is only
-        /// logged.
+        /// Runs the same cleanup as OnDestroy. If the views were never found, the first unsubscribe
+        /// throws and the exception is only logged.
         /// </summary>
         public override void OnDetach()
         {

@@ -233,6 +233,41 @@ namespace PCVC.Tests
             Shows(s, "Fr_ComboPolicySum", "btnagreee Button \"Agree\"\n");
         }
 
+        /// <summary>The combo walk with the narration of screen 12 (combo contacts) and 13 (contacts) set to two clips; the listed clips are deleted on the phone once the verification has started.</summary>
+        static AppRun ComboWithClips(out string screen, int[] screen12, int[] screen13, params string[] deleted)
+        {
+            var run = new AppRun();
+            string scripts = Path.Combine(run.ServerData, "scripts.json");
+            File.WriteAllText(scripts, File.ReadAllText(scripts)
+                .Replace("\"screenmastid\":12,\"channelid\":1,\"steps\":[112]", "\"screenmastid\":12,\"channelid\":1,\"steps\":[" + string.Join(",", screen12) + "]")
+                .Replace("\"screenmastid\":13,\"channelid\":1,\"steps\":[113]", "\"screenmastid\":13,\"channelid\":1,\"steps\":[" + string.Join(",", screen13) + "]"));
+            run.ToSearch();
+            run.StartVerification("EAS1000001", "9876500006", "1988-3-25");
+            foreach (var clip in deleted) File.Delete(Path.Combine(run.ServerData, "..", "phone", "files", "Mp3", clip));
+            screen = run.Do("type txtotp " + run.Otp("9876500006"), "tap btnOTPCancel");
+            return run;
+        }
+
+        [Fact]
+        public void MissingFirstClipsMoveTheComboOnAndUnlockTheContacts()
+        {
+            using var run = ComboWithClips(out var s, new[] { 112 }, new[] { 113 }, "en_s12.mp3", "en_s13.mp3");
+            Shows(Until(run, "fragment TM_Communication in"), "TM_Communication");
+            s = Until(run, "btn_agree Button \"Agree\"\n");
+            Assert.DoesNotContain("showpopup ImageView disabled", s);
+            s = run.Do("tap btn_replay");
+            Assert.Contains("btn_agree Button \"Agree\"\n", s);
+            Assert.DoesNotContain("showpopup ImageView disabled", s);
+        }
+
+        [Fact]
+        public void MissingLaterClipsMoveTheComboOnAndUnlockTheContacts()
+        {
+            using var run = ComboWithClips(out var s, new[] { 112, 111 }, new[] { 113, 111 }, "en_s11.mp3");
+            Shows(Until(run, "fragment TM_Communication in"), "TM_Communication", "btn_agree Button \"Agree\" disabled");
+            Until(run, "btn_agree Button \"Agree\"\n");
+        }
+
         [Fact]
         public void OtpRejectsWrongRegeneratesCancelsAndAccepts()
         {
