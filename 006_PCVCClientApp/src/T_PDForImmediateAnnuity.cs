@@ -114,6 +114,9 @@ namespace PCVCClientApp
 
             try
             {
+                // The track list is emptied first, so a failed lookup or a missing Mp3 folder
+                // leaves no earlier screen's tracks to play here.
+                CommonVariables.tracks = new ArrayList();
                 AudioScriptInputInfo _AudioScriptInputInfo = new AudioScriptInputInfo();
                 _AudioScriptInputInfo.ChannelID = CommonVariables.userManagementResultInfo.ChanID;
                 _AudioScriptInputInfo.ScreenID = CommonVariables.ScreenID;
@@ -125,10 +128,8 @@ namespace PCVCClientApp
                 ArrayList AudioScriptOutput = CommonFunctions.GetScriptSequence(this.Activity, _AudioScriptInputInfo);
                 String dir = string.Empty;
                 dir = this.Activity.FilesDir.ToString() + "/Mp3/";
-                // Throws if the Mp3 folder does not exist, which skips building the track list and
-                // leaves the earlier list in CommonVariables.tracks.
+                // Throws if the Mp3 folder does not exist, which leaves the track list empty.
                 Directory.GetFiles(dir);
-                CommonVariables.tracks = new ArrayList();
                 StringBuilder sb = new StringBuilder();
                 foreach (object obj in AudioScriptOutput)
                 {
@@ -161,7 +162,7 @@ namespace PCVCClientApp
                 if (CommonVariables.bitmapPicture == null)
                 {
                     // An empty track list throws here and is caught below, so nothing plays and
-                    // the buttons stay disabled.
+                    // the buttons unlock.
                     var track = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
                     CommonVariables._player = new MediaPlayer();
                     CommonVariables._player.Reset();
@@ -184,6 +185,12 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 ex.Message.ToString();
+                // No track could be played: the controls unlock as after the last one.
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                CommonVariables.showmenu.Enabled = true;
+                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+                langChange.Enabled = true;
             }
             return view;
         }
@@ -247,23 +254,36 @@ namespace PCVCClientApp
                 CommonVariables._player = null;
             }
 
-            var track = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
-            CommonVariables._player = new MediaPlayer();
-            CommonVariables._player.SetDataSource(this.Activity, track);
-            if (!CommonVariables.appVolumeStatus)
+            try
             {
-                CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
-            }
-            langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#b2b2b2"));
-            CommonVariables._player.Prepare();
-            CommonVariables._player.Start();
-            CommonVariables._player.Completion += _player_Completion;
+                var track = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
+                CommonVariables._player = new MediaPlayer();
+                CommonVariables._player.SetDataSource(this.Activity, track);
+                if (!CommonVariables.appVolumeStatus)
+                {
+                    CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
+                }
+                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#b2b2b2"));
+                CommonVariables._player.Prepare();
+                CommonVariables._player.Start();
+                CommonVariables._player.Completion += _player_Completion;
 
-            btndisagree.Enabled = false;
-            btnagreee.Enabled = false;
-            langChange.Enabled = false;
-            CommonVariables.showmenu.Enabled = false;
-            image.Enabled = false;
+                btndisagree.Enabled = false;
+                btnagreee.Enabled = false;
+                langChange.Enabled = false;
+                CommonVariables.showmenu.Enabled = false;
+                image.Enabled = false;
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+                // No track could be played: the controls unlock as after the last one.
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                CommonVariables.showmenu.Enabled = true;
+                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+                langChange.Enabled = true;
+            }
         }
 
         private void _player_Completion(object sender, EventArgs e)
@@ -286,19 +306,32 @@ namespace PCVCClientApp
                 {
                     return;
                 }
-                CommonVariables._player.SetDataSource(this.Activity, track);
-                if (!CommonVariables.appVolumeStatus)
+                try
                 {
-                    CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
+                    CommonVariables._player.SetDataSource(this.Activity, track);
+                    if (!CommonVariables.appVolumeStatus)
+                    {
+                        CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
+                    }
+                    CommonVariables._player.Prepare();
+                    CommonVariables._player.Start();
                 }
-                CommonVariables._player.Prepare();
-                CommonVariables._player.Start();
+                catch (Exception ex)
+                {
+                    ex.Message.ToString();
+                    // The track could not be played: the controls unlock as after the last one.
+                    btndisagree.Enabled = true;
+                    btnagreee.Enabled = true;
+                    CommonVariables.showmenu.Enabled = true;
+                    langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+                    langChange.Enabled = true;
+                }
                 return;
             }
             else if (mCompleted >= CommonVariables.tracks.Count)
             {
                 mCompleted = 0;
-                CommonVariables._player.Reset();
+                CommonVariables._player.Release();
                 CommonVariables._player = null;
                 btndisagree.Enabled = true;
                 btnagreee.Enabled = true;
@@ -309,6 +342,8 @@ namespace PCVCClientApp
         }
         public override void OnDestroy()
         {
+            // The player is released, so a paused or playing script does not outlive the screen.
+            if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }
             base.OnDestroy();
         }
         private void image_Click(object sender, EventArgs e)

@@ -167,6 +167,13 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 ex.Message.ToString();
+                // No track could be played: the controls unlock as after the last one.
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                CommonVariables.showmenu.Enabled = true;
+                image.Enabled = true;
+                langChange.Enabled = true;
+                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
             }
 
             if (CommonVariables.ProfilePic != null)
@@ -230,28 +237,43 @@ namespace PCVCClientApp
 
             if (CommonVariables._player != null)
             {
-                // The old player is released but the field is overwritten right after, so a
-                // failing SetDataSource or Prepare below leaves a released player in the field.
+                // The old player is released and the field cleared, so no released player is
+                // left in it when the replay below fails.
                 CommonVariables._player.Release();
+                CommonVariables._player = null;
             }
 
-            var track = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
-            CommonVariables._player = new MediaPlayer();
-            CommonVariables._player.SetDataSource(this.Activity, track);
-            if (!CommonVariables.appVolumeStatus)
+            try
             {
-                CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
-            }
-            langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#b2b2b2"));
-            CommonVariables._player.Prepare();
-            CommonVariables._player.Start();
-            CommonVariables._player.Completion += _player_Completion;
+                var track = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
+                CommonVariables._player = new MediaPlayer();
+                CommonVariables._player.SetDataSource(this.Activity, track);
+                if (!CommonVariables.appVolumeStatus)
+                {
+                    CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
+                }
+                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#b2b2b2"));
+                CommonVariables._player.Prepare();
+                CommonVariables._player.Start();
+                CommonVariables._player.Completion += _player_Completion;
 
-            btndisagree.Enabled = false;
-            btnagreee.Enabled = false;
-            langChange.Enabled = false;
-            CommonVariables.showmenu.Enabled = false;
-            image.Enabled = false;
+                btndisagree.Enabled = false;
+                btnagreee.Enabled = false;
+                langChange.Enabled = false;
+                CommonVariables.showmenu.Enabled = false;
+                image.Enabled = false;
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+                // No track could be played: the controls unlock as after the last one.
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                CommonVariables.showmenu.Enabled = true;
+                image.Enabled = true;
+                langChange.Enabled = true;
+                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+            }
         }
         private void image_Click(object sender, EventArgs e)
         {
@@ -305,13 +327,27 @@ namespace PCVCClientApp
                 {
                     return;
                 }
-                CommonVariables._player.SetDataSource(this.Activity, track);
-                if (!CommonVariables.appVolumeStatus)
+                try
                 {
-                    CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
+                    CommonVariables._player.SetDataSource(this.Activity, track);
+                    if (!CommonVariables.appVolumeStatus)
+                    {
+                        CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
+                    }
+                    CommonVariables._player.Prepare();
+                    CommonVariables._player.Start();
                 }
-                CommonVariables._player.Prepare();
-                CommonVariables._player.Start();
+                catch (Exception ex)
+                {
+                    ex.Message.ToString();
+                    // The track could not be played: the controls unlock as after the last one.
+                    btndisagree.Enabled = true;
+                    btnagreee.Enabled = true;
+                    CommonVariables.showmenu.Enabled = true;
+                    image.Enabled = true;
+                    langChange.Enabled = true;
+                    langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+                }
                 return;
             }
             else if (mCompleted >= CommonVariables.tracks.Count)
@@ -332,6 +368,8 @@ namespace PCVCClientApp
         }
         public override void OnDestroy()
         {
+            // The player is released, so a paused or playing script does not outlive the screen.
+            if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }
             base.OnDestroy();
         }
 

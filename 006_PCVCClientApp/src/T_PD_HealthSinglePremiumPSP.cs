@@ -111,7 +111,7 @@ namespace PCVCClientApp
             btndisagree.Click += btndisagree_Click;
 
             // The menu and all actions stay locked until the completion handler sees the end of
-            // the track list.
+            // the track list, or until no track can be played.
             CommonVariables.showmenu.Enabled = false;//Menu bar click disabled when the voice process start
             btndisagree.Enabled = false;
             btnagreee.Enabled = false;
@@ -139,7 +139,7 @@ namespace PCVCClientApp
                 var fpath = System.IO.Directory.GetFiles(path);
                 // tracks is replaced, not appended to, so the replay, language-change and
                 // completion handlers all index this screen's list. An empty script list makes
-                // tracks[0] throw, leaving no player and the buttons still disabled.
+                // tracks[0] throw, leaving no player; the catch then unlocks the buttons.
                 CommonVariables.tracks = new ArrayList();
                 StringBuilder s = new StringBuilder();
                 foreach (var tip in WSMp3NameList)
@@ -178,6 +178,13 @@ namespace PCVCClientApp
             catch (Exception e)
             {
                 e.Message.ToString();
+                // No track could be played: the controls unlock as after the last one.
+                langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                CommonVariables.showmenu.Enabled = true;
+                image.Enabled = true;
+                langChange.Enabled = true;
             }
             return view;
         }
@@ -245,23 +252,37 @@ namespace PCVCClientApp
                     CommonVariables._player.Release();
                     CommonVariables._player = null;
                 }
-                Android.Net.Uri uri = Android.Net.Uri.FromFile(new Java.IO.File(System.Convert.ToString(CommonVariables.tracks[0])));
-                CommonVariables._player = new MediaPlayer();
-                CommonVariables._player.SetDataSource(Activity, uri);
-                if (CommonVariables.appVolumeStatus == false)
+                try
                 {
-                    CommonVariables._player.SetAudioStreamType(Stream.Music);
+                    Android.Net.Uri uri = Android.Net.Uri.FromFile(new Java.IO.File(System.Convert.ToString(CommonVariables.tracks[0])));
+                    CommonVariables._player = new MediaPlayer();
+                    CommonVariables._player.SetDataSource(Activity, uri);
+                    if (CommonVariables.appVolumeStatus == false)
+                    {
+                        CommonVariables._player.SetAudioStreamType(Stream.Music);
+                    }
+                    CommonVariables._player.Prepare();
+                    CommonVariables._player.Start();
+                    CommonVariables._player.Completion += _player_Completion;
+                    // Replay locks the actions again until the full script has been heard once more.
+                    btndisagree.Enabled = false;
+                    btnagreee.Enabled = false;
+                    langChange.Enabled = false;
+                    langhead.SetBackgroundColor(Color.ParseColor("#b2b2b2"));
+                    CommonVariables.showmenu.Enabled = false;
+                    image.Enabled = false;
                 }
-                CommonVariables._player.Prepare();
-                CommonVariables._player.Start();
-                CommonVariables._player.Completion += _player_Completion;
-                // Replay locks the actions again until the full script has been heard once more.
-                btndisagree.Enabled = false;
-                btnagreee.Enabled = false;
-                langChange.Enabled = false;
-                langhead.SetBackgroundColor(Color.ParseColor("#b2b2b2"));
-                CommonVariables.showmenu.Enabled = false;
-                image.Enabled = false;
+                catch (Exception e1)
+                {
+                    e1.Message.ToString();
+                    // No track could be played: the controls unlock as after the last one.
+                    langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                    btndisagree.Enabled = true;
+                    btnagreee.Enabled = true;
+                    CommonVariables.showmenu.Enabled = true;
+                    image.Enabled = true;
+                    langChange.Enabled = true;
+                }
             }
 
         }
@@ -327,13 +348,27 @@ namespace PCVCClientApp
                     {
                         break;
                     }
-                    CommonVariables._player.SetDataSource(Activity, nextUri);
-                    if (CommonVariables.appVolumeStatus == false)
+                    try
                     {
-                        CommonVariables._player.SetAudioStreamType(Stream.Music);
+                        CommonVariables._player.SetDataSource(Activity, nextUri);
+                        if (CommonVariables.appVolumeStatus == false)
+                        {
+                            CommonVariables._player.SetAudioStreamType(Stream.Music);
+                        }
+                        CommonVariables._player.Prepare();
+                        CommonVariables._player.Start();
                     }
-                    CommonVariables._player.Prepare();
-                    CommonVariables._player.Start();
+                    catch (Exception e1)
+                    {
+                        e1.Message.ToString();
+                        // The track could not be played: the controls unlock as after the last one.
+                        langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                        btndisagree.Enabled = true;
+                        btnagreee.Enabled = true;
+                        CommonVariables.showmenu.Enabled = true;
+                        image.Enabled = true;
+                        langChange.Enabled = true;
+                    }
                     break;
                 }
                 else if (mCompleted >= CommonVariables.tracks.Count)
@@ -364,6 +399,8 @@ namespace PCVCClientApp
         }
         public override void OnDestroy()
         {
+            // The player is released, so a paused or playing script does not outlive the screen.
+            if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }
             base.OnDestroy();
         }
 

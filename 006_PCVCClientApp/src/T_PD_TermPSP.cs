@@ -128,8 +128,8 @@ namespace PCVCClientApp
                 path = Activity.FilesDir.ToString() + "/Mp3/";
                 var fpath = System.IO.Directory.GetFiles(path);
                 // A failure while building the list is swallowed. tracks may then be empty or
-                // partial, and the tracks[0] read below throws into the next catch, leaving no
-                // player and the actions locked.
+                // partial, and the tracks[0] read below throws into the next catch, which leaves
+                // no player and unlocks the actions.
                 CommonVariables.tracks = new ArrayList();
                 StringBuilder s = new StringBuilder();
                 foreach (var tip in WSMp3NameList)
@@ -173,6 +173,12 @@ namespace PCVCClientApp
             catch (Exception e)
             {
                 e.Message.ToString();
+                // No track could be played: the controls unlock as after the last one.
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                CommonVariables.showmenu.Enabled = true;
+                langChange.Enabled = true;
+                langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
             }
             return view;
         }
@@ -269,22 +275,35 @@ namespace PCVCClientApp
                     CommonVariables._player = null;
 
                 }
-                Android.Net.Uri uri = Android.Net.Uri.FromFile(new Java.IO.File(System.Convert.ToString(CommonVariables.tracks[0])));
-                CommonVariables._player = new MediaPlayer();
-                CommonVariables._player.SetDataSource(Activity, uri);
-                if (CommonVariables.appVolumeStatus == false)
+                try
                 {
-                    CommonVariables._player.SetAudioStreamType(Stream.Music);
+                    Android.Net.Uri uri = Android.Net.Uri.FromFile(new Java.IO.File(System.Convert.ToString(CommonVariables.tracks[0])));
+                    CommonVariables._player = new MediaPlayer();
+                    CommonVariables._player.SetDataSource(Activity, uri);
+                    if (CommonVariables.appVolumeStatus == false)
+                    {
+                        CommonVariables._player.SetAudioStreamType(Stream.Music);
+                    }
+                    langhead.SetBackgroundColor(Color.ParseColor("#b2b2b2"));
+                    CommonVariables._player.Prepare();
+                    CommonVariables._player.Start();
+                    CommonVariables._player.Completion += _player_Completion;
+                    // The actions are locked again until the replayed script reaches its end.
+                    btndisagree.Enabled = false;
+                    btnagreee.Enabled = false;
+                    langChange.Enabled = false;
+                    CommonVariables.showmenu.Enabled = false;
                 }
-                langhead.SetBackgroundColor(Color.ParseColor("#b2b2b2"));
-                CommonVariables._player.Prepare();
-                CommonVariables._player.Start();
-                CommonVariables._player.Completion += _player_Completion;
-                // The actions are locked again until the replayed script reaches its end.
-                btndisagree.Enabled = false;
-                btnagreee.Enabled = false;
-                langChange.Enabled = false;
-                CommonVariables.showmenu.Enabled = false;
+                catch (Exception e1)
+                {
+                    e1.Message.ToString();
+                    // No track could be played: the controls unlock as after the last one.
+                    btndisagree.Enabled = true;
+                    btnagreee.Enabled = true;
+                    CommonVariables.showmenu.Enabled = true;
+                    langChange.Enabled = true;
+                    langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                }
             }
             
         }
@@ -308,13 +327,26 @@ namespace PCVCClientApp
                     {
                         break;
                     }
-                    CommonVariables._player.SetDataSource(Activity, nextUri);
-                    if (CommonVariables.appVolumeStatus == false)
+                    try
                     {
-                        CommonVariables._player.SetAudioStreamType(Stream.Music);
+                        CommonVariables._player.SetDataSource(Activity, nextUri);
+                        if (CommonVariables.appVolumeStatus == false)
+                        {
+                            CommonVariables._player.SetAudioStreamType(Stream.Music);
+                        }
+                        CommonVariables._player.Prepare();
+                        CommonVariables._player.Start();
                     }
-                    CommonVariables._player.Prepare();
-                    CommonVariables._player.Start();
+                    catch (Exception e1)
+                    {
+                        e1.Message.ToString();
+                        // The track could not be played: the controls unlock as after the last one.
+                        btndisagree.Enabled = true;
+                        btnagreee.Enabled = true;
+                        CommonVariables.showmenu.Enabled = true;
+                        langChange.Enabled = true;
+                        langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                    }
                     break;
                 }
                 else if (mCompleted >= CommonVariables.tracks.Count)
@@ -343,6 +375,9 @@ namespace PCVCClientApp
         }
         public override void OnDestroy()
         {
+            // The player is released, so a playing script does not outlive the screen and its
+            // completion handler no longer reaches this screen's views.
+            if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }
             base.OnDestroy();
         }
 

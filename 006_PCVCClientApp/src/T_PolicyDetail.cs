@@ -117,8 +117,8 @@ namespace PCVCClientApp
             btndisagree.Click += btndisagree_Click;
             btnagreee.Click += btnagreee_Click;
 
-            // Agree, disagree and language change stay disabled until the last track finishes;
-            // _player_Completion is the only place on this screen that turns them back on.
+            // Agree, disagree and language change stay disabled until the last track finishes,
+            // or until no track can be played.
             btndisagree.Enabled = false;
             btnagreee.Enabled = false;
             langChange.Enabled = false;
@@ -191,6 +191,12 @@ namespace PCVCClientApp
             {
 
                 string message = ex.Message.ToString();
+                // No track could be played: the controls unlock as after the last one.
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                image.Enabled = true;
+                langChange.Enabled = true;
+                langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
             }
             return view;
         }
@@ -257,22 +263,35 @@ namespace PCVCClientApp
                 CommonVariables._player.Release();
                 CommonVariables._player = null;
             }
-            Android.Net.Uri uri = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
-            CommonVariables._player = new Android.Media.MediaPlayer();
-            CommonVariables._player.SetDataSource(this.Activity, uri);
-            if (!CommonVariables.appVolumeStatus)
+            try
             {
-                CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
+                Android.Net.Uri uri = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
+                CommonVariables._player = new Android.Media.MediaPlayer();
+                CommonVariables._player.SetDataSource(this.Activity, uri);
+                if (!CommonVariables.appVolumeStatus)
+                {
+                    CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
+                }
+                langhead.SetBackgroundColor(Color.ParseColor("#b2b2b2"));
+                CommonVariables._player.Prepare();
+                CommonVariables._player.Start();
+                CommonVariables._player.Completion += _player_Completion;
+                btndisagree.Enabled = false;
+                btnagreee.Enabled = false;
+                langChange.Enabled = false;
+                CommonVariables.showmenu.Enabled = false;
+                image.Enabled = false;
             }
-            langhead.SetBackgroundColor(Color.ParseColor("#b2b2b2"));
-            CommonVariables._player.Prepare();
-            CommonVariables._player.Start();
-            CommonVariables._player.Completion += _player_Completion;
-            btndisagree.Enabled = false;
-            btnagreee.Enabled = false;
-            langChange.Enabled = false;
-            CommonVariables.showmenu.Enabled = false;
-            image.Enabled = false;
+            catch (Exception ex)
+            {
+                string message = ex.Message.ToString();
+                // No track could be played: the controls unlock as after the last one.
+                btndisagree.Enabled = true;
+                btnagreee.Enabled = true;
+                image.Enabled = true;
+                langChange.Enabled = true;
+                langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+            }
         }
 
         private void image_Click(object sender, EventArgs e)
@@ -340,14 +359,27 @@ namespace PCVCClientApp
                     {
                         return;
                     }
-                    CommonVariables._player.SetDataSource(this.Activity, uri);
-
-                    if (!CommonVariables.appVolumeStatus)
+                    try
                     {
-                        CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
+                        CommonVariables._player.SetDataSource(this.Activity, uri);
+
+                        if (!CommonVariables.appVolumeStatus)
+                        {
+                            CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
+                        }
+                        CommonVariables._player.Prepare();
+                        CommonVariables._player.Start();
                     }
-                    CommonVariables._player.Prepare();
-                    CommonVariables._player.Start();
+                    catch (Exception ex)
+                    {
+                        string message = ex.Message.ToString();
+                        // The track could not be played: the controls unlock as after the last one.
+                        btndisagree.Enabled = true;
+                        btnagreee.Enabled = true;
+                        image.Enabled = true;
+                        langChange.Enabled = true;
+                        langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                    }
                     return;
                 }
                 else if (mCompleted >= CommonVariables.tracks.Count)
@@ -378,6 +410,8 @@ namespace PCVCClientApp
 
         public override void OnDestroy()
         {
+            // The player is released, so a paused or playing script does not outlive the screen.
+            if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }
             base.OnDestroy();
 
         }
