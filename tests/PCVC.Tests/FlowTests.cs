@@ -233,27 +233,25 @@ namespace PCVC.Tests
             Shows(s, "Fr_ComboPolicySum", "btnagreee Button \"Agree\"\n");
         }
 
-        /// <summary>The combo walk with the narration of screen 12 (combo contacts) and 13 (contacts) set to two clips; the listed clips are deleted on the phone once the verification has started.</summary>
-        static AppRun ComboWithClips(out string screen, int[] screen12, int[] screen13, params string[] deleted)
+        /// <summary>The Term walk to the contact screen, whose narration (the script of screen 4) is set to the given clips; the listed clips are deleted on the phone once the verification has started.</summary>
+        static AppRun ContactsWithClips(out string screen, int[] clips, params string[] deleted)
         {
             var run = new AppRun();
             string scripts = Path.Combine(run.ServerData, "scripts.json");
-            File.WriteAllText(scripts, File.ReadAllText(scripts)
-                .Replace("\"screenmastid\":12,\"channelid\":1,\"steps\":[112]", "\"screenmastid\":12,\"channelid\":1,\"steps\":[" + string.Join(",", screen12) + "]")
-                .Replace("\"screenmastid\":13,\"channelid\":1,\"steps\":[113]", "\"screenmastid\":13,\"channelid\":1,\"steps\":[" + string.Join(",", screen13) + "]"));
+            File.WriteAllText(scripts, File.ReadAllText(scripts).Replace("\"screenmastid\":4,\"channelid\":1,\"steps\":[104]", "\"screenmastid\":4,\"channelid\":1,\"steps\":[" + string.Join(",", clips) + "]"));
             run.ToSearch();
-            run.StartVerification("EAS1000001", "9876500006", "1988-3-25");
+            run.StartVerification("E100000001", "9876500001", "1985-8-15");
             foreach (var clip in deleted) File.Delete(Path.Combine(run.ServerData, "..", "phone", "files", "Mp3", clip));
-            screen = run.Do("type txtotp " + run.Otp("9876500006"), "tap btnOTPCancel");
+            screen = run.Do("type txtotp " + run.Otp("9876500001"), "tap btnOTPCancel");
             return run;
         }
 
         [Fact]
-        public void MissingFirstClipsMoveTheComboOnAndUnlockTheContacts()
+        public void ContactScreenUnlocksWhenItsClipIsMissing()
         {
-            using var run = ComboWithClips(out var s, new[] { 112 }, new[] { 113 }, "en_s12.mp3", "en_s13.mp3");
-            Shows(Until(run, "fragment TM_Communication in"), "TM_Communication");
+            using var run = ContactsWithClips(out var s, new[] { 104 }, "en_s04.mp3");
             s = Until(run, "btn_agree Button \"Agree\"\n");
+            Shows(s, "TM_Communication");
             Assert.DoesNotContain("showpopup ImageView disabled", s);
             s = run.Do("tap btn_replay");
             Assert.Contains("btn_agree Button \"Agree\"\n", s);
@@ -261,10 +259,10 @@ namespace PCVC.Tests
         }
 
         [Fact]
-        public void MissingLaterClipsMoveTheComboOnAndUnlockTheContacts()
+        public void ContactScreenUnlocksWhenALaterClipIsMissing()
         {
-            using var run = ComboWithClips(out var s, new[] { 112, 111 }, new[] { 113, 111 }, "en_s11.mp3");
-            Shows(Until(run, "fragment TM_Communication in"), "TM_Communication", "btn_agree Button \"Agree\" disabled");
+            using var run = ContactsWithClips(out var s, new[] { 104, 111 }, "en_s11.mp3");
+            Shows(s, "TM_Communication", "btn_agree Button \"Agree\" disabled");
             Until(run, "btn_agree Button \"Agree\"\n");
         }
 
