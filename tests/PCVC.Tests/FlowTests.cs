@@ -241,7 +241,7 @@ namespace PCVC.Tests
             File.WriteAllText(scripts, File.ReadAllText(scripts).Replace("\"screenmastid\":4,\"channelid\":1,\"steps\":[104]", "\"screenmastid\":4,\"channelid\":1,\"steps\":[" + string.Join(",", clips) + "]"));
             run.ToSearch();
             run.StartVerification("E100000001", "9876500001", "1985-8-15");
-            foreach (var clip in deleted) File.Delete(Path.Combine(run.ServerData, "..", "phone", "files", "Mp3", clip));
+            foreach (var clip in deleted) File.Delete(Mp3(run, clip));
             screen = run.Do("type txtotp " + run.Otp("9876500001"), "tap btnOTPCancel");
             return run;
         }
