@@ -40,7 +40,7 @@ namespace PCVCClientApp
         ImageView btnResync;
 
         View view;
-        string msg;
+        string msg = "";
         EditText txtSearch;
         public IncompletePSCAdapter adapter;
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -113,10 +113,12 @@ namespace PCVCClientApp
             {
                 // Network work runs on a separate thread; every UI change from here must go
                 // through RunOnUiThread. The async delegate returns at its first await, so the
-                // outer catch only sees exceptions raised before that point.
+                // outer catch only sees exceptions raised before that point; the delegate's own
+                // catch takes the rest.
                 new Thread(new ThreadStart(async delegate
                 {
-
+                  try
+                  {
                     if (CommonFunctions.isNetworkConnected(this.Activity))
                     {
                         platformInfo = CommonFunctions.GetPCLConnection(this.Activity);
@@ -239,6 +241,15 @@ namespace PCVCClientApp
                             CommonFunctions.ShowAlert(Activity, "Dashboard", "Please check the internet connection on your device");
                         });
                     }
+                  }
+                  catch (Exception ex)
+                  {
+                    Activity.RunOnUiThread(() =>
+                    {
+                        if (progress != null) { progress.Dismiss(); }
+                        CommonFunctions.ShowAlert(Activity, "Dashboard", "Unable to process your request. Please try again");
+                    });
+                  }
                 })).Start();
             }
             catch (Exception ex)
@@ -575,14 +586,15 @@ namespace PCVCClientApp
                             PraposalDetailInfoList.ProposerName = new PCVCClientApp.Class.Encry().Decrypt((string)json["ownername"]);
                             PraposalDetailInfoList.EmailID = new PCVCClientApp.Class.Encry().Decrypt((string)json["emailid"]);
                             PraposalDetailInfoList.Mobileno = new PCVCClientApp.Class.Encry().Decrypt((string)json["mobileno"]);
-                            // Income and occupation are optional in the response; every other
-                            // field read here is required, and a missing one makes the cast or
-                            // decrypt throw, ending in the outer catch with no data saved.
-                            if (json["custannuincome"] != null)
+                            // Income and occupation are optional in the response, so their keys
+                            // are looked up before they are read; every other field read here is
+                            // required, and a missing one makes the cast or decrypt throw, ending
+                            // in the outer catch with no data saved.
+                            if (((JsonObject)json).ContainsKey("custannuincome") && json["custannuincome"] != null)
                             {
                                 PraposalDetailInfoList.proposerIncome = new PCVCClientApp.Class.Encry().Decrypt((string)json["custannuincome"]);
                             }
-                            if (json["prop_occupation"] != null)
+                            if (((JsonObject)json).ContainsKey("prop_occupation") && json["prop_occupation"] != null)
                             {
                                 PraposalDetailInfoList.occupation = new PCVCClientApp.Class.Encry().Decrypt((string)json["prop_occupation"]);
                             }
@@ -599,15 +611,15 @@ namespace PCVCClientApp
                             PraposalDetailInfoList.DeathBenifit = new PCVCClientApp.Class.Encry().Decrypt((string)json["deathbenifit"]);
                             PraposalDetailInfoList.isjointli = new PCVCClientApp.Class.Encry().Decrypt((string)json["isjointli"]);
 
-                            string insdob = new PCVCClientApp.Class.Encry().Decrypt((string)json["insureddob"]);
-                            //"25/03/1990 00:00:00"
+                            string insdob = new PCVCClientApp.Class.Encry().Decrypt((string)json["insureddob"]).Split(' ')[0];
+                            //"25/03/1990 00:00:00": the time part is dropped before the split
                             DateTime result1 = new DateTime(Int32.Parse(insdob.Split('/')[2]), Int32.Parse(insdob.Split('/')[1]), Int32.Parse(insdob.Split('/')[0]));
                             // Month and day are not zero-padded, so 25/03/1990 is stored as
                             // "1990-3-25", not "1990-03-25"; anything comparing or parsing these
                             // strings must accept single-digit parts.
                             string InsuredDOB1 = result1.Year.ToString() + "-" + result1.Month.ToString() + "-" + result1.Day.ToString();
                             PraposalDetailInfoList.insureddob = InsuredDOB1.Trim();
-                            string ownerdob = new PCVCClientApp.Class.Encry().Decrypt((string)json["ownerdob"]);
+                            string ownerdob = new PCVCClientApp.Class.Encry().Decrypt((string)json["ownerdob"]).Split()[0];
                             DateTime resultownerdob = new DateTime(Int32.Parse(ownerdob.Split('/')[2]), Int32.Parse(ownerdob.Split('/')[1]), Int32.Parse(ownerdob.Split('/')[0]));
                             string ownerDOB1 = resultownerdob.Year.ToString() + "-" + resultownerdob.Month.ToString() + "-" + resultownerdob.Day.ToString();
                             PraposalDetailInfoList.ownerdob = ownerDOB1.Trim();
@@ -819,14 +831,14 @@ namespace PCVCClientApp
                                 applDetailInfo.policyowner = new PCVCClientApp.Class.Encry().Decrypt((string)value["policyowner"]);
                                 applDetailInfo.lifeinsured = new PCVCClientApp.Class.Encry().Decrypt((string)value["lifeinsured"]);
 
-                                string insdob = new PCVCClientApp.Class.Encry().Decrypt((string)value["insureddob"]);
+                                string insdob = new PCVCClientApp.Class.Encry().Decrypt((string)value["insureddob"]).Split()[0];
                                 // Same day/month/year split as the single-application path:
                                 // "05/11/1985" becomes year 1985, month 11, day 5, stored as
                                 // "1985-11-5".
                                 DateTime result1 = new DateTime(Int32.Parse(insdob.Split('/')[2]), Int32.Parse(insdob.Split('/')[1]), Int32.Parse(insdob.Split('/')[0]));
                                 string InsuredDOB1 = result1.Year.ToString() + "-" + result1.Month.ToString() + "-" + result1.Day.ToString();
                                 applDetailInfo.insureddob = InsuredDOB1.Trim();
-                                string ownerdob = new PCVCClientApp.Class.Encry().Decrypt((string)value["ownerdob"]);
+                                string ownerdob = new PCVCClientApp.Class.Encry().Decrypt((string)value["ownerdob"]).Split()[0];
                                 // A malformed owner date in any one plan throws out of the loop,
                                 // so none of the combo's plans are saved and the method returns
                                 // false through the outer catch.
@@ -1212,9 +1224,8 @@ namespace PCVCClientApp
                                     if (progress != null) { progress.Dismiss(); }
                                     Android.App.AlertDialog alert = new Android.App.AlertDialog.Builder(act).Create();
                                     alert.SetTitle("Uploaded successfully");
-                                    // The success dialog shows the fragment's msg field, not the
-                                    // server message read above.
-                                    alert.SetMessage(msg);
+                                    // The success dialog shows the server message read above.
+                                    alert.SetMessage(message);
                                     // The list is reloaded only when the user presses ok; the
                                     // dialog is not cancelable so that step cannot be skipped.
                                     alert.SetButton("ok", (s, ev) =>

@@ -42,6 +42,12 @@ namespace PCVC.Tests
         public void DownloadForOfflineListsSingleAndCombo()
         {
             using var run = Dashboard();
+            // The back end may send the birth dates with a time part.
+            foreach (var file in new[] { "proposals.json", "combos.json" })
+            {
+                string path = Path.Combine(run.ServerData, file);
+                File.WriteAllText(path, File.ReadAllText(path).Replace("/1985\"", "/1985 00:00:00\"").Replace("/1988\"", "/1988 00:00:00\""));
+            }
             Get(run, "E100000001");
             var screen = Get(run, "EAS1000001");
             Assert.Contains("fragment DispositionListAct in fl_maincontent", screen);
