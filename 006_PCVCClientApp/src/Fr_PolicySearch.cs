@@ -202,12 +202,21 @@ namespace PCVCClientApp
             {
                 txtAgentNO.Text = CommonVariables.iAApplicationNo;
                 btnsearch.Enabled = false;
-                getPraposal();
-
-                if (msg != "")
+                // The search runs on a worker thread, as Proceed's does, so that its network and
+                // database work does not hold up the screen.
+                new System.Threading.Thread(new System.Threading.ThreadStart(delegate
                 {
-                    CommonFunctions.ShowAlert(Activity, "Policy Search", msg);
-                }
+                    getPraposal();
+
+                    if (msg != "")
+                    {
+                        Activity.RunOnUiThread(() =>
+                        {
+                            CommonFunctions.ShowAlert(Activity, "Policy Search", msg);
+                            msg = "";
+                        });
+                    }
+                })).Start();
 
             }
 
@@ -561,6 +570,8 @@ namespace PCVCClientApp
                 {
                     new System.Threading.Thread(new System.Threading.ThreadStart(delegate
                     {
+                      try
+                      {
                         bool isValidAppNo = false;
                         if (txtAgentNO.Text.ToUpper().StartsWith("EAS") ||
                             txtAgentNO.Text.ToUpper().StartsWith("EMS") ||
@@ -1147,7 +1158,18 @@ namespace PCVCClientApp
                                 }
                             }
                         }
-
+                      }
+                      catch (Exception ex)
+                      {
+                        Activity.RunOnUiThread(() =>
+                        {
+                            if (progressDialog != null)
+                            {
+                                progressDialog.Dismiss();
+                            }
+                            this.ShowAlert("Policy Search", "Unable to process your request. Please try again");
+                        });
+                      }
 
                     })).Start();
                 }
@@ -1402,6 +1424,7 @@ namespace PCVCClientApp
                         }
                         Activity.RunOnUiThread((() =>
                         {
+                            btnsearch.Enabled = true;
                             CommonFunctions.ShowAlert(Activity, "Policy Search", ex.Message);
                         }));
                     }
@@ -2166,16 +2189,16 @@ namespace PCVCClientApp
                             result.Maturity8 = new Class.Encry().Decrypt((string)json["maturity8"]);
                             result.MaturityULIP = new Class.Encry().Decrypt((string)json["maturityulip"]);
                             result.DeathBenifit = new Class.Encry().Decrypt((string)json["deathbenifit"]);
-                            var InsDOB = new Class.Encry().Decrypt((string)json["insureddob"]);
-                            // Server dates arrive as d/M/yyyy, for example "07/03/1985". They are
-                            // rewritten without zero padding ("1985-3-7") to match the text from
-                            // the date picker. A date in any other form throws, and the outer
-                            // catch handles it.
+                            var InsDOB = new Class.Encry().Decrypt((string)json["insureddob"]).Split(' ')[0];
+                            // Server dates arrive as d/M/yyyy, for example "07/03/1985", possibly
+                            // followed by a time part, which is dropped. They are rewritten without
+                            // zero padding ("1985-3-7") to match the text from the date picker. A
+                            // date in any other form throws, and the outer catch handles it.
                             DateTime dtdob = new DateTime(int.Parse(InsDOB.Split('/')[2]), int.Parse(InsDOB.Split('/')[1]), int.Parse(InsDOB.Split('/')[0]));
                             var dt = dtdob.Year.ToString() + "-" + dtdob.Month.ToString() + "-" + dtdob.Day.ToString();
                             result.insureddob = dt.Trim();
 
-                            var ownDOB = new Class.Encry().Decrypt((string)json["ownerdob"]);
+                            var ownDOB = new Class.Encry().Decrypt((string)json["ownerdob"]).Split(' ')[0];
                             DateTime dtdob1 = new DateTime(int.Parse(ownDOB.Split('/')[2]), int.Parse(ownDOB.Split('/')[1]), int.Parse(ownDOB.Split('/')[0]));
                             var dt1 = dtdob1.Year.ToString() + "-" + dtdob1.Month.ToString() + "-" + dtdob1.Day.ToString();
                             result.ownerdob = dt1.Trim();
@@ -2417,12 +2440,12 @@ namespace PCVCClientApp
                                 appdetailobj.applicationNumber = new Class.Encry().Decrypt((string)jsonappdetailsvalue["appnum"]);
                                 appdetailobj.policyowner = new Class.Encry().Decrypt((string)jsonappdetailsvalue["policyowner"]);
                                 appdetailobj.lifeinsured = new Class.Encry().Decrypt((string)jsonappdetailsvalue["lifeinsured"]);
-                                var InsDOB = new Class.Encry().Decrypt((string)jsonappdetailsvalue["insureddob"]);
+                                var InsDOB = new Class.Encry().Decrypt((string)jsonappdetailsvalue["insureddob"]).Split(' ')[0];
                                 DateTime dtdob = new DateTime(int.Parse(InsDOB.Split('/')[2]), int.Parse(InsDOB.Split('/')[1]), int.Parse(InsDOB.Split('/')[0]));
                                 var dt = dtdob.Year.ToString() + "-" + dtdob.Month.ToString() + "-" + dtdob.Day.ToString();
                                 appdetailobj.insureddob = dt.Trim();
 
-                                var ownDOB = new Class.Encry().Decrypt((string)jsonappdetailsvalue["ownerdob"]);
+                                var ownDOB = new Class.Encry().Decrypt((string)jsonappdetailsvalue["ownerdob"]).Split(' ')[0];
                                 DateTime dtdob1 = new DateTime(int.Parse(ownDOB.Split('/')[2]), int.Parse(ownDOB.Split('/')[1]), int.Parse(ownDOB.Split('/')[0]));
                                 var dt1 = dtdob1.Year.ToString() + "-" + dtdob1.Month.ToString() + "-" + dtdob1.Day.ToString();
                                 appdetailobj.ownerdob = dt1.Trim();

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using Android;
+using Newtonsoft.Json.Linq;
 using SQLite;
 using Xunit;
 
@@ -88,6 +89,21 @@ namespace PCVC.Tests
             screen = Start(run);
             Assert.Contains("OTP has been sent to 9876500004", screen);
             Assert.Equal(refno, run.Otp("9876500004"));
+        }
+
+        [Fact]
+        public void StoredComboWithoutPlansIsRefusedWithoutACrash()
+        {
+            using var run = Searching();
+            string combos = Path.Combine(run.ServerData, "combos.json");
+            var rows = JArray.Parse(File.ReadAllText(combos));
+            rows[0]["appldetails"] = new JArray();
+            File.WriteAllText(combos, rows.ToString());
+            run.Do("tap showpopup", "menu Dashboard", "button Ok", "type txt_search EAS1000001", "tap btnDownload", "tap imgHome");
+            var screen = run.Fetch("EAS1000001", "9876500006", "1988-3-25");
+            Assert.DoesNotContain("crash:", screen);
+            Assert.Contains("Unable to process your request. Please try again", screen);
+            Assert.DoesNotContain("-- dialog ProgressDialog", screen);
         }
 
         [Fact]

@@ -102,6 +102,10 @@ namespace PCVC.Tests
                 var search = run.Until("-- dialog");
                 Assert.Contains("txtAgentNO EditText \"E100000001\"", search);
                 Assert.Contains("Mobile number or date of birth does not match our records", search);
+                // With the customer's details Proceed finds it, and the launch search's refusal is not shown again.
+                search = run.Do("button Close", "type txtMobileNo 9876500001", "tap calicon", "date 1985-8-15", "tap btnProceed");
+                Assert.Contains("txtappno TextView \"Ravi Kumar\"", search);
+                Assert.DoesNotContain("does not match our records", search);
             }
 
             var des = new PCVCClientApp.Class.Encry();
