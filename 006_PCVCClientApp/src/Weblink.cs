@@ -245,7 +245,7 @@ namespace PCVCClientApp
                                 // dismissed.
                                 if (json != null)
                                 {
-                                    if (json["webinstalink"] != null)
+                                    if (((JsonObject)json).ContainsKey("webinstalink") && json["webinstalink"] != null)
                                     {
                                         Activity.RunOnUiThread(() =>
                                         {
@@ -278,7 +278,7 @@ namespace PCVCClientApp
 
                                     }
 
-                                    if (json["webinstalinkro"] != null)
+                                    if (((JsonObject)json).ContainsKey("webinstalinkro") && json["webinstalinkro"] != null)
                                     {
                                         Activity.RunOnUiThread(() =>
                                         {
