@@ -191,7 +191,7 @@ namespace PCVCClientApp
                             Thread t = new Thread(() =>
                             {
                                 CommonFunctions.GetOTP(Activity);
-                                CommonVariables.UploadResult.otpsentdttm = Convert.ToString(DateTime.Now);
+                                CommonVariables.UploadResult.otpsentdttm = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                                 Activity.RunOnUiThread(() => { spinner.Hide(); });
                                 spinner.Dismiss();
                             });
@@ -205,7 +205,7 @@ namespace PCVCClientApp
 
                     }
                 }
-                btnCancel.Pressed = !btnCancel.Pressed;
+                btnregenerate.Pressed = !btnregenerate.Pressed;
                 e.Handled = true;
             }
             catch (Exception ex)
