@@ -80,7 +80,7 @@ namespace PCVCClientApp
                 preview.Enabled = false;
                 mCamera.TakePicture(null, null, null, this);
 			}
-			catch (Exception ex) { }
+			catch (Exception ex) { preview.Enabled = true; }
 		}
 
 		public override void OnResume()
@@ -277,9 +277,11 @@ namespace PCVCClientApp
 
             catch (Exception e)
 			{
-
-
-
+				// The capture is given back for a retake: the preview restarts on the camera still
+				// held, and the user is told.
+				preview.Enabled = true;
+				mPreview.PreviewCamera = mCamera;
+				CommonFunctions.ShowAlert(Activity, "Photo not taken", "please take the photo again");
 			}
 
 

@@ -144,6 +144,11 @@ namespace PCVC.Tests
             s = Capture(run, Picture((40, 40, 25)));
             Assert.DoesNotContain("-- dialog", s);
             Assert.Contains("btnCapture Button", s);
+            // A picture that cannot be decoded (a cut-off JPEG) is told and can be taken again.
+            string cut = Path.Combine(Path.GetTempPath(), "pcvc-cut-" + Guid.NewGuid().ToString("N") + ".jpg");
+            File.WriteAllBytes(cut, new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 0, 0x10, 0x4A, 0x46, 0x49, 0x46, 0 });
+            Assert.Contains("-- dialog AlertDialog \"Photo not taken\"", Capture(run, cut));
+            run.Do("button Close");
             Assert.Contains("DialogCamaraPreview", Capture(run, Face));
         }
 
