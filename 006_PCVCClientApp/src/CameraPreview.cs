@@ -427,6 +427,7 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                         List<Bitmap> rev = new List<Bitmap>();
                         // Duration in milliseconds as reported by MediaPlayer.
                         int timemilisec = mediaplayer.Duration;
+                        mediaplayer.Release();
 
                         Bitmap bitmapsclae = null;
                         // Samples one frame per second, given in microseconds, from one second up
@@ -484,8 +485,8 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                             progress_dialog.Dismiss();
                             if (Isfacefound == true)
                             {
-                                // Duration is read again from the file metadata and the retriever
-                                // released only on this path; the 30000 ms minimum applies here.
+                                // Duration is read again from the file metadata before the retriever
+                                // is released; the 30000 ms minimum applies here.
                                 string timeInString = retriever.ExtractMetadata(Android.Media.MetadataKey.Duration);
                                 long timeInMillisec = long.Parse(timeInString);
                                 retriever.Release();
@@ -535,6 +536,7 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                             {
                                 // No face in any sampled frame sends the user back to record again
                                 // through the same path as the reshoot button.
+                                retriever.Release();
                                 CommonFunctions.ShowAlert(Activity, "Face Detection", "Face not detected in video please reshoot again");
                                 btn_Reshoot_Click(null, null);
                                 btn_continue.Enabled = true;
@@ -681,6 +683,7 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                     mediaplayer = MediaPlayer.Create(Activity, fileUri);
                     List<Bitmap> rev = new List<Bitmap>();
                     int timemilisec = mediaplayer.Duration;
+                    mediaplayer.Release();
 
                     Bitmap bitmapsclae = null;
                     for (int i = 1000000; i < timemilisec * 1000; i += 1000000)
@@ -688,6 +691,7 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                         bitmapsclae = retriever.GetFrameAtTime((long)i, Android.Media.Option.ClosestSync);
                         rev.Add(bitmapsclae);
                     }
+                    retriever.Release();
 
                     byte[] byteArray = null;
                     bool Isfacefound = false;
@@ -741,20 +745,27 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
             }
         }
         /// <summary>
-        /// Reads the whole file at path into a byte array in 1024-byte chunks; the stream is not
-        /// closed here.
+        /// Reads the whole file at path into a byte array in 1024-byte chunks, closing the stream
+        /// afterwards.
         /// </summary>
         public byte[] convert(string path)
         {
             FileInputStream fs = new FileInputStream(path);
-            ByteArrayOutputStream bos = new ByteArrayOutputStream();
-            var b1 = new byte[1024];
-            int readNum;
-            while ((readNum = fs.Read(b1)) != -1)
+            try
             {
-                bos.Write(b1, 0, readNum);
+                ByteArrayOutputStream bos = new ByteArrayOutputStream();
+                var b1 = new byte[1024];
+                int readNum;
+                while ((readNum = fs.Read(b1)) != -1)
+                {
+                    bos.Write(b1, 0, readNum);
+                }
+                return bos.ToByteArray();
             }
-            return bos.ToByteArray();
+            finally
+            {
+                fs.Close();
+            }
         }
         /// <summary>
         /// Plays the recorded file on the preview surface at full music volume, with continue,
@@ -829,8 +840,8 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                 mSurfaceView.Enabled = false;
                 try
                 {
-                    // A failure to start recording is logged, but the countdown below still
-                    // starts.
+                    // A failure to start recording is logged, the screen is given back for
+                    // another tap and the countdown below does not start.
                     mMediaRecorder.Start();
                 }
                 catch (System.Exception ex)
@@ -843,6 +854,9 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                     {
                         global::Android.Widget.Toast.MakeText(Android.App.Application.Context, "mSurfaceView_Click - " + ex.Message, ToastLength.Long).Show();
                     }
+                    mSurfaceView.Enabled = true;
+                    CommonVariables.showmenu.Enabled = true;
+                    return;
                 }
                 _timer = new System.Timers.Timer();
                 _timer.Interval = 1000; // 1 seconds
