@@ -285,7 +285,7 @@ namespace PCVCClientApp
                 msg = "";
                 if (which == (int)DialogButtonType.Negative)
                 {
-                    negativeButton.SetTextColor(Color.ParseColor("#8B151B"));
+                    pButton.SetTextColor(Color.ParseColor("#8B151B"));
                     if (CommonVariables.bitmapPicture == null)
                     {
                         msg = "Please capture the photo";
