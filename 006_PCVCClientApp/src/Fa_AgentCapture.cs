@@ -165,9 +165,12 @@ namespace PCVCClientApp
 
                     //To stop timer
                     _timer.Stop();
+                    // A capture tapped while the upload ran has already moved on (and disabled
+                    // the button); the declined screen is then not shown over it.
+                    if (!btnCapturePhoto.Enabled) return;
                     FragmentManager.BeginTransaction()
-                              .Replace(Resource.Id.content_frame, new TM_DisagreeScr())
                               .SetCustomAnimations(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out)
+                              .Replace(Resource.Id.content_frame, new TM_DisagreeScr())
                               .Commit();
 
                 }
