@@ -105,9 +105,10 @@ namespace PCVCClientApp
             base.OnCreate(bundle);
             var pm = (PowerManager)this.GetSystemService(Context.PowerService);
             // A Full wake lock keeps the screen on while this activity is visible. It is acquired
-            // again in OnStart and OnResume and released in OnPause. Wake locks are
-            // reference-counted by default, so every extra Acquire needs its own Release.
+            // again in OnStart and OnResume and released in OnPause. It is not reference-counted,
+            // so the one Release in OnPause lets go of every Acquire before it.
             w1 = pm.NewWakeLock(WakeLockFlags.Full, "NotificationReceiver");
+            w1.SetReferenceCounted(false);
             w1.Acquire();
             SetContentView(Resource.Layout.mainfragment);
           
@@ -222,6 +223,7 @@ namespace PCVCClientApp
             _timer = new System.Timers.Timer();
             _timer.Interval = 1000; // 1000 ==1 second
             _countSeconds = 1800;
+            _timer.Elapsed += OnTimedEvent;
             _timer.Enabled = true;
         }
 
@@ -249,8 +251,8 @@ namespace PCVCClientApp
 
         /// <summary>
         /// The countdown starts at 1800 ticks of 1000 ms, which is 30 minutes. It fires the logout
-        /// dialog when it reaches exactly zero. In OnCreate the timer is enabled, but this handler
-        /// is never attached to Elapsed, so the countdown only runs if it is subscribed somewhere.
+        /// dialog when it reaches exactly zero. OnCreate attaches this handler to Elapsed and
+        /// enables the timer.
         /// </summary>
         private void OnTimedEvent(object sender, System.Timers.ElapsedEventArgs e)
         {
@@ -325,8 +327,8 @@ namespace PCVCClientApp
                                CommonVariables._player = null;
                            }
 
-                           // The data query parameter reports "false" if any screen was disagreed
-                           // with, and "true" otherwise.
+                           // flag is "false" if any screen was disagreed with, and "true"
+                           // otherwise.
                            if (CommonVariables.screensDisagreeList.Count > 0)
                            {
                                flag = "false";
@@ -336,18 +338,17 @@ namespace PCVCClientApp
                                flag = "true";
                            }
 
-                           // The argument here is a URI string, not a package name.
-                           // GetLaunchIntentForPackage returns null when no installed package
-                           // matches, and the next line would then throw. That exception is raised
-                           // inside the dialog callback, outside the surrounding try.
-                           var villageIntent = PackageManager.GetLaunchIntentForPackage("agentmobile://frompivc/action?data=" + flag);
-                           Intent.MakeRestartActivityTask(villageIntent.Component);
-                           // SetFlags replaces rather than adds, so after these three calls only
-                           // NewTask is set.
-                           villageIntent.SetFlags(ActivityFlags.ClearTop);
-                           villageIntent.SetFlags(ActivityFlags.ClearTask);
-                           villageIntent.SetFlags(ActivityFlags.NewTask);
-                           StartActivity(villageIntent);
+                           // GetLaunchIntentForPackage returns null when the parent app is not
+                           // installed; then this activity only finishes.
+                           var villageIntent = PackageManager.GetLaunchIntentForPackage(CommonVariables.ParentAppPackageName);
+                           if (villageIntent != null)
+                           {
+                               Intent.MakeRestartActivityTask(villageIntent.Component);
+                               villageIntent.SetFlags(ActivityFlags.ClearTop);
+                               villageIntent.AddFlags(ActivityFlags.ClearTask);
+                               villageIntent.AddFlags(ActivityFlags.NewTask);
+                               StartActivity(villageIntent);
+                           }
                            Finish();
                        });
 
@@ -465,8 +466,8 @@ namespace PCVCClientApp
         }
 
         /// <summary>
-        /// flag is set only in the session-expiry callback. Before that has run, the appended value
-        /// is null and turns into an empty string.
+        /// Ok hands back to the parent app when it is installed; GetLaunchIntentForPackage returns
+        /// null otherwise, and only this activity finishes.
         /// </summary>
         public void shwoalert(string msg)
         {
@@ -476,9 +477,12 @@ namespace PCVCClientApp
             {
                 CommonFunctions.DisposeObjects();
                 Finish();
-                var villageIntent = PackageManager.GetLaunchIntentForPackage("agentmobile://frompivc/action?data=" + flag);
-                villageIntent.SetAction("android.intent.action.SEND");
-                StartActivity(villageIntent);
+                var villageIntent = PackageManager.GetLaunchIntentForPackage(CommonVariables.ParentAppPackageName);
+                if (villageIntent != null)
+                {
+                    villageIntent.SetAction("android.intent.action.SEND");
+                    StartActivity(villageIntent);
+                }
 
 
             });
@@ -492,8 +496,8 @@ namespace PCVCClientApp
 
             base.OnStart();
 
-            // Together with the Acquire in OnStart, OnResume and OnCreate, one pass through
-            // create, start and resume takes several holds. OnPause releases only one.
+            // The lock is not reference-counted, so the repeated Acquire calls in OnCreate, OnStart
+            // and OnResume hold it once, and OnPause's one Release lets it go.
             w1.Acquire();
             try
             {
@@ -861,8 +865,8 @@ namespace PCVCClientApp
             {
                 if (CommonVariables._player != null)
                 {
-                    // This local w1 shadows the wake-lock field, so the w1 checked below is this
-                    // ImageView. In this branch the wake lock is not released.
+                    // This local w1 (the play button) shadows the wake-lock field inside this
+                    // block only.
                     var w1 = (ImageView)FindViewById(Resource.Id.include1).FindViewById(Resource.Id.imgplay);
                     CommonVariables._player.Pause();
                     CommonVariables.flagPlayPause = 0;
@@ -870,8 +874,8 @@ namespace PCVCClientApp
                     CommonVariables.showmenu.Enabled = true;
                 }
 
-                // Outside the player branch, w1 is the wake-lock field. Release throws if the lock
-                // is not held, and the catch swallows that.
+                // Outside the player branch, w1 is the wake-lock field. It is not
+                // reference-counted, so this one Release lets go of every Acquire.
                 if (w1 != null)
                     w1.Release();
 

@@ -109,6 +109,22 @@ namespace PCVC.Tests
         }
 
         [Fact]
+        public void SessionCountdownExpiresAndCloseReturnsToLogin()
+        {
+            using var run = new AppRun();
+            run.ToLogin();
+            run.Login();
+            // The 30-minute countdown (a real 1 s timer) is put near its end so the test does not wait for it.
+            var top = (FragmentManager)typeof(Android.App.Phone).GetProperty("Top", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            top._countSeconds = 2;
+            var screen = run.Until("Session Expired");
+            Assert.Contains("-- dialog AlertDialog \"Alert\" not cancelable\n  \"Session Expired, Please log in again.\"", screen);
+            screen = run.Do("button Close");
+            Assert.DoesNotContain("crash:", screen);
+            Assert.StartsWith("== LoginActivity", screen);
+        }
+
+        [Fact]
         public void NewerServerVersionPromptsAnUpdate()
         {
             using var run = new AppRun();

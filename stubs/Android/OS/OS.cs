@@ -79,6 +79,8 @@ namespace Android.OS
             internal bool Held { get; private set; }
             public void Acquire() => Held = true;
             public void Release() => Held = false;
+            /// <summary>The stand-in's lock holds no count either way.</summary>
+            public void SetReferenceCounted(bool value) { }
         }
     }
 
