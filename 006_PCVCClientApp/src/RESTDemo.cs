@@ -51,8 +51,8 @@ namespace PCVCClientApp
         /// </summary>
         bool flagComplete = true;
         /// <summary>
-        /// Sticky failure flag. Every endpoint and clip can turn it false, and nothing in the
-        /// download flow turns it back to true. When it is false at the end of DownloadMp3, the
+        /// Failure flag of one download. It is set to true when a download starts, and every
+        /// endpoint and clip can turn it false. When it is false at the end of DownloadMp3, the
         /// "please re-download" alert is shown.
         /// </summary>
         bool downloadAllFlag = true;
@@ -472,7 +472,7 @@ namespace PCVCClientApp
                     {
                         k = attempt;
                          jsonTask = CommonFunctions.PostJsonAsync(url);
-                        if (jsonTask.IsCompleted)
+                        if (jsonTask.Wait(Timeout.Infinite))
                         {
                             json1 = jsonTask.Result;
                             jsonTask.Dispose();
@@ -502,7 +502,7 @@ namespace PCVCClientApp
                     {
                         k = attempt;
                         jsonTask = CommonFunctions.PostJsonAsync(url2);
-                        if (jsonTask.IsCompleted)
+                        if (jsonTask.Wait(Timeout.Infinite))
                         {
                             json2 = jsonTask.Result;
                             jsonTask.Dispose();
@@ -544,7 +544,7 @@ namespace PCVCClientApp
                     {
                         k = attempt;
                         jsonTask = CommonFunctions.PostJsonAsync(url3);
-                        if (jsonTask.IsCompleted)
+                        if (jsonTask.Wait(Timeout.Infinite))
                         {
                             json3 = jsonTask.Result;
                             jsonTask.Dispose();
@@ -575,7 +575,7 @@ namespace PCVCClientApp
                     {
                         k = attempt;
                         jsonTask = CommonFunctions.PostJsonAsync(url4);
-                        if (jsonTask.IsCompleted)
+                        if (jsonTask.Wait(Timeout.Infinite))
                         {
                             json4 = jsonTask.Result;
                             jsonTask.Dispose();
@@ -604,7 +604,7 @@ namespace PCVCClientApp
                     {
                         k = attempt;
                         jsonTask = CommonFunctions.PostJsonAsync(url6);
-                        if (jsonTask.IsCompleted)
+                        if (jsonTask.Wait(Timeout.Infinite))
                         {
                             json6 = jsonTask.Result;
                             jsonTask.Dispose();
@@ -633,7 +633,7 @@ namespace PCVCClientApp
                     {
                         k = attempt;
                         jsonTask = CommonFunctions.PostJsonAsync(url7);
-                        if (jsonTask.IsCompleted)
+                        if (jsonTask.Wait(Timeout.Infinite))
                         {
                             json7 = jsonTask.Result;
                             jsonTask.Dispose();
@@ -662,7 +662,7 @@ namespace PCVCClientApp
                     {
                         k = attempt;
                         jsonTask = CommonFunctions.PostJsonAsync(url8);
-                        if (jsonTask.IsCompleted)
+                        if (jsonTask.Wait(Timeout.Infinite))
                         {
                             json8 = jsonTask.Result;
                             jsonTask.Dispose();
@@ -691,7 +691,7 @@ namespace PCVCClientApp
                     {
                         k = attempt;
                         jsonTask = CommonFunctions.PostJsonAsync(url9);
-                        if (jsonTask.IsCompleted)
+                        if (jsonTask.Wait(Timeout.Infinite))
                         {
                             json9 = jsonTask.Result;
                             jsonTask.Dispose();
@@ -720,7 +720,7 @@ namespace PCVCClientApp
                     {
                         k = attempt;
                         jsonTask = CommonFunctions.PostJsonAsync(url10);
-                        if (jsonTask.IsCompleted)
+                        if (jsonTask.Wait(Timeout.Infinite))
                         {
                             json10 = jsonTask.Result;
                             jsonTask.Dispose();
@@ -1077,6 +1077,7 @@ namespace PCVCClientApp
                     return;
                 }
                 ProgressCount = 0;
+                downloadAllFlag = true;
                 _progressBar.Progress = ProgressCount;
                 platformInfo = CommonFunctions.GetPCLConnection(Activity);
                 iuseruiservice = PCVCCLientAppBridgeFactory.GetUserManagementUIService(platformInfo);
@@ -1198,9 +1199,10 @@ namespace PCVCClientApp
                                             File.AppendAllText(Android.OS.Environment.ExternalStorageDirectory + Java.IO.File.Separator + "Download" + Java.IO.File.Separator + "Insta_Log.txt", "Method:downloadaudio-" + id1 + " Flag: " + result.ToString() + " Attempts: " + downloadattempt.ToString() + System.Environment.NewLine);
                                         }
                                         catch { }
-                                        // json holds the last response received, even when all 10
-                                        // attempts failed.
-                                        if (json != null)
+                                        // Only a clip whose response carried audio is written; when
+                                        // all 10 attempts failed, json may still hold an earlier
+                                        // clip's response.
+                                        if (result)
                                         {
                                             // A clip that cannot be written stops the whole audio
                                             // loop and marks the save as incomplete.
@@ -1651,6 +1653,7 @@ namespace PCVCClientApp
                 file.SetExecutable(true);
                 Java.IO.FileOutputStream outStream = new Java.IO.FileOutputStream(file);
                 outStream.Write(buffer);
+                outStream.Close();
                 status = true;
 
             }
@@ -1679,6 +1682,7 @@ namespace PCVCClientApp
                     return;
                 }
                 _progressBar.Progress = 0;
+                downloadAllFlag = true;
                 platformInfo = CommonFunctions.GetPCLConnection(Activity);
                 iuseruiservice = PCVCCLientAppBridgeFactory.GetUserManagementUIService(platformInfo);
                 DownloadListResultInfo downlloadlist;
@@ -1702,7 +1706,7 @@ namespace PCVCClientApp
                         {
                             downloadAttemptCnt = attempt;
                             jsonTask = CommonFunctions.PostJsonAsync(url);
-                            if (jsonTask.IsCompleted)
+                            if (jsonTask.Wait(Timeout.Infinite))
                             {
                                 json1 = jsonTask.Result;
                                 jsonTask = null;

@@ -150,9 +150,26 @@ namespace PCVC.Tests
             }
             finally { DeviceState.NetworkOn = true; }
 
-            // A complete download, then the download screen from the menu and the host's home icon back.
+            // The server fails to serve one clip (its file there is a link to nothing): that clip is not
+            // written from an earlier clip's answer and the download stops; once the server serves it again,
+            // a second download on the same screen completes without the failure alert.
             run.Login();
-            run.Download();
+            string clip = Path.Combine(run.ServerData, "audio", "en_s08.mp3");
+            var audio = File.ReadAllBytes(clip);
+            File.Delete(clip);
+            File.CreateSymbolicLink(clip, "missing.mp3");
+            screen = run.Download();
+            Assert.False(File.Exists(Path.Combine(Files, "Mp3", "en_s08.mp3")));
+            Assert.Contains("\"Content files have not been downloaded; log off, login again and reinitiate the download process\"", screen);
+            run.Do("button Close", "button Close");
+            File.Delete(clip);
+            File.WriteAllBytes(clip, audio);
+            screen = run.Download();
+            Assert.Contains("fragment Fr_PolicySearch in content_frame", screen);
+            Assert.DoesNotContain("-- dialog", screen);
+            Assert.Equal(14, Mp3("en_"));
+
+            // The download screen from the menu and the host's home icon back.
             Relogin(run);
             screen = run.Do("tap showpopup", "menu Download", "button Ok", "tap btnHome");
             Assert.Contains("fragment RESTDemo in fl_maincontent\nfragment Fr_PolicySearch in content_frame", screen);
