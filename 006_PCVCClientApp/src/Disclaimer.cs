@@ -255,10 +255,7 @@ namespace PCVCClientApp
                     {
                         global::Android.Widget.Toast.MakeText(global::Android.App.Application.Context, "OnCreateView - " + ex.Message, global::Android.Widget.ToastLength.Long).Show();
                     }
-                    // No track could be played: the controls unlock as after the last one.
-                    btndisagree.Enabled = true;
-                    btnagreee.Enabled = true;
-                    CommonVariables.showmenu.Enabled = true;
+                    UnlockControls();
                 }
 
                 if (CommonVariables.ISCombo)
@@ -625,9 +622,7 @@ namespace PCVCClientApp
                             {
                                 global::Android.Widget.Toast.MakeText(global::Android.App.Application.Context, "Player_Prepared - " + ex.Message, global::Android.Widget.ToastLength.Long).Show();
                             }
-                            btndisagree.Enabled = true;
-                            btnagreee.Enabled = true;
-                            CommonVariables.showmenu.Enabled = true;
+                            UnlockControls();
                         }
                         // Each completion starts exactly one track. The next track's Completion
                         // event drives the following step, so no loop is needed.
@@ -1051,6 +1046,14 @@ namespace PCVCClientApp
                 }
             }
 
+        }
+
+        // When a track cannot be played, the controls unlock as after the last one.
+        void UnlockControls()
+        {
+            btndisagree.Enabled = true;
+            btnagreee.Enabled = true;
+            CommonVariables.showmenu.Enabled = true;
         }
 
         /// <summary>

@@ -316,10 +316,7 @@ namespace PCVCClientApp
             catch (Exception ex2)
             {
                 ex2.Message.ToString();
-                // No track could be played: the controls unlock as after the last one.
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                CommonVariables.showmenu.Enabled = true;
+                UnlockControls();
             }
 
             #endregion
@@ -407,9 +404,7 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 ex.Message.ToString();
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                CommonVariables.showmenu.Enabled = true;
+                UnlockControls();
             }
         }
 
@@ -507,9 +502,7 @@ namespace PCVCClientApp
                         catch (Exception ex)
                         {
                             ex.Message.ToString();
-                            btndisagree.Enabled = true;
-                            btnagreee.Enabled = true;
-                            CommonVariables.showmenu.Enabled = true;
+                            UnlockControls();
                         }
                         break;
                     }
@@ -533,6 +526,14 @@ namespace PCVCClientApp
                     }
                 }
             }
+        }
+
+        // When a track cannot be played, the controls unlock as after the last one.
+        void UnlockControls()
+        {
+            btndisagree.Enabled = true;
+            btnagreee.Enabled = true;
+            CommonVariables.showmenu.Enabled = true;
         }
 
         /// <summary>

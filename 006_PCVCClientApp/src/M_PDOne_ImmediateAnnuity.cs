@@ -208,12 +208,7 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 ex.Message.ToString();
-                // No track could be played: the controls unlock as after the last one.
-                this.langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
-                CommonVariables.showmenu.Enabled  = true;
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                langChange.Enabled = true;
+                UnlockControls();
             }
             return view;
         }
@@ -334,11 +329,7 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 ex.Message.ToString();
-                this.langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
-                CommonVariables.showmenu.Enabled  = true;
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                langChange.Enabled = true;
+                UnlockControls();
             }
         }
         #region Change Language
@@ -414,11 +405,7 @@ namespace PCVCClientApp
                         catch (Exception ex)
                         {
                             ex.Message.ToString();
-                            this.langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
-                            CommonVariables.showmenu.Enabled  = true;
-                            btndisagree.Enabled = true;
-                            btnagreee.Enabled = true;
-                            langChange.Enabled = true;
+                            UnlockControls();
                         }
                         break;
                     }
@@ -452,6 +439,16 @@ namespace PCVCClientApp
                         break;
                     }
             }
+        }
+
+        // When a track cannot be played, the controls unlock as after the last one.
+        void UnlockControls()
+        {
+            this.langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+            CommonVariables.showmenu.Enabled  = true;
+            btndisagree.Enabled = true;
+            btnagreee.Enabled = true;
+            langChange.Enabled = true;
         }
 
         public override void OnDestroy()

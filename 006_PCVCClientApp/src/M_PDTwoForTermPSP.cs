@@ -191,12 +191,7 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 ex.Message.ToString();
-                // No track could be played: the controls unlock as after the last one.
-                CommonVariables.showmenu.Enabled  = true;
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                langChange.Enabled = true;
-                this.langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                UnlockControls();
             }
             return view;
         }
@@ -313,11 +308,7 @@ namespace PCVCClientApp
                         catch (Exception ex)
                         {
                             ex.Message.ToString();
-                            CommonVariables.showmenu.Enabled  = true;
-                            btndisagree.Enabled = true;
-                            btnagreee.Enabled = true;
-                            langChange.Enabled = true;
-                            this.langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                            UnlockControls();
                         }
                         break;
                     }
@@ -349,6 +340,17 @@ namespace PCVCClientApp
             }
 
         }
+
+        // When a track cannot be played, the controls unlock as after the last one.
+        void UnlockControls()
+        {
+            CommonVariables.showmenu.Enabled  = true;
+            btndisagree.Enabled = true;
+            btnagreee.Enabled = true;
+            langChange.Enabled = true;
+            this.langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+        }
+
         public override void OnDestroy()
         {
             if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }

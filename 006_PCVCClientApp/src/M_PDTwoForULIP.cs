@@ -152,12 +152,7 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 string str = ex.Message.ToString();
-                // No track could be played: the controls unlock as after the last one.
-                CommonVariables.showmenu.Enabled = true;
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                langChange.Enabled = true;
-                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+                UnlockControls();
             }
 
             return view;
@@ -298,11 +293,7 @@ namespace PCVCClientApp
                     catch (Exception ex)
                     {
                         string str = ex.Message.ToString();
-                        CommonVariables.showmenu.Enabled = true;
-                        btndisagree.Enabled = true;
-                        btnagreee.Enabled = true;
-                        langChange.Enabled = true;
-                        langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+                        UnlockControls();
                     }
                 }
             }
@@ -320,6 +311,16 @@ namespace PCVCClientApp
 
         }
 
+
+        // When a track cannot be played, the controls unlock as after the last one.
+        void UnlockControls()
+        {
+            CommonVariables.showmenu.Enabled = true;
+            btndisagree.Enabled = true;
+            btnagreee.Enabled = true;
+            langChange.Enabled = true;
+            langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+        }
 
         public override void OnDestroy()
         {

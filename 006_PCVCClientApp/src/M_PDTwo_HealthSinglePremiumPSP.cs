@@ -140,12 +140,7 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 string str = ex.Message.ToString();
-                // No track could be played: the controls unlock as after the last one.
-                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
-                CommonVariables.showmenu.Enabled = true;
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                langChange.Enabled = true;
+                UnlockControls();
             }
             return view;
         }
@@ -275,11 +270,7 @@ namespace PCVCClientApp
                         catch (Exception ex)
                         {
                             string str = ex.Message.ToString();
-                            langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
-                            CommonVariables.showmenu.Enabled = true;
-                            btndisagree.Enabled = true;
-                            btnagreee.Enabled = true;
-                            langChange.Enabled = true;
+                            UnlockControls();
                         }
                     }
                     else break;
@@ -307,6 +298,16 @@ namespace PCVCClientApp
                 }
                 break;
             }
+        }
+
+        // When a track cannot be played, the controls unlock as after the last one.
+        void UnlockControls()
+        {
+            langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+            CommonVariables.showmenu.Enabled = true;
+            btndisagree.Enabled = true;
+            btnagreee.Enabled = true;
+            langChange.Enabled = true;
         }
 
         public override void OnDestroy()

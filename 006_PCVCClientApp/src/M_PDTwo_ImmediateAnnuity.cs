@@ -151,12 +151,7 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 ex.Message.ToString();
-                // No track could be played: the controls unlock as after the last one.
-                CommonVariables.showmenu.Enabled = true;
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                langChange.Enabled = true;
-                langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                UnlockControls();
             }
             return view;
         }
@@ -292,11 +287,7 @@ namespace PCVCClientApp
                         catch (Exception ex)
                         {
                             ex.Message.ToString();
-                            CommonVariables.showmenu.Enabled = true;
-                            btndisagree.Enabled = true;
-                            btnagreee.Enabled = true;
-                            langChange.Enabled = true;
-                            langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                            UnlockControls();
                         }
                     }
                 }
@@ -322,6 +313,16 @@ namespace PCVCClientApp
                     CommonVariables._player = null;
                 }
             }
+        }
+
+        // When a track cannot be played, the controls unlock as after the last one.
+        void UnlockControls()
+        {
+            CommonVariables.showmenu.Enabled = true;
+            btndisagree.Enabled = true;
+            btnagreee.Enabled = true;
+            langChange.Enabled = true;
+            langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
         }
 
         public override void OnDestroy()

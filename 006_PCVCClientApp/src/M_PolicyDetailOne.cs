@@ -179,12 +179,7 @@ namespace PCVCClientApp
             catch (Exception e)
             {
                 e.Message.ToString();
-                // No track could be played: the controls unlock as after the last one.
-                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
-                CommonVariables.showmenu.Enabled = true;
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                langChange.Enabled = true;
+                UnlockControls();
             }
             return view;
         }
@@ -284,11 +279,7 @@ namespace PCVCClientApp
             catch (Exception he)
             {
                 he.Message.ToString();
-                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
-                CommonVariables.showmenu.Enabled = true;
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                langChange.Enabled = true;
+                UnlockControls();
             }
         }
 
@@ -332,11 +323,7 @@ namespace PCVCClientApp
                     catch (Exception ex)
                     {
                         ex.Message.ToString();
-                        langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
-                        CommonVariables.showmenu.Enabled = true;
-                        btndisagree.Enabled = true;
-                        btnagreee.Enabled = true;
-                        langChange.Enabled = true;
+                        UnlockControls();
                     }
                     break;
                 }
@@ -376,6 +363,17 @@ namespace PCVCClientApp
             }
 
         }
+
+        // When a track cannot be played, the controls unlock as after the last one.
+        void UnlockControls()
+        {
+            langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+            CommonVariables.showmenu.Enabled = true;
+            btndisagree.Enabled = true;
+            btnagreee.Enabled = true;
+            langChange.Enabled = true;
+        }
+
         public override void OnDestroy()
         {
             if (CommonVariables._player != null) { CommonVariables._player.Completion -= _player_Completion; CommonVariables._player.Release(); CommonVariables._player = null; }

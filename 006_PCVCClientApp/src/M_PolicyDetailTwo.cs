@@ -174,11 +174,7 @@ namespace PCVCClientApp
                 catch (System.Exception ex)
                 {
                     ex.Message.ToString();
-                    // No track could be played: the controls unlock as after the last one.
-                    langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
-                    btndisagree.Enabled = true;
-                    btnagreee.Enabled = true;
-                    langChange.Enabled = true;
+                    UnlockControls();
                 }
             }
 
@@ -312,10 +308,7 @@ namespace PCVCClientApp
                     catch (System.Exception ex)
                     {
                         ex.Message.ToString();
-                        langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
-                        btndisagree.Enabled = true;
-                        btnagreee.Enabled = true;
-                        langChange.Enabled = true;
+                        UnlockControls();
                     }
                 }
 
@@ -344,6 +337,15 @@ namespace PCVCClientApp
                 }
 
             }
+        }
+
+        // When a track cannot be played, the controls unlock as after the last one.
+        void UnlockControls()
+        {
+            langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+            btndisagree.Enabled = true;
+            btnagreee.Enabled = true;
+            langChange.Enabled = true;
         }
 
         public override void OnDestroy()

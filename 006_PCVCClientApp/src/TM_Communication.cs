@@ -347,10 +347,7 @@ namespace PCVCClientApp
                     {
                         Android.Widget.Toast.MakeText(Android.App.Application.Context, "OnCreateView - " + ex.Message, ToastLength.Long).Show();
                     }
-                    // No track could be played: the controls unlock as after the last one.
-                    btndisagree.Enabled = true;
-                    btnagreee.Enabled = true;
-                    CommonVariables.showmenu.Enabled = true;
+                    UnlockControls();
                 }
 
                 // Contact details for the proposer are loaded after audio setup. This call is
@@ -469,10 +466,7 @@ namespace PCVCClientApp
                 {
                     Android.Widget.Toast.MakeText(Android.App.Application.Context, "btnReplay_Click - " + ex.Message, ToastLength.Long).Show();
                 }
-                // No track could be played: the controls unlock as after the last one.
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                CommonVariables.showmenu.Enabled = true;
+                UnlockControls();
             }
         }
 
@@ -532,9 +526,7 @@ namespace PCVCClientApp
                             {
                                 Android.Widget.Toast.MakeText(Android.App.Application.Context, "Player_Completion - " + ex.Message, ToastLength.Long).Show();
                             }
-                            btndisagree.Enabled = true;
-                            btnagreee.Enabled = true;
-                            CommonVariables.showmenu.Enabled = true;
+                            UnlockControls();
                         }
 
                         break;
@@ -785,6 +777,14 @@ namespace PCVCClientApp
                     Android.Widget.Toast.MakeText(Android.App.Application.Context, "ChangeCaption - " + ex.Message, ToastLength.Long).Show();
                 }
             }
+        }
+
+        // When a track cannot be played, the controls unlock as after the last one.
+        void UnlockControls()
+        {
+            btndisagree.Enabled = true;
+            btnagreee.Enabled = true;
+            CommonVariables.showmenu.Enabled = true;
         }
 
         /// <summary>

@@ -262,10 +262,7 @@ namespace PCVCClientApp
                     {
                         Toast.MakeText(Application.Context, "OnCreateView - " + ex.Message, ToastLength.Long).Show();
                     }
-                    // No track could be played: the controls unlock as after the last one.
-                    btndisagree.Enabled = true;
-                    btnagreee.Enabled = true;
-                    CommonVariables.showmenu.Enabled = true;
+                    UnlockControls();
                 }
 
                 CommonFunctions.propdetail(Activity);
@@ -383,9 +380,7 @@ namespace PCVCClientApp
                 {
                     Toast.MakeText(Application.Context, "btnReplay_Click - " + ex.Message, ToastLength.Long).Show();
                 }
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                CommonVariables.showmenu.Enabled = true;
+                UnlockControls();
             }
         }
 
@@ -452,9 +447,7 @@ namespace PCVCClientApp
                             {
                                 Toast.MakeText(Application.Context, "Player_Completion - " + ex.Message, ToastLength.Long).Show();
                             }
-                            btndisagree.Enabled = true;
-                            btnagreee.Enabled = true;
-                            CommonVariables.showmenu.Enabled = true;
+                            UnlockControls();
                         }
                         break;
                     }
@@ -577,6 +570,15 @@ namespace PCVCClientApp
                 }
             }
         }
+
+        // When a track cannot be played, the controls unlock as after the last one.
+        void UnlockControls()
+        {
+            btndisagree.Enabled = true;
+            btnagreee.Enabled = true;
+            CommonVariables.showmenu.Enabled = true;
+        }
+
         /// <summary>
         /// The footer buttons are shared with other screens, so their handlers are detached here to
         /// stop clicks reaching this destroyed fragment. If OnCreateView never assigned them, the

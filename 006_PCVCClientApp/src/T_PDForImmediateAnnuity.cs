@@ -185,12 +185,7 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 ex.Message.ToString();
-                // No track could be played: the controls unlock as after the last one.
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                CommonVariables.showmenu.Enabled = true;
-                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
-                langChange.Enabled = true;
+                UnlockControls();
             }
             return view;
         }
@@ -277,12 +272,7 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 ex.Message.ToString();
-                // No track could be played: the controls unlock as after the last one.
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                CommonVariables.showmenu.Enabled = true;
-                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
-                langChange.Enabled = true;
+                UnlockControls();
             }
         }
 
@@ -319,12 +309,7 @@ namespace PCVCClientApp
                 catch (Exception ex)
                 {
                     ex.Message.ToString();
-                    // The track could not be played: the controls unlock as after the last one.
-                    btndisagree.Enabled = true;
-                    btnagreee.Enabled = true;
-                    CommonVariables.showmenu.Enabled = true;
-                    langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
-                    langChange.Enabled = true;
+                    UnlockControls();
                 }
                 return;
             }
@@ -340,6 +325,17 @@ namespace PCVCClientApp
                 langChange.Enabled = true;
             }
         }
+
+        // When a track cannot be played, the controls unlock as after the last one.
+        void UnlockControls()
+        {
+            btndisagree.Enabled = true;
+            btnagreee.Enabled = true;
+            CommonVariables.showmenu.Enabled = true;
+            langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+            langChange.Enabled = true;
+        }
+
         public override void OnDestroy()
         {
             // The player is released, so a paused or playing script does not outlive the screen.

@@ -167,13 +167,7 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 ex.Message.ToString();
-                // No track could be played: the controls unlock as after the last one.
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                CommonVariables.showmenu.Enabled = true;
-                image.Enabled = true;
-                langChange.Enabled = true;
-                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+                UnlockControls();
             }
 
             if (CommonVariables.ProfilePic != null)
@@ -266,13 +260,7 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 ex.Message.ToString();
-                // No track could be played: the controls unlock as after the last one.
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                CommonVariables.showmenu.Enabled = true;
-                image.Enabled = true;
-                langChange.Enabled = true;
-                langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+                UnlockControls();
             }
         }
         private void image_Click(object sender, EventArgs e)
@@ -340,13 +328,7 @@ namespace PCVCClientApp
                 catch (Exception ex)
                 {
                     ex.Message.ToString();
-                    // The track could not be played: the controls unlock as after the last one.
-                    btndisagree.Enabled = true;
-                    btnagreee.Enabled = true;
-                    CommonVariables.showmenu.Enabled = true;
-                    image.Enabled = true;
-                    langChange.Enabled = true;
-                    langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+                    UnlockControls();
                 }
                 return;
             }
@@ -366,6 +348,18 @@ namespace PCVCClientApp
 
             }
         }
+
+        // When a track cannot be played, the controls unlock as after the last one.
+        void UnlockControls()
+        {
+            btndisagree.Enabled = true;
+            btnagreee.Enabled = true;
+            CommonVariables.showmenu.Enabled = true;
+            image.Enabled = true;
+            langChange.Enabled = true;
+            langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#005d9b"));
+        }
+
         public override void OnDestroy()
         {
             // The player is released, so a paused or playing script does not outlive the screen.

@@ -178,13 +178,7 @@ namespace PCVCClientApp
             catch (Exception e)
             {
                 e.Message.ToString();
-                // No track could be played: the controls unlock as after the last one.
-                langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                CommonVariables.showmenu.Enabled = true;
-                image.Enabled = true;
-                langChange.Enabled = true;
+                UnlockControls();
             }
             return view;
         }
@@ -275,13 +269,7 @@ namespace PCVCClientApp
                 catch (Exception e1)
                 {
                     e1.Message.ToString();
-                    // No track could be played: the controls unlock as after the last one.
-                    langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
-                    btndisagree.Enabled = true;
-                    btnagreee.Enabled = true;
-                    CommonVariables.showmenu.Enabled = true;
-                    image.Enabled = true;
-                    langChange.Enabled = true;
+                    UnlockControls();
                 }
             }
 
@@ -361,13 +349,7 @@ namespace PCVCClientApp
                     catch (Exception e1)
                     {
                         e1.Message.ToString();
-                        // The track could not be played: the controls unlock as after the last one.
-                        langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
-                        btndisagree.Enabled = true;
-                        btnagreee.Enabled = true;
-                        CommonVariables.showmenu.Enabled = true;
-                        image.Enabled = true;
-                        langChange.Enabled = true;
+                        UnlockControls();
                     }
                     break;
                 }
@@ -397,6 +379,18 @@ namespace PCVCClientApp
                 }
             }
         }
+
+        // When a track cannot be played, the controls unlock as after the last one.
+        void UnlockControls()
+        {
+            langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+            btndisagree.Enabled = true;
+            btnagreee.Enabled = true;
+            CommonVariables.showmenu.Enabled = true;
+            image.Enabled = true;
+            langChange.Enabled = true;
+        }
+
         public override void OnDestroy()
         {
             // The player is released, so a paused or playing script does not outlive the screen.

@@ -173,12 +173,7 @@ namespace PCVCClientApp
             catch (Exception e)
             {
                 e.Message.ToString();
-                // No track could be played: the controls unlock as after the last one.
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                CommonVariables.showmenu.Enabled = true;
-                langChange.Enabled = true;
-                langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                UnlockControls();
             }
             return view;
         }
@@ -297,12 +292,7 @@ namespace PCVCClientApp
                 catch (Exception e1)
                 {
                     e1.Message.ToString();
-                    // No track could be played: the controls unlock as after the last one.
-                    btndisagree.Enabled = true;
-                    btnagreee.Enabled = true;
-                    CommonVariables.showmenu.Enabled = true;
-                    langChange.Enabled = true;
-                    langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                    UnlockControls();
                 }
             }
             
@@ -340,12 +330,7 @@ namespace PCVCClientApp
                     catch (Exception e1)
                     {
                         e1.Message.ToString();
-                        // The track could not be played: the controls unlock as after the last one.
-                        btndisagree.Enabled = true;
-                        btnagreee.Enabled = true;
-                        CommonVariables.showmenu.Enabled = true;
-                        langChange.Enabled = true;
-                        langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                        UnlockControls();
                     }
                     break;
                 }
@@ -373,6 +358,17 @@ namespace PCVCClientApp
 
             }
         }
+
+        // When a track cannot be played, the controls unlock as after the last one.
+        void UnlockControls()
+        {
+            btndisagree.Enabled = true;
+            btnagreee.Enabled = true;
+            CommonVariables.showmenu.Enabled = true;
+            langChange.Enabled = true;
+            langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+        }
+
         public override void OnDestroy()
         {
             // The player is released, so a playing script does not outlive the screen and its

@@ -191,12 +191,7 @@ namespace PCVCClientApp
             {
 
                 string message = ex.Message.ToString();
-                // No track could be played: the controls unlock as after the last one.
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                image.Enabled = true;
-                langChange.Enabled = true;
-                langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                UnlockControls();
             }
             return view;
         }
@@ -285,12 +280,7 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
                 string message = ex.Message.ToString();
-                // No track could be played: the controls unlock as after the last one.
-                btndisagree.Enabled = true;
-                btnagreee.Enabled = true;
-                image.Enabled = true;
-                langChange.Enabled = true;
-                langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                UnlockControls();
             }
         }
 
@@ -373,12 +363,7 @@ namespace PCVCClientApp
                     catch (Exception ex)
                     {
                         string message = ex.Message.ToString();
-                        // The track could not be played: the controls unlock as after the last one.
-                        btndisagree.Enabled = true;
-                        btnagreee.Enabled = true;
-                        image.Enabled = true;
-                        langChange.Enabled = true;
-                        langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
+                        UnlockControls();
                     }
                     return;
                 }
@@ -406,6 +391,16 @@ namespace PCVCClientApp
                     return;
                 }
             }
+        }
+
+        // When a track cannot be played, the controls unlock as after the last one.
+        void UnlockControls()
+        {
+            btndisagree.Enabled = true;
+            btnagreee.Enabled = true;
+            image.Enabled = true;
+            langChange.Enabled = true;
+            langhead.SetBackgroundColor(Color.ParseColor("#005d9b"));
         }
 
         public override void OnDestroy()
