@@ -239,7 +239,9 @@ namespace PCVC.Tests
             run.Do("button YES");
             Until(run, "CameraPreview");
             Record(run, Face, 31);
-            run.Do("button Next", "wait 0.5", "tap btncontinue", "check txtPCVCConfirmMsg", "tap btn_ACapture_Layout", "tap imgCameraPreview");
+            run.Do("button Next");
+            run.Until("btncontinue Button \"Continue\"\n");
+            run.Do("tap btncontinue", "check txtPCVCConfirmMsg", "tap btn_ACapture_Layout", "tap imgCameraPreview");
             Capture(run, Face);
             s = run.Do("button YES", "wait 0.5");
             Assert.Contains("fragment ExitPCVC", s);
