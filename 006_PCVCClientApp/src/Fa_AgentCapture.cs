@@ -131,6 +131,15 @@ namespace PCVCClientApp
         }
 
         /// <summary>
+        /// The countdown ends with the screen, so no tick runs on a removed screen.
+        /// </summary>
+        public override void OnDestroy()
+        {
+            if (_timer != null) { _timer.Stop(); _timer.Dispose(); }
+            base.OnDestroy();
+        }
+
+        /// <summary>
         /// Runs once a second while the timer is on and counts the shown seconds down to the
         /// timeout.
         /// </summary>

@@ -536,6 +536,20 @@ namespace PCVCClientApp
             return false;
         }
 
+        /// <summary>
+        /// The thank-you and agent photo screens sit in containers of their own, which a move to
+        /// fl_maincontent leaves in place; the menu's moves remove them, so their countdowns end
+        /// with them instead of later opening the disagreement screen.
+        /// </summary>
+        void RemoveCountdownScreens(FragmentTransaction rt)
+        {
+            foreach (string tag in new[] { "ThankYouFragment", "Fa_AgentCapture" })
+            {
+                Fragment screen = FragmentManager.FindFragmentByTag(tag);
+                if (screen != null) rt.Remove(screen);
+            }
+        }
+
         void menu_MenuItemClick(object sender, PopupMenu.MenuItemClickEventArgs e)
         {
             RESTDemo existingFragment = null;
@@ -583,6 +597,7 @@ namespace PCVCClientApp
                         FragmentTransaction rt = FragmentManager.BeginTransaction();
                         DispositionListAct reasoninfo = new DispositionListAct();
                         rt.SetCustomAnimations(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
+                        RemoveCountdownScreens(rt);
                         rt.Replace(Resource.Id.fl_maincontent, reasoninfo);
                         rt.Commit();
                     });
@@ -614,6 +629,7 @@ namespace PCVCClientApp
                     FragmentTransaction rt = FragmentManager.BeginTransaction();
                     RESTDemo fragment = new RESTDemo();
                     rt.SetCustomAnimations(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
+                    RemoveCountdownScreens(rt);
                     rt.Replace(Resource.Id.fl_maincontent, fragment, "RESTDemo");
                     rt.Commit();
                     CommonVariables.CaptionMasterResultInfo = null;
@@ -637,6 +653,7 @@ namespace PCVCClientApp
                     FragmentTransaction rt = FragmentManager.BeginTransaction();
                     WebLink fragment = new WebLink();
                     rt.SetCustomAnimations(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
+                    RemoveCountdownScreens(rt);
                     rt.Replace(Resource.Id.fl_maincontent, fragment, "WebLink");
                     rt.Commit();
                 });

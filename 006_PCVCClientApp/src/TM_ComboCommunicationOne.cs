@@ -142,7 +142,10 @@ namespace PCVCClientApp
             {
             }
 
-            // The screen is built and the audio started whether or not a saved state is given.
+            // The screen is built and the audio started whenever the session still holds the combo,
+            // saved state or not; a process restore has lost it, and the host activity then opens
+            // the policy search in its place.
+            if (CommonVariables.PraposalDetailResultInfoComboPlan != null)
             {
                 try
                 {

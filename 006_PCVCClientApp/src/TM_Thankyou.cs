@@ -630,7 +630,7 @@ namespace PCVCClientApp
                     _timer.Close();
                 }
 
-                FragmentManager.BeginTransaction().Replace(Resource.Id.content_frame, new Fa_AgentCapture()).
+                FragmentManager.BeginTransaction().Replace(Resource.Id.content_frame, new Fa_AgentCapture(), "Fa_AgentCapture").
                   SetCustomAnimations(Resource.Animation.enter_from_right, Resource.Animation.exit_from_left).Commit();
                 btncontinue.Enabled = true;
 
