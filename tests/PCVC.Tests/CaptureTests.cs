@@ -180,28 +180,28 @@ namespace PCVC.Tests
         [Fact]
         public void LeavingByTheMenuEndsTheThankYouAndAgentPhotoCountdowns()
         {
+            // The screen's countdown is nearly out when the Dashboard is chosen; the screen goes, and no disagreement follows.
+            static string ToDashboard(AppRun run, string screen)
+            {
+                Countdown(screen, 2);
+                run.Do("tap showpopup", "menu Dashboard");
+                var s = run.Do("button Ok", "wait 2.5");
+                Assert.DoesNotContain(screen, s);
+                Assert.DoesNotContain("TM_DisagreeScr", s);
+                return s;
+            }
             using (var run = new AppRun())
             {
                 ToVideo(run);
                 Record(run, Face, 31);
                 run.Do("button Next");
                 run.Until("btncontinue Button \"Continue\"\n");
-                Countdown("TM_Thankyou", 2);
-                run.Do("tap showpopup", "menu Dashboard");
-                var s = run.Do("button Ok", "wait 2.5");
-                Assert.Contains("fragment DispositionListAct in fl_maincontent", s);
-                Assert.DoesNotContain("TM_Thankyou", s);
-                Assert.DoesNotContain("TM_DisagreeScr", s);
+                Assert.Contains("fragment DispositionListAct in fl_maincontent", ToDashboard(run, "TM_Thankyou"));
             }
             using (var run = new AppRun())
             {
                 ToAgentCapture(run);
-                Countdown("Fa_AgentCapture", 2);
-                run.Do("tap showpopup", "menu Dashboard");
-                var s = run.Do("button Ok", "wait 2.5");
-                Assert.DoesNotContain("Fa_AgentCapture", s);
-                Assert.DoesNotContain("OnTimedEvent", s);
-                Assert.DoesNotContain("TM_DisagreeScr", s);
+                Assert.DoesNotContain("OnTimedEvent", ToDashboard(run, "Fa_AgentCapture"));
                 Assert.False(File.Exists(Path.Combine(run.ServerData, "uploads", "0001_E100000001.json")));
             }
         }
