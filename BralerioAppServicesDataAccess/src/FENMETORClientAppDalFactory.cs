@@ -10,7 +10,7 @@ namespace Bralerio.AppServices.DataAccess
         /// </summary>
         public static IPCVCDAL GetUserManagementDAL(DBPlatformInfo dbPlatform)
         {
-            IPCVCDAL msIPCVC = default(IPCVCDAL);
+            IPCVCDAL msIPCVC = null;
             try
             {
                 msIPCVC = new PCVCDAL(dbPlatform);
