@@ -10,8 +10,7 @@ namespace Bralerio.AppServices.BridgeFactory
             Bralerio.AppServices.UIService.IPCVCUIService bal = null;
             try
             {
-                bal = (Bralerio.AppServices.UIService.IPCVCUIService)new BusinessLogic.PCVCBAL(dbPlatform);
-
+                bal = new BusinessLogic.PCVCBAL(dbPlatform);
             }
             catch
             {
