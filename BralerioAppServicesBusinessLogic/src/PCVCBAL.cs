@@ -375,9 +375,8 @@ namespace Bralerio.AppServices.BusinessLogic
                 IPCVCDAL pcvcDAL = new PCVCDAL(dbPlatform);
                 status = pcvcDAL.SaveLanguageMaster(langResult);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var s = ex.Message.ToString();
             }
             return status;
 
