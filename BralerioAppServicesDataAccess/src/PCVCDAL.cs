@@ -936,7 +936,7 @@ namespace Bralerio.AppServices.DataAccess
                         sequenceislit = conn1.Query<AudioScript>(sql.ToString() + " ", "");
 
                         
-                        List<ScriptDetaDownload> billingItemList = new List<ScriptDetaDownload>();
+                        List<ScriptDetaDownload> scriptDetaList = new List<ScriptDetaDownload>();
 
 
                         sql = new StringBuilder();
@@ -945,7 +945,7 @@ namespace Bralerio.AppServices.DataAccess
 
 
 
-                        billingItemList = conn1.Query<ScriptDetaDownload>(sql.ToString() + " ", "");
+                        scriptDetaList = conn1.Query<ScriptDetaDownload>(sql.ToString() + " ", "");
 
 
                         List<scriptMapDownload> MapList = new List<scriptMapDownload>();
@@ -959,13 +959,13 @@ namespace Bralerio.AppServices.DataAccess
 
 
 
-                        List<ScriptMastDowload> StplList = new List<ScriptMastDowload>();
+                        List<ScriptMastDowload> scriptMastList = new List<ScriptMastDowload>();
 
                         sql = new StringBuilder();
 
                         sql.Append("select *  from ScriptMast ");
 
-                        StplList = conn1.Query<ScriptMastDowload>(sql.ToString() + " ", "");
+                        scriptMastList = conn1.Query<ScriptMastDowload>(sql.ToString() + " ", "");
 
                         List<AudioDownloadInfo> AudioList = new List<AudioDownloadInfo>();
                         sql = new StringBuilder();
@@ -973,13 +973,13 @@ namespace Bralerio.AppServices.DataAccess
 
                         AudioList = conn1.Query<AudioDownloadInfo>(sql.ToString() + " ", "");
 
-                        List<product> LastApp = new List<product>();
+                        List<product> productList = new List<product>();
 
 
                         sql = new StringBuilder();
                         sql.Append("select    *  from ProdMast   ");
 
-                        LastApp = conn1.Query<product>(sql.ToString() + " ", "");
+                        productList = conn1.Query<product>(sql.ToString() + " ", "");
 
 
 
