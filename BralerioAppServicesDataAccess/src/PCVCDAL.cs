@@ -610,7 +610,7 @@ namespace Bralerio.AppServices.DataAccess
         private FieldMasterInfo GetFillField(FieldMasterInputInfo fieldMasterInputInfo)
         {
             StringBuilder sql;
-            List<FieldMaster> Captionlist = null;
+            List<FieldMaster> fieldList = null;
             FieldMasterInfo praposalDetailResultInfo = null;
 
             try
@@ -627,9 +627,9 @@ namespace Bralerio.AppServices.DataAccess
                         sql = new StringBuilder();
                         sql.Append("select  FieldID, PlayAudiMode,FieldName from FieldMaster");
 
-                        Captionlist = conn1.Query<FieldMaster>(sql.ToString() + " ", "");
+                        fieldList = conn1.Query<FieldMaster>(sql.ToString() + " ", "");
 
-                        praposalDetailResultInfo.FieldMasterlist = Captionlist;
+                        praposalDetailResultInfo.FieldMasterlist = fieldList;
 
                         objCommonDal.Dispose();
                         conn1.Close();
@@ -697,7 +697,7 @@ namespace Bralerio.AppServices.DataAccess
         private AudioMasterResulInfo GetFillAudioMaster(AudioMasterInputInfo audioMasterInputInfo)
         {
             StringBuilder sql;
-            List<AudioMaster> Captionlist = null;
+            List<AudioMaster> audioList = null;
             AudioMasterResulInfo praposalDetailResultInfo = null;
 
             try
@@ -713,9 +713,9 @@ namespace Bralerio.AppServices.DataAccess
                         sql = new StringBuilder();
                         sql.Append("select  WritScript,AudioFile from AudioPiceMast where LangID=" + audioMasterInputInfo.langId + " and AudioType ='M'");
 
-                        Captionlist = conn1.Query<AudioMaster>(sql.ToString() + " ", "");
+                        audioList = conn1.Query<AudioMaster>(sql.ToString() + " ", "");
 
-                        praposalDetailResultInfo.AudioMasterList = Captionlist;
+                        praposalDetailResultInfo.AudioMasterList = audioList;
 
                         objCommonDal.Dispose();
                         conn1.Close();
@@ -849,7 +849,7 @@ namespace Bralerio.AppServices.DataAccess
         private LanguageResultInfo getFillLanguage()
         {
             StringBuilder sql;
-            List<LanguageInfo> Captionlist = new List<LanguageInfo>();
+            List<LanguageInfo> languageList = new List<LanguageInfo>();
             LanguageResultInfo praposalDetailResultInfo = new LanguageResultInfo();
 
             try
@@ -865,9 +865,9 @@ namespace Bralerio.AppServices.DataAccess
                         sql = new StringBuilder();
                         sql.Append("select LangName,LangID,IsDownloaded from LangMast ORDER BY LangID ASC ");
 
-                        Captionlist = conn1.Query<LanguageInfo>(sql.ToString() + " ", "");
+                        languageList = conn1.Query<LanguageInfo>(sql.ToString() + " ", "");
 
-                        praposalDetailResultInfo.LaugageList = Captionlist;
+                        praposalDetailResultInfo.LaugageList = languageList;
 
                         objCommonDal.Dispose();
                         conn1.Close();
@@ -1250,7 +1250,7 @@ namespace Bralerio.AppServices.DataAccess
         private List<OfflineDispositionListInfo> GeOfflineDataList()
         {
             StringBuilder sql;
-            List<OfflineDispositionListInfo> Incompletelist = new List<OfflineDispositionListInfo>();
+            List<OfflineDispositionListInfo> offlineDataList = new List<OfflineDispositionListInfo>();
 
             try
             {
@@ -1261,7 +1261,7 @@ namespace Bralerio.AppServices.DataAccess
                     {
                         sql = new StringBuilder();
                         sql.Append("select * from   OfflineData  ORDER BY Downloadedon DESC");
-                        Incompletelist = conn1.Query<OfflineDispositionListInfo>(sql.ToString() + " ", "");
+                        offlineDataList = conn1.Query<OfflineDispositionListInfo>(sql.ToString() + " ", "");
                         objCommonDal.Dispose();
                         conn1.Close();
                         conn1.Dispose();
@@ -1281,7 +1281,7 @@ namespace Bralerio.AppServices.DataAccess
             }
 
 
-            return Incompletelist;
+            return offlineDataList;
         }
         #endregion
         /// <summary>
