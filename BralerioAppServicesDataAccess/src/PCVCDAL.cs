@@ -2705,7 +2705,7 @@ namespace Bralerio.AppServices.DataAccess
             CommonDAL objCommonDal = null;
             StringBuilder sql = null;
             SQLiteConnection conn1 = null;
-            int index = 0;
+            int rowsAffected = 0;
             try
             {
                 sql = new StringBuilder();
@@ -2719,7 +2719,7 @@ namespace Bralerio.AppServices.DataAccess
                     // month-first form first. All parts are numbers or formatted dates, so no
                     // quoting is needed.
                     sql.Append("UPDATE AudioPiceMast SET IsDownloaded=" + (Convert.ToByte(audioResumeInfo.IsDownloaded)) + " , Modion ='" + dt2.ToString("dd/MMM/yyyy HH:mm:ss") + "'  WHERE  AudioPiecID=" + audioResumeInfo.AudioPiecID + "");
-                    index = model.Execute(sql.ToString(), new object[0]);
+                    rowsAffected = model.Execute(sql.ToString(), new object[0]);
                     // This connection is disposed inside the using block and then closed and
                     // disposed again below. Both belong to the same object.
                     model.Commit();
@@ -2735,7 +2735,7 @@ namespace Bralerio.AppServices.DataAccess
             {
                 throw;
             }
-            return index;
+            return rowsAffected;
         }
         #endregion
 
@@ -2880,7 +2880,7 @@ namespace Bralerio.AppServices.DataAccess
         {
             CommonDAL objCommonDal = null;
             StringBuilder sql = null;
-            bool index = false;
+            bool isUpdated = false;
             try
             {
 
@@ -2896,7 +2896,7 @@ namespace Bralerio.AppServices.DataAccess
 
                     // The result is true only when exactly one row changed. A statement that
                     // changes zero rows, or more than one, reports false.
-                    index = model.Execute(sql.ToString(), new object[0]) == 1 ? true : false;
+                    isUpdated = model.Execute(sql.ToString(), new object[0]) == 1 ? true : false;
                     model.Commit();
                     model.Dispose();
                     model.Close();
@@ -2910,7 +2910,7 @@ namespace Bralerio.AppServices.DataAccess
             {
                 throw;
             }
-            return index;
+            return isUpdated;
         }
         #endregion
 
@@ -3365,7 +3365,7 @@ public bool CleanTable(string DbVersion)
                             {
                                 // INSERT OR IGNORE returns 0 when a constraint skips the row, and
                                 // that is reported as false.
-                                int index = model.Execute("INSERT OR IGNORE INTO UsageLogInfo(usercode, applnumb,action,lang,remarks) VALUES(?, ?, ?, ?, ?)",
+                                int rowsAffected = model.Execute("INSERT OR IGNORE INTO UsageLogInfo(usercode, applnumb,action,lang,remarks) VALUES(?, ?, ?, ?, ?)",
                                     new string[] {
                                     Convert.ToString(info.usercode),
                                     Convert.ToString(info.applnumb),
@@ -3378,7 +3378,7 @@ public bool CleanTable(string DbVersion)
                                 model.Close();
                                 model.Dispose();
 
-                                if (index == 1)
+                                if (rowsAffected == 1)
                                 {
                                     Issaved = true;
                                 }
@@ -3488,7 +3488,7 @@ public bool CleanTable(string DbVersion)
                                         // All values are bound as text, including the flags and
                                         // dates. Any later comparison relies on 'Y' and 'N'
                                         // strings and on date text that can be parsed.
-                                        int index = model.Execute("INSERT OR IGNORE INTO OfflineData(ApplNumb, UserCode,IsSync,Syncedon,DispositionData,LANG,Combo,IsDownloaded ,Downloadedon,IsComplete,Completedon) VALUES" +
+                                        int rowsAffected = model.Execute("INSERT OR IGNORE INTO OfflineData(ApplNumb, UserCode,IsSync,Syncedon,DispositionData,LANG,Combo,IsDownloaded ,Downloadedon,IsComplete,Completedon) VALUES" +
                                             "                      (?, ?, ?, ?, ?, ?, ?,?,?,?,?)",
                                         new string[] {Convert.ToString(temp.ApplNumb),
                                         Convert.ToString(temp.UserCode),
@@ -3506,7 +3506,7 @@ public bool CleanTable(string DbVersion)
                                         model.Commit();
                                         model.Close();
                                         model.Dispose();
-                                        if (index == 1)
+                                        if (rowsAffected == 1)
                                         {
                                             Issaved = true;
                                         }
@@ -3541,7 +3541,7 @@ public bool CleanTable(string DbVersion)
                                     using (SQLiteConnection model = conn1)
                                     {
 
-                                        int index = model.Execute("UPDATE OfflineData SET UserCode= ?,IsSync=?,Syncedon = ?,DispositionData= ?,LANG= ?,Combo= ?,IsDownloaded=? ,Downloadedon=?,IsComplete=?,Completedon=? WHERE ApplNumb =?",
+                                        int rowsAffected = model.Execute("UPDATE OfflineData SET UserCode= ?,IsSync=?,Syncedon = ?,DispositionData= ?,LANG= ?,Combo= ?,IsDownloaded=? ,Downloadedon=?,IsComplete=?,Completedon=? WHERE ApplNumb =?",
                                         new string[] 
                                         {Convert.ToString(temp.UserCode),
                                         Convert.ToString(temp.IsSync),
@@ -3557,7 +3557,7 @@ public bool CleanTable(string DbVersion)
                                         model.Commit();
                                         model.Close();
                                         model.Dispose();
-                                        if (index == 1)
+                                        if (rowsAffected == 1)
                                         {
                                             Issaved = true;
                                         }
