@@ -1138,7 +1138,7 @@ namespace Bralerio.AppServices.DataAccess
                             // Completed and synced records are kept for 48 hours after Syncedon,
                             // then removed the same way. IsDeleted only reflects the last delete
                             // that ran, not every delete.
-                            if (Convert.ToDateTime(DateTime.Now) > Convert.ToDateTime(Convert.ToDateTime(valueOff.Syncedon).AddHours(48)))
+                            if (DateTime.Now > Convert.ToDateTime(valueOff.Syncedon).AddHours(48))
                             {
                                 if (valueOff.IsComplete == "Y" && valueOff.IsSync == "Y")
                                 {
@@ -1161,7 +1161,7 @@ namespace Bralerio.AppServices.DataAccess
                             // The cached user row is removed once its LastDownloadDate is more
                             // than 24 hours old. Removing it forces a fresh download on the next
                             // login.
-                            if (Convert.ToDateTime(DateTime.Now) > Convert.ToDateTime(userManagementResultInfo.LastDownloadDate).AddHours(24))
+                            if (DateTime.Now > Convert.ToDateTime(userManagementResultInfo.LastDownloadDate).AddHours(24))
                             {
                                 SQLiteDatabase dbcmd = new SQLiteDatabase(dbPlatform);
                                 IsDeleted = dbcmd.Deletescript("delete from UserMast where UserCode='" + EscapeSqlText(usercode) + "'");
@@ -2339,7 +2339,7 @@ namespace Bralerio.AppServices.DataAccess
 
                 dateString = datetimeValue.ToString("dd/MMM/yyyy HH:mm:ss");
             else
-                dateString = Convert.ToDateTime(datetimeValue).ToString("dd/MMM/yyyy HH:mm:ss");
+                dateString = datetimeValue.ToString("dd/MMM/yyyy HH:mm:ss");
 
             return dateString;
         }
