@@ -400,7 +400,6 @@ namespace Bralerio.AppServices.DataAccess
             CaptionMasterResultInfo praposalDetailResultInfo = null;
             try
             {
-                PCVCDAL objDl = new PCVCDAL(dbPlatform);
                 praposalDetailResultInfo = GetFillCaption(captionMasterInputInfo);
             }
             catch
@@ -591,7 +590,6 @@ namespace Bralerio.AppServices.DataAccess
             FieldMasterInfo praposalDetailResultInfo = null;
             try
             {
-                PCVCDAL objDl = new PCVCDAL(dbPlatform);
                 praposalDetailResultInfo = GetFillField(fieldMasterInputInfo);
 
             }
@@ -656,7 +654,6 @@ namespace Bralerio.AppServices.DataAccess
             AudioMaster praposalDetailResultInfo = null;
             try
             {
-                PCVCDAL objDl = new PCVCDAL(dbPlatform);
                 praposalDetailResultInfo = GetAudioMasters(LangId, WritScript);
             }
             catch
@@ -677,7 +674,6 @@ namespace Bralerio.AppServices.DataAccess
             AudioMasterResulInfo praposalDetailResultInfo = null;
             try
             {
-                PCVCDAL objDl = new PCVCDAL(dbPlatform);
                 praposalDetailResultInfo = GetFillAudioMaster(audioMasterInputInfo);
             }
             catch
@@ -783,7 +779,6 @@ namespace Bralerio.AppServices.DataAccess
             ScreenSequencResultInfo praposalDetailResultInfo = null;
             try
             {
-                PCVCDAL objDl = new PCVCDAL(dbPlatform);
                 praposalDetailResultInfo = GetScreenSequencevalue(ScreenSequencInputInfo);
             }
             catch
@@ -895,7 +890,6 @@ namespace Bralerio.AppServices.DataAccess
             AudioScriptResultInfo praposalDetailResultInfo = null;
             try
             {
-                PCVCDAL objDl = new PCVCDAL(dbPlatform);
                 praposalDetailResultInfo = GetScriptSequencelist(AudioScriptInputInfo);
             }
             catch
@@ -1016,7 +1010,6 @@ namespace Bralerio.AppServices.DataAccess
             IncompletePCVCOutPutInfo praposalDetailResultInfo = null;
             try
             {
-                PCVCDAL objDl = new PCVCDAL(dbPlatform);
                 praposalDetailResultInfo = GetIncompleteList();
             }
             catch
@@ -1045,7 +1038,6 @@ namespace Bralerio.AppServices.DataAccess
             List<OfflineDispositionListInfo> praposalDetailResultInfo = null;
             try
             {
-                PCVCDAL objDl = new PCVCDAL(dbPlatform);
                 praposalDetailResultInfo = GeOfflineDataList();
             }
             catch
@@ -2746,7 +2738,6 @@ namespace Bralerio.AppServices.DataAccess
             DownloadLangDate downloadLangDate = null;
             try
             {
-                PCVCDAL objDl = new PCVCDAL(dbPlatform);
                 downloadLangDate = GetLangDownloadStatusresult(langid);
             }
             catch
@@ -2920,7 +2911,6 @@ namespace Bralerio.AppServices.DataAccess
 
             try
             {
-                PCVCDAL objDl = new PCVCDAL(dbPlatform);
                 return SelectScriptToDBResult(qr);
 
             }
@@ -2985,7 +2975,6 @@ namespace Bralerio.AppServices.DataAccess
             string DBVersonInfo = null;
             try
             {
-                PCVCDAL objDl = new PCVCDAL(dbPlatform);
                 DBVersonInfo = GetDBVersionResult();
 
             }
@@ -3049,7 +3038,6 @@ public bool CleanTable(string DbVersion)
             bool IsCleaned=false;
             try
             {
-                PCVCDAL objDl = new PCVCDAL(dbPlatform);
                 IsCleaned=CleanTableData(DbVersion);
 
             }
