@@ -2829,9 +2829,7 @@ namespace Bralerio.AppServices.DataAccess
 
                 SQLiteDatabase dbcmd = new SQLiteDatabase(dbPlatform);
                 Dictionary<string, string> dic = new Dictionary<string, string>();
-                DateTime dt2 = Convert.ToDateTime(langResult.LastDownloadDate);
-                string strdate = langResult.LastDownloadDate.ToString("dd/MMM/yyyy HH:mm:ss");
-                dic.Add("LastDownloadDate", strdate);
+                dic.Add("LastDownloadDate", langResult.LastDownloadDate.ToString("dd/MMM/yyyy HH:mm:ss"));
 
                 
                 dic.Add("IsDownloaded", Convert.ToString(Convert.ToByte(langResult.IsDownloaded)));
