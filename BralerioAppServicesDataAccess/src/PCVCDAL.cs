@@ -115,17 +115,17 @@ namespace Bralerio.AppServices.DataAccess
 
         public ComboPropData GetComboPropDataByComboId(string appno)
         {
-            ComboPropData praposalDetailResultInfo = null;
+            ComboPropData comboPropData = null;
             try
             {
-                praposalDetailResultInfo = GetComboPropDataByID(appno);
+                comboPropData = GetComboPropDataByID(appno);
 
             }
             catch
             {
                 throw;
             }
-            return praposalDetailResultInfo;
+            return comboPropData;
         }
 
         private ComboPropData GetComboPropDataByID(string appno)
@@ -148,17 +148,17 @@ namespace Bralerio.AppServices.DataAccess
                         // appldetails. The resolved comboid is then joined to OfflineData.
                         sql1.Append("select * from ComboPropData  where comboid =? or appldetails like '%' || ? || '%'");
 
-                        ComboPropData praposalDetailResultInfo = null;
-                        praposalDetailResultInfo = conn1.Query<ComboPropData>(sql1.ToString() + " ", appno, appno).FirstOrDefault();
+                        ComboPropData matchedCombo = null;
+                        matchedCombo = conn1.Query<ComboPropData>(sql1.ToString() + " ", appno, appno).FirstOrDefault();
                         // When nothing matches, comboPropData stays null and the caller gets null,
                         // not an empty object.
-                        if (praposalDetailResultInfo != null)
+                        if (matchedCombo != null)
                         {
 
                         sql = new StringBuilder();
                         sql.Append("select * from ComboPropData pd inner join OfflineData od on pd.[comboid]==od.ApplNumb where od.IsDownloaded ='Y' and comboid=?  ");
 
-                        comboPropData = conn1.Query<ComboPropData>(sql.ToString() + " ", praposalDetailResultInfo.comboid).FirstOrDefault();
+                        comboPropData = conn1.Query<ComboPropData>(sql.ToString() + " ", matchedCombo.comboid).FirstOrDefault();
                     }
                         objCommonDal.Dispose();
                         conn1.Close();
@@ -191,17 +191,17 @@ namespace Bralerio.AppServices.DataAccess
 
         public OfflineDispositionListInfo GetOfflineData(string appno)
         {
-            OfflineDispositionListInfo praposalDetailResultInfo = null;
+            OfflineDispositionListInfo offlineDisposition = null;
             try
             {
-                praposalDetailResultInfo = GetOfflineDispositionInfo(appno);
+                offlineDisposition = GetOfflineDispositionInfo(appno);
 
             }
             catch
             {
                 throw;
             }
-            return praposalDetailResultInfo;
+            return offlineDisposition;
         }
 
         private OfflineDispositionListInfo GetOfflineDispositionInfo(string appno)
@@ -308,24 +308,24 @@ namespace Bralerio.AppServices.DataAccess
         #region User Validate
         public UserManagementResultInfo ValidateUser(UserManagementInputInfo userManagementInputInfo)
         {
-            UserManagementResultInfo praposalDetailResultInfo = null;
+            UserManagementResultInfo userManagementResultInfo = null;
             try
             {
-                praposalDetailResultInfo = Validate(userManagementInputInfo);
+                userManagementResultInfo = Validate(userManagementInputInfo);
 
             }
             catch
             {
                 throw;
             }
-            return praposalDetailResultInfo;
+            return userManagementResultInfo;
         }
 
         private UserManagementResultInfo Validate(UserManagementInputInfo userManagementInputInfo)
         {
             StringBuilder sql;
             UserManagementResultInfo userManagementResultInfo = null;
-            UserManagementResultInfo praposalDetailResultInfo = null;
+            UserManagementResultInfo storedUser = null;
 
             try
             {
@@ -341,7 +341,7 @@ namespace Bralerio.AppServices.DataAccess
                         sql.Append("SELECT * FROM UserMast ");
                         sql.Append("WHERE UserCode = ? ");
 
-                        praposalDetailResultInfo = conn1.Query<UserManagementResultInfo>(sql.ToString() + " ", userManagementInputInfo.UserCode).FirstOrDefault();
+                        storedUser = conn1.Query<UserManagementResultInfo>(sql.ToString() + " ", userManagementInputInfo.UserCode).FirstOrDefault();
 
                     
                         objCommonDal.Dispose();
@@ -360,7 +360,7 @@ namespace Bralerio.AppServices.DataAccess
             {
                 throw;
             }
-            return praposalDetailResultInfo;
+            return storedUser;
         }
 
         #endregion
@@ -373,17 +373,17 @@ namespace Bralerio.AppServices.DataAccess
 
         public LanguageResultInfo FillLanguage()
         {
-            LanguageResultInfo praposalDetailResultInfo = null;
+            LanguageResultInfo languageResultInfo = null;
             try
             {
-                praposalDetailResultInfo = getFillLanguage();
+                languageResultInfo = getFillLanguage();
 
             }
             catch
             {
                 throw;
             }
-            return praposalDetailResultInfo;
+            return languageResultInfo;
         }
 
         #endregion
@@ -397,10 +397,10 @@ namespace Bralerio.AppServices.DataAccess
 
         public CaptionMasterResultInfo FillCaption(CaptionMasterInputInfo captionMasterInputInfo)
         {
-            CaptionMasterResultInfo praposalDetailResultInfo = null;
+            CaptionMasterResultInfo captionMasterResultInfo = null;
             try
             {
-                praposalDetailResultInfo = GetFillCaption(captionMasterInputInfo);
+                captionMasterResultInfo = GetFillCaption(captionMasterInputInfo);
             }
             catch
             {
@@ -410,7 +410,7 @@ namespace Bralerio.AppServices.DataAccess
             {
 
             }
-            return praposalDetailResultInfo;
+            return captionMasterResultInfo;
 
         }
 
@@ -430,11 +430,11 @@ namespace Bralerio.AppServices.DataAccess
         private CaptionMasterResultInfo GetFillCaption(CaptionMasterInputInfo captionMasterInputInfo)
         {
             StringBuilder sql = new StringBuilder(); ;
-            CaptionMasterResultInfo praposalDetailResultInfo = null;
+            CaptionMasterResultInfo captionMasterResultInfo = null;
             List<CaptionMaster> Captionlist;
             try
             {
-                praposalDetailResultInfo = new CaptionMasterResultInfo();
+                captionMasterResultInfo = new CaptionMasterResultInfo();
                 using (CommonDAL objCommonDal = new CommonDAL(dbPlatform))
                 {
                     SQLiteConnection conn1 = objCommonDal.GetSQLiteConnection();
@@ -455,109 +455,109 @@ namespace Bralerio.AppServices.DataAccess
                         }
 
                         Captionlist = conn1.Query<CaptionMaster>(sql.ToString() + " ", "");
-                        praposalDetailResultInfo.langSelConf = captionreturn(Captionlist, 1);
-                        praposalDetailResultInfo.PreLogVeriDesc = captionreturn(Captionlist, 2);
-                        praposalDetailResultInfo.Langchoice = captionreturn(Captionlist, 3);
-                        praposalDetailResultInfo.PraopNameConfirmMsg = captionreturn(Captionlist, 4);
-                        praposalDetailResultInfo.MobNoVeriMsg = captionreturn(Captionlist, 5);
-                        praposalDetailResultInfo.Start = captionreturn(Captionlist, 6);
-                        praposalDetailResultInfo.ImpPolicyDetail = captionreturn(Captionlist, 7);
-                        praposalDetailResultInfo.PraposerName = captionreturn(Captionlist, 8);
-                        praposalDetailResultInfo.MobNo = captionreturn(Captionlist, 9);
-                        praposalDetailResultInfo.email = captionreturn(Captionlist, 10);
-                        praposalDetailResultInfo.CommAddress = captionreturn(Captionlist, 11);
-                        praposalDetailResultInfo.FutureCoomMsg = captionreturn(Captionlist, 12);
-                        praposalDetailResultInfo.DisagreeMsg = captionreturn(Captionlist, 13);
-                        praposalDetailResultInfo.btnagree = captionreturn(Captionlist, 14);
-                        praposalDetailResultInfo.btndisagree = captionreturn(Captionlist, 15);
-                        praposalDetailResultInfo.captureImg = captionreturn(Captionlist, 16);
-                        praposalDetailResultInfo.TapPicture = captionreturn(Captionlist, 17);
-                        praposalDetailResultInfo.PhotoCaptMsg = captionreturn(Captionlist, 18);
-                        praposalDetailResultInfo.CaptPhotoProceed = captionreturn(Captionlist, 19);
-                        praposalDetailResultInfo.btnyes = captionreturn(Captionlist, 20);
-                        praposalDetailResultInfo.btnNo = captionreturn(Captionlist, 21);
-                        praposalDetailResultInfo.RegretMsg = captionreturn(Captionlist, 22);
-                        praposalDetailResultInfo.KindlyDetail = captionreturn(Captionlist, 23);
-                        praposalDetailResultInfo.SubmitExit = captionreturn(Captionlist, 24);
-                        praposalDetailResultInfo.ApplicationNo = captionreturn(Captionlist, 25);
-                        praposalDetailResultInfo.planName = captionreturn(Captionlist, 26);
-                        praposalDetailResultInfo.planType = captionreturn(Captionlist, 27);
-                        praposalDetailResultInfo.PremiumAmt = captionreturn(Captionlist, 28);
-                        praposalDetailResultInfo.Frequency = captionreturn(Captionlist, 29);
-                        praposalDetailResultInfo.PolicyTerm = captionreturn(Captionlist, 30);
-                        praposalDetailResultInfo.PremiumPayTerm = captionreturn(Captionlist, 31);
-                        praposalDetailResultInfo.SumAssured = captionreturn(Captionlist, 32);
-                        praposalDetailResultInfo.MaturityAmt = captionreturn(Captionlist, 33);
-                        praposalDetailResultInfo.ULIPMaturity = captionreturn(Captionlist, 34);
-                        praposalDetailResultInfo.DeathBeni = captionreturn(Captionlist, 35);
-                        praposalDetailResultInfo.AnnuityOptn = captionreturn(Captionlist, 36);
-                        praposalDetailResultInfo.AnnuityAmt = captionreturn(Captionlist, 37);
-                        praposalDetailResultInfo.AnnuityFrequency = captionreturn(Captionlist, 38);
-                        praposalDetailResultInfo.OTP = captionreturn(Captionlist, 39);
-                        praposalDetailResultInfo.OTPSentMsg = captionreturn(Captionlist, 40);
-                        praposalDetailResultInfo.OTPConfirm = captionreturn(Captionlist, 41);
-                        praposalDetailResultInfo.btnregenerate = captionreturn(Captionlist, 42);
-                        praposalDetailResultInfo.btnubmit = captionreturn(Captionlist, 43);
-                        praposalDetailResultInfo.btnCancel = captionreturn(Captionlist, 44);
-                        praposalDetailResultInfo.ThankYou = captionreturn(Captionlist, 45);
-                        praposalDetailResultInfo.VeriCompleteMsg = captionreturn(Captionlist, 46);
-                        praposalDetailResultInfo.SalesRepre = captionreturn(Captionlist, 47);
-                        praposalDetailResultInfo.FrontCameraStand = captionreturn(Captionlist, 48);
-                        praposalDetailResultInfo.ClickContinue = captionreturn(Captionlist, 49);
-                        praposalDetailResultInfo.btncontinue = captionreturn(Captionlist, 50);
-                        praposalDetailResultInfo.PCVCAgentName = captionreturn(Captionlist, 51);
-                        praposalDetailResultInfo.AgentCode = captionreturn(Captionlist, 52);
-                        praposalDetailResultInfo.PCVCConfirmMsg = captionreturn(Captionlist, 53);
-                        praposalDetailResultInfo.TimeRemain = captionreturn(Captionlist, 54);
-                        praposalDetailResultInfo.CapturePhoto = captionreturn(Captionlist, 55);
-                        praposalDetailResultInfo.PhotoOf = captionreturn(Captionlist, 56);
-                        praposalDetailResultInfo.PCVC = captionreturn(Captionlist, 57);
-                        praposalDetailResultInfo.SuccessfullyComplete = captionreturn(Captionlist, 58);
-                        praposalDetailResultInfo.btnexit = captionreturn(Captionlist, 59);
-                        praposalDetailResultInfo.date = captionreturn(Captionlist, 60);
+                        captionMasterResultInfo.langSelConf = captionreturn(Captionlist, 1);
+                        captionMasterResultInfo.PreLogVeriDesc = captionreturn(Captionlist, 2);
+                        captionMasterResultInfo.Langchoice = captionreturn(Captionlist, 3);
+                        captionMasterResultInfo.PraopNameConfirmMsg = captionreturn(Captionlist, 4);
+                        captionMasterResultInfo.MobNoVeriMsg = captionreturn(Captionlist, 5);
+                        captionMasterResultInfo.Start = captionreturn(Captionlist, 6);
+                        captionMasterResultInfo.ImpPolicyDetail = captionreturn(Captionlist, 7);
+                        captionMasterResultInfo.PraposerName = captionreturn(Captionlist, 8);
+                        captionMasterResultInfo.MobNo = captionreturn(Captionlist, 9);
+                        captionMasterResultInfo.email = captionreturn(Captionlist, 10);
+                        captionMasterResultInfo.CommAddress = captionreturn(Captionlist, 11);
+                        captionMasterResultInfo.FutureCoomMsg = captionreturn(Captionlist, 12);
+                        captionMasterResultInfo.DisagreeMsg = captionreturn(Captionlist, 13);
+                        captionMasterResultInfo.btnagree = captionreturn(Captionlist, 14);
+                        captionMasterResultInfo.btndisagree = captionreturn(Captionlist, 15);
+                        captionMasterResultInfo.captureImg = captionreturn(Captionlist, 16);
+                        captionMasterResultInfo.TapPicture = captionreturn(Captionlist, 17);
+                        captionMasterResultInfo.PhotoCaptMsg = captionreturn(Captionlist, 18);
+                        captionMasterResultInfo.CaptPhotoProceed = captionreturn(Captionlist, 19);
+                        captionMasterResultInfo.btnyes = captionreturn(Captionlist, 20);
+                        captionMasterResultInfo.btnNo = captionreturn(Captionlist, 21);
+                        captionMasterResultInfo.RegretMsg = captionreturn(Captionlist, 22);
+                        captionMasterResultInfo.KindlyDetail = captionreturn(Captionlist, 23);
+                        captionMasterResultInfo.SubmitExit = captionreturn(Captionlist, 24);
+                        captionMasterResultInfo.ApplicationNo = captionreturn(Captionlist, 25);
+                        captionMasterResultInfo.planName = captionreturn(Captionlist, 26);
+                        captionMasterResultInfo.planType = captionreturn(Captionlist, 27);
+                        captionMasterResultInfo.PremiumAmt = captionreturn(Captionlist, 28);
+                        captionMasterResultInfo.Frequency = captionreturn(Captionlist, 29);
+                        captionMasterResultInfo.PolicyTerm = captionreturn(Captionlist, 30);
+                        captionMasterResultInfo.PremiumPayTerm = captionreturn(Captionlist, 31);
+                        captionMasterResultInfo.SumAssured = captionreturn(Captionlist, 32);
+                        captionMasterResultInfo.MaturityAmt = captionreturn(Captionlist, 33);
+                        captionMasterResultInfo.ULIPMaturity = captionreturn(Captionlist, 34);
+                        captionMasterResultInfo.DeathBeni = captionreturn(Captionlist, 35);
+                        captionMasterResultInfo.AnnuityOptn = captionreturn(Captionlist, 36);
+                        captionMasterResultInfo.AnnuityAmt = captionreturn(Captionlist, 37);
+                        captionMasterResultInfo.AnnuityFrequency = captionreturn(Captionlist, 38);
+                        captionMasterResultInfo.OTP = captionreturn(Captionlist, 39);
+                        captionMasterResultInfo.OTPSentMsg = captionreturn(Captionlist, 40);
+                        captionMasterResultInfo.OTPConfirm = captionreturn(Captionlist, 41);
+                        captionMasterResultInfo.btnregenerate = captionreturn(Captionlist, 42);
+                        captionMasterResultInfo.btnubmit = captionreturn(Captionlist, 43);
+                        captionMasterResultInfo.btnCancel = captionreturn(Captionlist, 44);
+                        captionMasterResultInfo.ThankYou = captionreturn(Captionlist, 45);
+                        captionMasterResultInfo.VeriCompleteMsg = captionreturn(Captionlist, 46);
+                        captionMasterResultInfo.SalesRepre = captionreturn(Captionlist, 47);
+                        captionMasterResultInfo.FrontCameraStand = captionreturn(Captionlist, 48);
+                        captionMasterResultInfo.ClickContinue = captionreturn(Captionlist, 49);
+                        captionMasterResultInfo.btncontinue = captionreturn(Captionlist, 50);
+                        captionMasterResultInfo.PCVCAgentName = captionreturn(Captionlist, 51);
+                        captionMasterResultInfo.AgentCode = captionreturn(Captionlist, 52);
+                        captionMasterResultInfo.PCVCConfirmMsg = captionreturn(Captionlist, 53);
+                        captionMasterResultInfo.TimeRemain = captionreturn(Captionlist, 54);
+                        captionMasterResultInfo.CapturePhoto = captionreturn(Captionlist, 55);
+                        captionMasterResultInfo.PhotoOf = captionreturn(Captionlist, 56);
+                        captionMasterResultInfo.PCVC = captionreturn(Captionlist, 57);
+                        captionMasterResultInfo.SuccessfullyComplete = captionreturn(Captionlist, 58);
+                        captionMasterResultInfo.btnexit = captionreturn(Captionlist, 59);
+                        captionMasterResultInfo.date = captionreturn(Captionlist, 60);
 
-                        praposalDetailResultInfo.IncompletePCVC = captionreturn(Captionlist, 61);
-                        praposalDetailResultInfo.PolicyHolderName = captionreturn(Captionlist, 62);
-                        praposalDetailResultInfo.PCVCStartTime = captionreturn(Captionlist, 63);
-                        praposalDetailResultInfo.PCVCIncompleteSince = captionreturn(Captionlist, 64);
-                        praposalDetailResultInfo.btnClose = captionreturn(Captionlist, 65);
+                        captionMasterResultInfo.IncompletePCVC = captionreturn(Captionlist, 61);
+                        captionMasterResultInfo.PolicyHolderName = captionreturn(Captionlist, 62);
+                        captionMasterResultInfo.PCVCStartTime = captionreturn(Captionlist, 63);
+                        captionMasterResultInfo.PCVCIncompleteSince = captionreturn(Captionlist, 64);
+                        captionMasterResultInfo.btnClose = captionreturn(Captionlist, 65);
                         // Ids 66 to 73 and 85 are not mapped to any property, and neither are ids
                         // 87 to 98 or 108. Adding a caption needs both a row on the server and a
                         // line here.
-                        praposalDetailResultInfo.VerifiedDetails = captionreturn(Captionlist, 74);
-                        praposalDetailResultInfo.OwnerDOB = captionreturn(Captionlist, 75);
-                        praposalDetailResultInfo.PolicyOwner = captionreturn(Captionlist, 76);
-                        praposalDetailResultInfo.InsuredDOB = captionreturn(Captionlist, 77);
-                        praposalDetailResultInfo.LifeInsured = captionreturn(Captionlist, 78);
-                        praposalDetailResultInfo.NomineeName = captionreturn(Captionlist, 79);
-                        praposalDetailResultInfo.AlternateNumber = captionreturn(Captionlist, 80);
-                        praposalDetailResultInfo.City = captionreturn(Captionlist, 81);
-                        praposalDetailResultInfo.Pincode = captionreturn(Captionlist, 82);
-                        praposalDetailResultInfo.Mode = captionreturn(Captionlist, 83);
-                        praposalDetailResultInfo.Address = captionreturn(Captionlist, 84);
-                        praposalDetailResultInfo.Purposeofinsu = captionreturn(Captionlist, 86);
-                        praposalDetailResultInfo.DispotionRemark = captionreturn(Captionlist, 99);
+                        captionMasterResultInfo.VerifiedDetails = captionreturn(Captionlist, 74);
+                        captionMasterResultInfo.OwnerDOB = captionreturn(Captionlist, 75);
+                        captionMasterResultInfo.PolicyOwner = captionreturn(Captionlist, 76);
+                        captionMasterResultInfo.InsuredDOB = captionreturn(Captionlist, 77);
+                        captionMasterResultInfo.LifeInsured = captionreturn(Captionlist, 78);
+                        captionMasterResultInfo.NomineeName = captionreturn(Captionlist, 79);
+                        captionMasterResultInfo.AlternateNumber = captionreturn(Captionlist, 80);
+                        captionMasterResultInfo.City = captionreturn(Captionlist, 81);
+                        captionMasterResultInfo.Pincode = captionreturn(Captionlist, 82);
+                        captionMasterResultInfo.Mode = captionreturn(Captionlist, 83);
+                        captionMasterResultInfo.Address = captionreturn(Captionlist, 84);
+                        captionMasterResultInfo.Purposeofinsu = captionreturn(Captionlist, 86);
+                        captionMasterResultInfo.DispotionRemark = captionreturn(Captionlist, 99);
                        
-                        praposalDetailResultInfo.VerifiedDetailshdfc = captionreturn(Captionlist, 100);
-                        praposalDetailResultInfo.ComboId = captionreturn(Captionlist, 101);
-                        praposalDetailResultInfo.ComboName = captionreturn(Captionlist, 102);
-                        praposalDetailResultInfo.VerifiedDetailsTorreliaPar = captionreturn(Captionlist, 103);
-                        praposalDetailResultInfo.VerifiedDetailsTorreliaNonPar = captionreturn(Captionlist, 104);
-                        praposalDetailResultInfo.VerifiedDetailsTorreliaULIP = captionreturn(Captionlist, 105);
-                        praposalDetailResultInfo.CommonForAllVerifiedDetails = captionreturn(Captionlist, 106);
-                        praposalDetailResultInfo.VerifiedDetailsDraraTia = captionreturn(Captionlist, 107);
-                        praposalDetailResultInfo.VerifiedDetailsTorreliaParNonSelf = captionreturn(Captionlist, 109);
-                        praposalDetailResultInfo.VerifiedDetailsTorreliaNonParNonSelf = captionreturn(Captionlist, 110);
-                        praposalDetailResultInfo.VerifiedDetailsTorreliaULIPNonSelf = captionreturn(Captionlist, 111);
-                        praposalDetailResultInfo.ProposerIncome = captionreturn(Captionlist, 112);
-                        praposalDetailResultInfo.Occupation = captionreturn(Captionlist, 113);
-                        praposalDetailResultInfo.VerifiedDetailsTorreliaParNew = captionreturn(Captionlist, 114);
-                        praposalDetailResultInfo.VerifiedDetailsTorreliaNonParNew = captionreturn(Captionlist, 115);
-                        praposalDetailResultInfo.VerifiedDetailsTorreliaUlipNew = captionreturn(Captionlist, 116);
-                        praposalDetailResultInfo.VerifiedDetailsNonTorreliaParNew = captionreturn(Captionlist, 117);
-                        praposalDetailResultInfo.VerifiedDetailsNonTorreliaNonParNew = captionreturn(Captionlist, 118);
-                        praposalDetailResultInfo.VerifiedDetailsNonTorreliaUlipNew = captionreturn(Captionlist, 119);
-                        praposalDetailResultInfo.VerifiedDetailsAllaTro = captionreturn(Captionlist, 120);
+                        captionMasterResultInfo.VerifiedDetailshdfc = captionreturn(Captionlist, 100);
+                        captionMasterResultInfo.ComboId = captionreturn(Captionlist, 101);
+                        captionMasterResultInfo.ComboName = captionreturn(Captionlist, 102);
+                        captionMasterResultInfo.VerifiedDetailsTorreliaPar = captionreturn(Captionlist, 103);
+                        captionMasterResultInfo.VerifiedDetailsTorreliaNonPar = captionreturn(Captionlist, 104);
+                        captionMasterResultInfo.VerifiedDetailsTorreliaULIP = captionreturn(Captionlist, 105);
+                        captionMasterResultInfo.CommonForAllVerifiedDetails = captionreturn(Captionlist, 106);
+                        captionMasterResultInfo.VerifiedDetailsDraraTia = captionreturn(Captionlist, 107);
+                        captionMasterResultInfo.VerifiedDetailsTorreliaParNonSelf = captionreturn(Captionlist, 109);
+                        captionMasterResultInfo.VerifiedDetailsTorreliaNonParNonSelf = captionreturn(Captionlist, 110);
+                        captionMasterResultInfo.VerifiedDetailsTorreliaULIPNonSelf = captionreturn(Captionlist, 111);
+                        captionMasterResultInfo.ProposerIncome = captionreturn(Captionlist, 112);
+                        captionMasterResultInfo.Occupation = captionreturn(Captionlist, 113);
+                        captionMasterResultInfo.VerifiedDetailsTorreliaParNew = captionreturn(Captionlist, 114);
+                        captionMasterResultInfo.VerifiedDetailsTorreliaNonParNew = captionreturn(Captionlist, 115);
+                        captionMasterResultInfo.VerifiedDetailsTorreliaUlipNew = captionreturn(Captionlist, 116);
+                        captionMasterResultInfo.VerifiedDetailsNonTorreliaParNew = captionreturn(Captionlist, 117);
+                        captionMasterResultInfo.VerifiedDetailsNonTorreliaNonParNew = captionreturn(Captionlist, 118);
+                        captionMasterResultInfo.VerifiedDetailsNonTorreliaUlipNew = captionreturn(Captionlist, 119);
+                        captionMasterResultInfo.VerifiedDetailsAllaTro = captionreturn(Captionlist, 120);
                         objCommonDal.Dispose();
                         conn1.Close();
                         conn1.Dispose();
@@ -574,7 +574,7 @@ namespace Bralerio.AppServices.DataAccess
             {
                 ex.Message.ToString();
             }
-            return praposalDetailResultInfo;
+            return captionMasterResultInfo;
         }
         #endregion
 
@@ -587,10 +587,10 @@ namespace Bralerio.AppServices.DataAccess
 
         public FieldMasterInfo FillField(FieldMasterInputInfo fieldMasterInputInfo)
         {
-            FieldMasterInfo praposalDetailResultInfo = null;
+            FieldMasterInfo fieldMasterInfo = null;
             try
             {
-                praposalDetailResultInfo = GetFillField(fieldMasterInputInfo);
+                fieldMasterInfo = GetFillField(fieldMasterInputInfo);
 
             }
             catch
@@ -601,7 +601,7 @@ namespace Bralerio.AppServices.DataAccess
             {
 
             }
-            return praposalDetailResultInfo;
+            return fieldMasterInfo;
         }
 
 
@@ -609,11 +609,11 @@ namespace Bralerio.AppServices.DataAccess
         {
             StringBuilder sql;
             List<FieldMaster> fieldList = null;
-            FieldMasterInfo praposalDetailResultInfo = null;
+            FieldMasterInfo fieldMasterInfo = null;
 
             try
             {
-                praposalDetailResultInfo = new FieldMasterInfo();
+                fieldMasterInfo = new FieldMasterInfo();
 
                 using (CommonDAL objCommonDal = new CommonDAL(dbPlatform))
                 {
@@ -627,7 +627,7 @@ namespace Bralerio.AppServices.DataAccess
 
                         fieldList = conn1.Query<FieldMaster>(sql.ToString() + " ", "");
 
-                        praposalDetailResultInfo.FieldMasterlist = fieldList;
+                        fieldMasterInfo.FieldMasterlist = fieldList;
 
                         objCommonDal.Dispose();
                         conn1.Close();
@@ -645,16 +645,16 @@ namespace Bralerio.AppServices.DataAccess
             {
                 throw;
             }
-            return praposalDetailResultInfo;
+            return fieldMasterInfo;
         }
         #endregion
         #region Get AudioMaster
         public AudioMaster GetAudioMaster(int LangId, string WritScript)
         {
-            AudioMaster praposalDetailResultInfo = null;
+            AudioMaster audioMaster = null;
             try
             {
-                praposalDetailResultInfo = GetAudioMasters(LangId, WritScript);
+                audioMaster = GetAudioMasters(LangId, WritScript);
             }
             catch
             {
@@ -664,17 +664,17 @@ namespace Bralerio.AppServices.DataAccess
             {
 
             }
-            return praposalDetailResultInfo;
+            return audioMaster;
 
         }
         #endregion
         #region Get Fill AudioMaster
         public AudioMasterResulInfo FillAudioMaster(AudioMasterInputInfo audioMasterInputInfo)
         {
-            AudioMasterResulInfo praposalDetailResultInfo = null;
+            AudioMasterResulInfo audioMasterResultInfo = null;
             try
             {
-                praposalDetailResultInfo = GetFillAudioMaster(audioMasterInputInfo);
+                audioMasterResultInfo = GetFillAudioMaster(audioMasterInputInfo);
             }
             catch
             {
@@ -684,7 +684,7 @@ namespace Bralerio.AppServices.DataAccess
             {
 
             }
-            return praposalDetailResultInfo;
+            return audioMasterResultInfo;
 
         }
         #endregion
@@ -694,11 +694,11 @@ namespace Bralerio.AppServices.DataAccess
         {
             StringBuilder sql;
             List<AudioMaster> audioList = null;
-            AudioMasterResulInfo praposalDetailResultInfo = null;
+            AudioMasterResulInfo audioMasterResultInfo = null;
 
             try
             {
-                praposalDetailResultInfo = new AudioMasterResulInfo();
+                audioMasterResultInfo = new AudioMasterResulInfo();
 
                 using (CommonDAL objCommonDal = new CommonDAL(dbPlatform))
                 {
@@ -711,7 +711,7 @@ namespace Bralerio.AppServices.DataAccess
 
                         audioList = conn1.Query<AudioMaster>(sql.ToString() + " ", "");
 
-                        praposalDetailResultInfo.AudioMasterList = audioList;
+                        audioMasterResultInfo.AudioMasterList = audioList;
 
                         objCommonDal.Dispose();
                         conn1.Close();
@@ -729,7 +729,7 @@ namespace Bralerio.AppServices.DataAccess
             {
                 throw;
             }
-            return praposalDetailResultInfo;
+            return audioMasterResultInfo;
         }
 
         #endregion
@@ -738,7 +738,7 @@ namespace Bralerio.AppServices.DataAccess
         private AudioMaster GetAudioMasters(int LangID, string WritScript)
         {
             StringBuilder sql = null;
-            AudioMaster praposalDetailResultInfo = null;
+            AudioMaster audioMaster = null;
 
             try
             {
@@ -751,7 +751,7 @@ namespace Bralerio.AppServices.DataAccess
                         sql = new StringBuilder();
                         sql.Append("select  WritScript,AudioFile from AudioPiceMast where LangID=" + LangID + " and  upper(TRIM(WritScript))=? and AudioType ='M'");
 
-                        praposalDetailResultInfo = conn1.Query<AudioMaster>(sql.ToString() + " ", WritScript).FirstOrDefault();
+                        audioMaster = conn1.Query<AudioMaster>(sql.ToString() + " ", WritScript).FirstOrDefault();
 
                         objCommonDal.Dispose();
                         conn1.Close();
@@ -769,17 +769,17 @@ namespace Bralerio.AppServices.DataAccess
             {
                 throw;
             }
-            return praposalDetailResultInfo;
+            return audioMaster;
         }
         #endregion
         #region ScreenSequence
         
         public ScreenSequencResultInfo GetScreenSequence(ScreenSequencInputInfo ScreenSequencInputInfo)
         {
-            ScreenSequencResultInfo praposalDetailResultInfo = null;
+            ScreenSequencResultInfo screenSequenceResultInfo = null;
             try
             {
-                praposalDetailResultInfo = GetScreenSequencevalue(ScreenSequencInputInfo);
+                screenSequenceResultInfo = GetScreenSequencevalue(ScreenSequencInputInfo);
             }
             catch
             {
@@ -789,7 +789,7 @@ namespace Bralerio.AppServices.DataAccess
             {
 
             }
-            return praposalDetailResultInfo;
+            return screenSequenceResultInfo;
 
         }
         private ScreenSequencResultInfo GetScreenSequencevalue(ScreenSequencInputInfo ScreenSequencInputInfo)
@@ -797,12 +797,12 @@ namespace Bralerio.AppServices.DataAccess
             StringBuilder sql;
             List<ScreenSequencInfo> sequencList = new List<ScreenSequencInfo>();
              
-            ScreenSequencResultInfo praposalDetailResultInfo;
+            ScreenSequencResultInfo screenSequenceResultInfo;
 
 
             try
             {
-                praposalDetailResultInfo = new ScreenSequencResultInfo();
+                screenSequenceResultInfo = new ScreenSequencResultInfo();
 
                 using (CommonDAL objCommonDal = new CommonDAL(dbPlatform))
                 {
@@ -816,7 +816,7 @@ namespace Bralerio.AppServices.DataAccess
 
                         sequencList = conn1.Query<ScreenSequencInfo>(sql.ToString() + " ", ScreenSequencInputInfo.MobileType);
 
-                        praposalDetailResultInfo.sequencList = sequencList;
+                        screenSequenceResultInfo.sequencList = sequencList;
 
 
                         objCommonDal.Dispose();
@@ -837,7 +837,7 @@ namespace Bralerio.AppServices.DataAccess
             }
 
 
-            return praposalDetailResultInfo;
+            return screenSequenceResultInfo;
         }
         #endregion
         #region LanguageResult
@@ -845,11 +845,11 @@ namespace Bralerio.AppServices.DataAccess
         {
             StringBuilder sql;
             List<LanguageInfo> languageList = new List<LanguageInfo>();
-            LanguageResultInfo praposalDetailResultInfo = new LanguageResultInfo();
+            LanguageResultInfo languageResultInfo = new LanguageResultInfo();
 
             try
             {
-                praposalDetailResultInfo = new LanguageResultInfo();
+                languageResultInfo = new LanguageResultInfo();
                 using (CommonDAL objCommonDal = new CommonDAL(dbPlatform))
                 {
                     SQLiteConnection conn1 = objCommonDal.GetSQLiteConnection();
@@ -862,7 +862,7 @@ namespace Bralerio.AppServices.DataAccess
 
                         languageList = conn1.Query<LanguageInfo>(sql.ToString() + " ", "");
 
-                        praposalDetailResultInfo.LaugageList = languageList;
+                        languageResultInfo.LaugageList = languageList;
 
                         objCommonDal.Dispose();
                         conn1.Close();
@@ -880,17 +880,17 @@ namespace Bralerio.AppServices.DataAccess
             {
                 ex.Message.ToString();
             }
-            return praposalDetailResultInfo;
+            return languageResultInfo;
         }
         #endregion
         #region script sequence
         
         public AudioScriptResultInfo GetScriptSequence(AudioScriptInputInfo AudioScriptInputInfo)
         {
-            AudioScriptResultInfo praposalDetailResultInfo = null;
+            AudioScriptResultInfo audioScriptResultInfo = null;
             try
             {
-                praposalDetailResultInfo = GetScriptSequencelist(AudioScriptInputInfo);
+                audioScriptResultInfo = GetScriptSequencelist(AudioScriptInputInfo);
             }
             catch
             {
@@ -900,7 +900,7 @@ namespace Bralerio.AppServices.DataAccess
             {
 
             }
-            return praposalDetailResultInfo;
+            return audioScriptResultInfo;
 
         }
         private AudioScriptResultInfo GetScriptSequencelist(AudioScriptInputInfo audioScriptInputInfo)
@@ -908,7 +908,7 @@ namespace Bralerio.AppServices.DataAccess
             StringBuilder sql;
             List<AudioScript> sequenceislit = new List<AudioScript>();
             
-            AudioScriptResultInfo praposalDetailResultInfo = new AudioScriptResultInfo();
+            AudioScriptResultInfo audioScriptResultInfo = new AudioScriptResultInfo();
 
 
             try
@@ -987,7 +987,7 @@ namespace Bralerio.AppServices.DataAccess
                         conn1.Dispose();
                         throw ex;
                     }
-                    praposalDetailResultInfo.AudioScript = sequenceislit;
+                    audioScriptResultInfo.AudioScript = sequenceislit;
                 }
             }
             catch (Exception ex)
@@ -996,7 +996,7 @@ namespace Bralerio.AppServices.DataAccess
             }
 
 
-            return praposalDetailResultInfo;
+            return audioScriptResultInfo;
         }
         #endregion
 
@@ -1007,10 +1007,10 @@ namespace Bralerio.AppServices.DataAccess
 
         public IncompletePCVCOutPutInfo FillIncompleteList()
         {
-            IncompletePCVCOutPutInfo praposalDetailResultInfo = null;
+            IncompletePCVCOutPutInfo incompletePCVCOutPutInfo = null;
             try
             {
-                praposalDetailResultInfo = GetIncompleteList();
+                incompletePCVCOutPutInfo = GetIncompleteList();
             }
             catch
             {
@@ -1020,7 +1020,7 @@ namespace Bralerio.AppServices.DataAccess
             {
 
             }
-            return praposalDetailResultInfo;
+            return incompletePCVCOutPutInfo;
 
         }
 
@@ -1035,10 +1035,10 @@ namespace Bralerio.AppServices.DataAccess
 
         public List<OfflineDispositionListInfo> GeOfflineDataListData()
         {
-            List<OfflineDispositionListInfo> praposalDetailResultInfo = null;
+            List<OfflineDispositionListInfo> offlineDataList = null;
             try
             {
-                praposalDetailResultInfo = GeOfflineDataList();
+                offlineDataList = GeOfflineDataList();
             }
             catch
             {
@@ -1048,7 +1048,7 @@ namespace Bralerio.AppServices.DataAccess
             {
 
             }
-            return praposalDetailResultInfo;
+            return offlineDataList;
 
         }
 
@@ -1089,7 +1089,7 @@ namespace Bralerio.AppServices.DataAccess
             bool IsDeleted = true;
             StringBuilder sql;
             List<IncompleteListInfo> Incompletelist = new List<IncompleteListInfo>();
-            IncompletePCVCOutPutInfo praposalDetailResultInfo = new IncompletePCVCOutPutInfo();
+            IncompletePCVCOutPutInfo incompletePCVCOutPutInfo = new IncompletePCVCOutPutInfo();
             try
             {
                 using (CommonDAL objCommonDal = new CommonDAL(dbPlatform))
@@ -1197,7 +1197,7 @@ namespace Bralerio.AppServices.DataAccess
         {
             StringBuilder sql;
             List<IncompleteListInfo> Incompletelist = new List<IncompleteListInfo>();
-            IncompletePCVCOutPutInfo praposalDetailResultInfo = new IncompletePCVCOutPutInfo();
+            IncompletePCVCOutPutInfo incompletePCVCOutPutInfo = new IncompletePCVCOutPutInfo();
             try
             {
                 using (CommonDAL objCommonDal = new CommonDAL(dbPlatform))
@@ -1220,7 +1220,7 @@ namespace Bralerio.AppServices.DataAccess
                         conn1.Dispose();
                         throw ex;
                     }
-                    praposalDetailResultInfo.IncompletePCVCList = Incompletelist;
+                    incompletePCVCOutPutInfo.IncompletePCVCList = Incompletelist;
 
                 }
             }
@@ -1230,7 +1230,7 @@ namespace Bralerio.AppServices.DataAccess
             }
 
 
-            return praposalDetailResultInfo;
+            return incompletePCVCOutPutInfo;
         }
         #endregion
 
