@@ -1089,7 +1089,6 @@ namespace Bralerio.AppServices.DataAccess
             bool IsDeleted = true;
             StringBuilder sql;
             List<IncompleteListInfo> Incompletelist = new List<IncompleteListInfo>();
-            IncompletePCVCOutPutInfo incompletePCVCOutPutInfo = new IncompletePCVCOutPutInfo();
             try
             {
                 using (CommonDAL objCommonDal = new CommonDAL(dbPlatform))
@@ -2288,8 +2287,6 @@ namespace Bralerio.AppServices.DataAccess
                         // The caller uses it to decide which files still need fetching.
                         sql.Append("select AudioPiecID,  IsDownloaded ,ModiOn from AudioPiceMast ");
                         audioResumeInfo = conn1.Query<AudioDownloadResumeInfo>(sql.ToString() + " ", "");
-                        DownloadListResultInfo downloadListResultInfo = new DownloadListResultInfo();
-                        downloadListResultInfo.AudioResumeInfo = audioResumeInfo;
 
                         
                         objCommonDal.Dispose();
@@ -2926,7 +2923,6 @@ namespace Bralerio.AppServices.DataAccess
         private int SelectScriptToDBResult(string qr)
         {
             StringBuilder sql;
-            List<CheckParams> list = new List<CheckParams>();
             int result = 0;
             try
             {
@@ -2991,7 +2987,6 @@ namespace Bralerio.AppServices.DataAccess
         {
             string result = "";
             StringBuilder sql = null;
-            DBVersionManagement Dbversion = new DBVersionManagement();
             try
             {
                 using (CommonDAL objCommonDal = new CommonDAL(dbPlatform))
@@ -3425,7 +3420,6 @@ public bool CleanTable(string DbVersion)
             int rowexist = 0;
 
             bool Issaved = true;
-            List<CheckParams> list = new List<CheckParams>();
             try
             {
                 foreach (OfflineDispositionListInfo temp in SaveDisposition)
