@@ -23,7 +23,7 @@ namespace PCVCClientApp
     {
         View view;
         List<IncompletePCVCAdapterList> incompleteList;
-        ListView sampleTextView;
+        ListView incompleteListView;
 
         TextView incompletetitle;
         IPCVCUIService pcvcManagementBL;
@@ -61,7 +61,7 @@ namespace PCVCClientApp
 
                 view = inflater.Inflate(Resource.Layout.Fr_IncompletePCVC, container, false);
 
-                sampleTextView = view.FindViewById<ListView>(Resource.Id.lstincompletepcvc);
+                incompleteListView = view.FindViewById<ListView>(Resource.Id.lstincompletepcvc);
 
                 incompletetitle = view.FindViewById<TextView>(Resource.Id.txtincompltpcvctit);
                 // langhead is looked up on the activity, not the inflated view, so it is null if
@@ -78,9 +78,9 @@ namespace PCVCClientApp
 
                 IncompletePCVCAdapter incompleteadapter = new IncompletePCVCAdapter(incompleteList, this.Activity);
 
-                this.sampleTextView.Adapter = incompleteadapter;
+                this.incompleteListView.Adapter = incompleteadapter;
 
-                ((Android.Widget.AdapterView)sampleTextView).ItemClick += sampleTextView_ItemClick;
+                incompleteListView.ItemClick += incompleteListView_ItemClick;
                 // Cleared on entry so no earlier selection is carried into policy search unless
                 // the user picks a row.
                 CommonVariables.IncompleteAppno = null;
@@ -98,20 +98,19 @@ namespace PCVCClientApp
         /// <summary>
         /// This handler is never attached; only ItemClick is wired up.
         /// </summary>
-        void sampleTextView_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        void incompleteListView_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
             var txtvw = (TextView)e.View.FindViewById(Resource.Id.txtScrAppVal);
             CommonFunctions.DisposeObjects();
             CommonVariables.IncompleteAppno = txtvw.Text;
             FragmentTransaction transaction1 = FragmentManager.BeginTransaction();
-            Fr_PolicySearch tmobjsponser1 = new Fr_PolicySearch();
-            transaction1.Replace(Resource.Id.fragment_container, tmobjsponser1);
+            transaction1.Replace(Resource.Id.fragment_container, new Fr_PolicySearch());
             transaction1.Commit();
 
 
         }
 
-        void sampleTextView_ItemClick(object sender, Android.Widget.AdapterView.ItemClickEventArgs e)
+        void incompleteListView_ItemClick(object sender, Android.Widget.AdapterView.ItemClickEventArgs e)
         {
             var txtvw = (TextView)e.View.FindViewById(Resource.Id.txtScrAppVal);
             var agentinfo = (TextView)e.View.FindViewById(Resource.Id.txtScrAgtdtls);
@@ -125,8 +124,7 @@ namespace PCVCClientApp
             CommonVariables.IncompleteAgentDetail = agentinfo.Text.Trim();
             CommonVariables.IncompletePolicyHolder = polname.Text.Trim();
             FragmentTransaction transaction1 = FragmentManager.BeginTransaction();
-            Fr_PolicySearch tmobjsponser1 = new Fr_PolicySearch();
-            transaction1.Replace(Resource.Id.fragment_container, tmobjsponser1);
+            transaction1.Replace(Resource.Id.fragment_container, new Fr_PolicySearch());
             transaction1.Commit();
         }
 
@@ -139,14 +137,14 @@ namespace PCVCClientApp
             {
                 IPCVCUIService userManagementUIService = PCVCCLientAppBridgeFactory.GetUserManagementUIService(CommonFunctions.GetPCLConnection(this.Activity));
                 Bralerio.AppServices.Info.IncompletePCVCOutPutInfo incompleteInfo = userManagementUIService.FillIncompleteList();
-                IncompletePCVCAdapterList temp = null;
+                IncompletePCVCAdapterList listItem = null;
                 // Only the application number is copied. Holder name, agent, time and date stay
                 // null, so those row fields show empty text.
-                foreach (IncompleteListInfo previncmpet in incompleteInfo.IncompletePCVCList)
+                foreach (IncompleteListInfo incompleteItem in incompleteInfo.IncompletePCVCList)
                 {
-                    temp = new IncompletePCVCAdapterList();
-                    temp.ApplNumb = previncmpet.ApplNumb;
-                    incompleteList.Add(temp);
+                    listItem = new IncompletePCVCAdapterList();
+                    listItem.ApplNumb = incompleteItem.ApplNumb;
+                    incompleteList.Add(listItem);
                 }
             }
             catch (Java.Lang.Exception e)
