@@ -136,11 +136,11 @@ namespace PCVCClientApp
                         // Up to 10 attempts; the loop stops at the first call that returns without
                         // throwing, even if the result is null, so a null result after one attempt
                         // is not retried.
-                        for (int cmsdownaycnt = 1; cmsdownaycnt <= 10; cmsdownaycnt++)
+                        for (int i = 1; i <= 10; i++)
                         {
                             try
                             {
-                                downloadAttemptCnt = cmsdownaycnt;
+                                downloadAttemptCnt = i;
                                 json = await CommonFunctions.GETAsync(cmsurl);
                                 downloadSuccessFlag = true;
                                 break;
@@ -521,8 +521,8 @@ namespace PCVCClientApp
                 PraposalDetailResultInfo PraposalDetailInfoList = new PraposalDetailResultInfo();
                 IPCVCUIService PCVCUIService = null;
                 System.Json.JsonValue json = null;
-                int downrayCnt = 0;
-                bool laja = true;
+                int downloadAttemptCnt = 0;
+                bool downloadSuccessFlag = true;
                 bool downloadAllFlag = true;
                 PraposalDetailInfoList.ApplicationNumber = txtSearch.Text.ToUpper().Trim();
                 if (CommonFunctions.isNetworkConnected(this.Activity))
@@ -546,29 +546,29 @@ namespace PCVCClientApp
                     {
                         try
                         {
-                            downrayCnt = i;
+                            downloadAttemptCnt = i;
                             // FetchUpdateDispositionList is synchronous; this whole method
                             // therefore blocks, and must only be called from a worker thread.
                             json = CommonFunctions.FetchUpdateDispositionList(cmsurl);
-                            laja = true;
+                            downloadSuccessFlag = true;
                             break;
                         }
                         catch
                         {
-                            laja = false;
+                            downloadSuccessFlag = false;
                             continue;
                         }
                     }
                     if (downloadAllFlag)
                     {
-                        downloadAllFlag = laja;
+                        downloadAllFlag = downloadSuccessFlag;
                     }
                     try
                     {
                         System.IO.File.AppendAllText(Android.OS.Environment.ExternalStorageDirectory
                             + Java.IO.File.Separator + Android.OS.Environment.DirectoryDownloads
                             + Java.IO.File.Separator + "Insta_Log.txt",
-                            "Method:downloadlang Flag: " + laja.ToString() + " Attempts: " + downrayCnt.ToString()
+                            "Method:downloadlang Flag: " + downloadSuccessFlag.ToString() + " Attempts: " + downloadAttemptCnt.ToString()
                             + System.Environment.NewLine);
                     }
                     catch
@@ -719,8 +719,8 @@ namespace PCVCClientApp
                 IPCVCUIService PCVCUIService = null;
                 System.Json.JsonValue json = null;
                 bool downloadAllFlag = true;
-                int downrayCnt = 0;
-                bool laja = true;
+                int downloadAttemptCnt = 0;
+                bool downloadSuccessFlag = true;
                 if (CommonFunctions.isNetworkConnected(this.Activity))
                 {
                     PCVCUIService = PCVCCLientAppBridgeFactory.GetUserManagementUIService(CommonFunctions.GetPCLConnection(this.Activity));
@@ -739,27 +739,27 @@ namespace PCVCClientApp
                     {
                         try
                         {
-                            downrayCnt = i;
+                            downloadAttemptCnt = i;
                             json = CommonFunctions.FetchUpdateDispositionList(cmsurl);
-                            laja = true;
+                            downloadSuccessFlag = true;
                             break;
                         }
                         catch
                         {
-                            laja = false;
+                            downloadSuccessFlag = false;
                             continue;
                         }
                     }
                     if (downloadAllFlag)
                     {
-                        downloadAllFlag = laja;
+                        downloadAllFlag = downloadSuccessFlag;
                     }
                     try
                     {
                         System.IO.File.AppendAllText(Android.OS.Environment.ExternalStorageDirectory
                             + Java.IO.File.Separator + Android.OS.Environment.DirectoryDownloads
                             + Java.IO.File.Separator + "Insta_Log.txt",
-                            "Method:getcombodetails Flag: " + laja.ToString() + " Attempts: " + downrayCnt.ToString()
+                            "Method:getcombodetails Flag: " + downloadSuccessFlag.ToString() + " Attempts: " + downloadAttemptCnt.ToString()
                             + System.Environment.NewLine);
                     }
                     catch
