@@ -35,21 +35,21 @@ namespace PCVCClientApp
         public bool isTimesUp = false;
         public bool isBackground = false;
         string flag;
-        PowerManager.WakeLock w1;
+        PowerManager.WakeLock wakeLock;
         AudioManager amanager;
         int max_volume;
         InputMethodManager imm;
 
 
         /// <summary>
-        /// Location updates are requested only once the client reports connected. Priority 100 is
-        /// the high-accuracy constant, with a 1 s interval and a 0.5 s fastest interval.
+        /// Location updates are requested only once the client reports connected, at high-accuracy
+        /// priority with a 1 s interval and a 0.5 s fastest interval.
         /// </summary>
         public void OnConnected(Bundle p0)
         {
             if (apiClient.IsConnected)
             {
-                locRequest.SetPriority(100);
+                locRequest.SetPriority(LocationRequest.PriorityHighAccuracy);
                 locRequest.SetFastestInterval(500);
                 locRequest.SetInterval(1000);
                 Android.Util.Log.Debug("LocationRequest", "Request priority set to status code {0}, interval set to {1} ms",
@@ -107,9 +107,9 @@ namespace PCVCClientApp
             // A Full wake lock keeps the screen on while this activity is visible. It is acquired
             // again in OnStart and OnResume and released in OnPause. It is not reference-counted,
             // so the one Release in OnPause lets go of every Acquire before it.
-            w1 = pm.NewWakeLock(WakeLockFlags.Full, "NotificationReceiver");
-            w1.SetReferenceCounted(false);
-            w1.Acquire();
+            wakeLock = pm.NewWakeLock(WakeLockFlags.Full, "NotificationReceiver");
+            wakeLock.SetReferenceCounted(false);
+            wakeLock.Acquire();
             SetContentView(Resource.Layout.mainfragment);
           
             Android.App.FragmentTransaction rtx ;  
@@ -182,14 +182,14 @@ namespace PCVCClientApp
             }
 
             rtx = FragmentManager.BeginTransaction();
-            Bralerio.AppServices.Info.DownloadLangDate ncdday = CommonFunctions.DownloadLangDate(1, this);
-            var senddaypr = CommonFunctions.DownloadLangDate(2, this);
+            Bralerio.AppServices.Info.DownloadLangDate langDownload1 = CommonFunctions.DownloadLangDate(1, this);
+            var langDownload2 = CommonFunctions.DownloadLangDate(2, this);
 
 
             // Content set 1 being downloaded decides the first screen: policy search when present,
             // otherwise the download screen. The tag "RESTDemo" is what menu_MenuItemClick later
             // looks up.
-            if (ncdday.IsDownloaded)
+            if (langDownload1.IsDownloaded)
             {
 
                 CommonVariables.IsAudioDownloaded = true;
@@ -405,7 +405,7 @@ namespace PCVCClientApp
                             intent.AddFlags(ActivityFlags.ClearTask);
                             intent.AddFlags(ActivityFlags.ClearTop);
                             StartActivity(intent);
-                            w1.Dispose();
+                            wakeLock.Dispose();
                             Finish();
                         }
                         else
@@ -423,7 +423,7 @@ namespace PCVCClientApp
                                     intent.AddFlags(ActivityFlags.ClearTask);
                                     intent.AddFlags(ActivityFlags.ClearTop);
                                     StartActivity(intent);
-                                    w1.Dispose();
+                                    wakeLock.Dispose();
                                     Finish();
                                     // This second StartActivity launches another LoginActivity
                                     // after Finish, on top of the one started above.
@@ -437,7 +437,7 @@ namespace PCVCClientApp
                                     intent.AddFlags(ActivityFlags.ClearTask);
                                     intent.AddFlags(ActivityFlags.ClearTop);
                                     StartActivity(intent);
-                                    w1.Dispose();
+                                    wakeLock.Dispose();
                                     Finish();
                                     StartActivity(typeof(LoginActivity));
                                 }
@@ -498,7 +498,7 @@ namespace PCVCClientApp
 
             // The lock is not reference-counted, so the repeated Acquire calls in OnCreate, OnStart
             // and OnResume hold it once, and OnPause's one Release lets it go.
-            w1.Acquire();
+            wakeLock.Acquire();
             try
             {
                 try
@@ -508,7 +508,7 @@ namespace PCVCClientApp
                 catch (Exception ex)
                 { }
 
-                w1.Acquire();
+                wakeLock.Acquire();
             }
             catch (System.Exception ex)
             {
@@ -595,10 +595,10 @@ namespace PCVCClientApp
                     builder.SetPositiveButton("Ok", delegate (object m, DialogClickEventArgs d)
                     {
                         FragmentTransaction rt = FragmentManager.BeginTransaction();
-                        DispositionListAct reasoninfo = new DispositionListAct();
+                        DispositionListAct dashboard = new DispositionListAct();
                         rt.SetCustomAnimations(Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out);
                         RemoveCountdownScreens(rt);
-                        rt.Replace(Resource.Id.fl_maincontent, reasoninfo);
+                        rt.Replace(Resource.Id.fl_maincontent, dashboard);
                         rt.Commit();
                     });
                     builder.Create().Show();
@@ -705,7 +705,7 @@ namespace PCVCClientApp
                                 intent.AddFlags(ActivityFlags.ClearTask);
                                 intent.AddFlags(ActivityFlags.ClearTop);
                                 StartActivity(intent);
-                                w1.Dispose();
+                                wakeLock.Dispose();
                                 Finish();
                             }
                             else
@@ -718,7 +718,7 @@ namespace PCVCClientApp
                                     intent.AddFlags(ActivityFlags.ClearTask);
                                     intent.AddFlags(ActivityFlags.ClearTop);
                                     StartActivity(intent);
-                                    w1.Dispose();
+                                    wakeLock.Dispose();
                                     Finish();
                                 }
                                 catch (Exception)
@@ -729,7 +729,7 @@ namespace PCVCClientApp
                                     intent.AddFlags(ActivityFlags.ClearTask);
                                     intent.AddFlags(ActivityFlags.ClearTop);
                                     StartActivity(intent);
-                                    w1.Dispose();
+                                    wakeLock.Dispose();
                                     Finish();
                                 }
                             }
@@ -794,7 +794,7 @@ namespace PCVCClientApp
             isBackground = false;
             try
             {
-                w1.Acquire();
+                wakeLock.Acquire();
                 if (CommonVariables._player != null)
                 {
 
@@ -882,19 +882,17 @@ namespace PCVCClientApp
             {
                 if (CommonVariables._player != null)
                 {
-                    // This local w1 (the play button) shadows the wake-lock field inside this
-                    // block only.
-                    var w1 = (ImageView)FindViewById(Resource.Id.include1).FindViewById(Resource.Id.imgplay);
+                    var imgplay = (ImageView)FindViewById(Resource.Id.include1).FindViewById(Resource.Id.imgplay);
                     CommonVariables._player.Pause();
                     CommonVariables.flagPlayPause = 0;
-                    w1.SetImageResource(Resource.Drawable.playbtn);
+                    imgplay.SetImageResource(Resource.Drawable.playbtn);
                     CommonVariables.showmenu.Enabled = true;
                 }
 
-                // Outside the player branch, w1 is the wake-lock field. It is not
-                // reference-counted, so this one Release lets go of every Acquire.
-                if (w1 != null)
-                    w1.Release();
+                // The wake lock is not reference-counted, so this one Release lets go of every
+                // Acquire.
+                if (wakeLock != null)
+                    wakeLock.Release();
 
             }
             catch (System.Exception exe)
@@ -909,8 +907,8 @@ namespace PCVCClientApp
             base.OnDestroy();
 
 
-            if (w1 != null)
-                w1.Dispose();
+            if (wakeLock != null)
+                wakeLock.Dispose();
 
             if (apiClient != null)
             {
@@ -958,7 +956,7 @@ namespace PCVCClientApp
                             var villageIntent = PackageManager.GetLaunchIntentForPackage("com.example.agentapp");
                             villageIntent.SetAction("android.intent.action.SEND");
                             StartActivity(villageIntent);
-                            w1.Dispose();
+                            wakeLock.Dispose();
 
                             Finish();
                         }
@@ -1055,7 +1053,7 @@ namespace PCVCClientApp
                         intent.AddFlags(ActivityFlags.ClearTask);
                         intent.AddFlags(ActivityFlags.ClearTop);
                         StartActivity(intent);
-                        w1.Dispose();
+                        wakeLock.Dispose();
                         Finish();
                         _logout = true;
                     });
