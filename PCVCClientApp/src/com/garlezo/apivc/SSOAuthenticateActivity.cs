@@ -232,7 +232,7 @@ namespace com.garlezo.apivc
                 else
                 {
                    
-                    if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+                    if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
                     {
                         AndroidX.AppCompat.App.AlertDialog.Builder alert = new AndroidX.AppCompat.App.AlertDialog.Builder(this);
                         alert.SetTitle("")
@@ -272,14 +272,14 @@ namespace com.garlezo.apivc
         protected void t_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             t.Stop();
-            string Version1 = PackageManager.GetPackageInfo(PackageName, 0).VersionName;
+            string versionName = PackageManager.GetPackageInfo(PackageName, 0).VersionName;
             var secondThread = new System.Threading.Thread(() =>
             {
                 string Version = "";
 
                 if (Version != string.Empty || Version != "")
                 {
-                    RunOnUiThread(() => callevent(Version, Version1));
+                    RunOnUiThread(() => callevent(Version, versionName));
                 }
                 else
                 {
@@ -348,7 +348,7 @@ namespace com.garlezo.apivc
             }
 
             CommonVariables.CallFromOIBApp = false;
-            OIBInfo sds = new OIBInfo();
+            OIBInfo oibInfo = new OIBInfo();
             var SSO_EAT = Intent.GetStringExtra("SSO_EAT");
             var SSO_EUN = Intent.GetStringExtra("SSO_EUN");
             var SSO_EP = Intent.GetStringExtra("SSO_EP");
@@ -356,16 +356,16 @@ namespace com.garlezo.apivc
             if (!string.IsNullOrEmpty(SSO_EAT) || !string.IsNullOrEmpty(SSO_EUN) || !string.IsNullOrEmpty(SSO_EP) || !string.IsNullOrEmpty(SSO_M))
             {
                 CommonVariables.CallFromOIBApp = true;
-                sds.SSO_EAT = SSO_EAT;
-                sds.SSO_EUN = SSO_EUN;
-                sds.SSO_EPD = SSO_EP;
-                sds.SSO_M = SSO_M;
-                CommonVariables.oIBInfo = sds;
+                oibInfo.SSO_EAT = SSO_EAT;
+                oibInfo.SSO_EUN = SSO_EUN;
+                oibInfo.SSO_EPD = SSO_EP;
+                oibInfo.SSO_M = SSO_M;
+                CommonVariables.oIBInfo = oibInfo;
 
             }
             else
             {
-                CommonVariables.oIBInfo = sds;
+                CommonVariables.oIBInfo = oibInfo;
                 CommonVariables.CallFromOIBApp = false;
             }
 
