@@ -164,15 +164,13 @@ namespace PCVCClientApp
 		/// </summary>
 		public long getAvailableInternalMemorySize() {
 			StatFs stat = new StatFs(Android.OS.Environment.DataDirectory.Path);
-			long bytesAvailable = (long)stat.BlockSize;
-			long megAvailable = bytesAvailable * stat.AvailableBlocks;
-			return megAvailable;
+			long blockSize = (long)stat.BlockSize;
+			return blockSize * stat.AvailableBlocks;
 		}
 		public long getTotalInternalMemorySize() {
 			StatFs stat = new StatFs(Android.OS.Environment.DataDirectory.Path);
-			long bytesAvailable = (long)stat.BlockSize;
-			long megAvailable = bytesAvailable * stat.BlockCount;
-			return megAvailable;
+			long blockSize = (long)stat.BlockSize;
+			return blockSize * stat.BlockCount;
 		}
 		/// <summary>
 		/// Lazy singleton without locking; two threads that call it together can each create an
