@@ -41,8 +41,7 @@ namespace PCVCClientApp
                 return dialogfirst;
 			}
 			currently = DateTime.Now;
-            DatePickerDialog dialog = new DatePickerDialog(Activity, this, currently.Year, currently.Month - 1, currently.Day);
-            return dialog;
+            return new DatePickerDialog(Activity, this, currently.Year, currently.Month - 1, currently.Day);
         }
 
         public void OnDateSet(Android.Widget.DatePicker view, int year, int monthOfYear, int dayOfMonth)
