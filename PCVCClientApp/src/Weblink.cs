@@ -83,7 +83,7 @@ namespace PCVCClientApp
 
                          string encodedsearch = URLEncoder.Encode(appNum, "utf-8");
                          string encodedtype = URLEncoder.Encode(requestType, "utf-8");
-                         string encodedqueue = URLEncoder.Encode(fromapp, "utf-8");
+                         string encodedfromapp = URLEncoder.Encode(fromapp, "utf-8");
                          string encodedagentcode = URLEncoder.Encode(agentCode, "utf-8");
 
                          JsonValue json = null;
@@ -93,7 +93,7 @@ namespace PCVCClientApp
 
                          tempJson = "{\"REQ\":{\"appnum\":\"" + encodedsearch + "\"," +
                                "\"type\":\"" + encodedtype + "\"," +
-                               "\"fromapp\":\"" + encodedqueue + "\"," +
+                               "\"fromapp\":\"" + encodedfromapp + "\"," +
                                "\"agentcode\":\"" + encodedagentcode + "\"}}";
 
                          newURL = newURL + tempJson;
