@@ -8,7 +8,7 @@ namespace PCVCClientApp
 	/// </summary>
 	public class AmtToWordUniversalconvert
 	{
-		public Hashtable oneTo19 = new Hashtable ();
+		public Hashtable oneTo99 = new Hashtable ();
 		Hashtable twentyTo90 = new Hashtable ();
 
 		/// <summary>
@@ -32,7 +32,7 @@ namespace PCVCClientApp
 					// below rethrows it to the caller.
 					amt = Convert.ToInt32 (Math.Floor (amountToConvert));
 					int pad = amountToConvert.ToString ().Trim ().IndexOf (".");
-					currency = Convert.ToDouble (amountToConvert - amt);
+					currency = amountToConvert - amt;
 					cashWords = ConvertAmountInWords (amt, lang);
 
 					if (currency > 0) {
@@ -55,108 +55,108 @@ namespace PCVCClientApp
 		{
 			try {
 				// The table is rebuilt on every call, so the Add calls never meet a duplicate key.
-				oneTo19 = new Hashtable ();
-				// Despite its name the table covers 1 to 99; ConvertAmountInWords relies on every
+				oneTo99 = new Hashtable ();
+				// The table covers 1 to 99; ConvertAmountInWords relies on every
 				// value in that range having an entry.
-				oneTo19.Add (1, " 1 ");
-				oneTo19.Add (2, " 2 ");
-				oneTo19.Add (3, " 3 ");
-				oneTo19.Add (4, " 4 ");
-				oneTo19.Add (5, " 5 ");
-				oneTo19.Add (6, " 6 ");
-				oneTo19.Add (7, " 7 ");
-				oneTo19.Add (8, " 8 ");
-				oneTo19.Add (9, " 9 ");
-				oneTo19.Add (10, " 10 ");
-				oneTo19.Add (11, " 11 ");
-				oneTo19.Add (12, " 12 ");
-				oneTo19.Add (13, " 13 ");
-				oneTo19.Add (14, " 14 ");
-				oneTo19.Add (15, " 15 ");
-				oneTo19.Add (16, " 16 ");
-				oneTo19.Add (17, " 17 ");
-				oneTo19.Add (18, " 18 ");
-				oneTo19.Add (19, " 19 ");
-				oneTo19.Add (20, " 20 ");
-				oneTo19.Add (21, " 21 ");
-				oneTo19.Add (22, " 22 ");
-				oneTo19.Add (23, " 23 ");
-				oneTo19.Add (24, " 24 ");
-				oneTo19.Add (25, " 25 ");
-				oneTo19.Add (26, " 26 ");
-				oneTo19.Add (27, " 27 ");
-				oneTo19.Add (28, " 28 ");
-				oneTo19.Add (29, " 29 ");
-				oneTo19.Add (30, " 30 ");
-				oneTo19.Add (31, " 31 ");
-				oneTo19.Add (32, " 32 ");
-				oneTo19.Add (33, " 33 ");
-				oneTo19.Add (34, " 34 ");
-				oneTo19.Add (35, " 35 ");
-				oneTo19.Add (36, " 36 ");
-				oneTo19.Add (37, " 37 ");
-				oneTo19.Add (38, " 38 ");
-				oneTo19.Add (39, " 39 ");
-				oneTo19.Add (40, " 40 ");
-				oneTo19.Add (41, " 41 ");
-				oneTo19.Add (42, " 42 ");
-				oneTo19.Add (43, " 43 ");
-				oneTo19.Add (44, " 44 ");
-				oneTo19.Add (45, " 45 ");
-				oneTo19.Add (46, " 46 ");
-				oneTo19.Add (47, " 47 ");
-				oneTo19.Add (48, " 48 ");
-				oneTo19.Add (49, " 49 ");
-				oneTo19.Add (50, " 50 ");
-				oneTo19.Add (51, " 51 ");
-				oneTo19.Add (52, " 52 ");
-				oneTo19.Add (53, " 53 ");
-				oneTo19.Add (54, " 54 ");
-				oneTo19.Add (55, " 55 ");
-				oneTo19.Add (56, " 56 ");
-				oneTo19.Add (57, " 57 ");
-				oneTo19.Add (58, " 58 ");
-				oneTo19.Add (59, " 59 ");
-				oneTo19.Add (60, " 60 ");
-				oneTo19.Add (61, " 61 ");
-				oneTo19.Add (62, " 62 ");
-				oneTo19.Add (63, " 63 ");
-				oneTo19.Add (64, " 64 ");
-				oneTo19.Add (65, " 65 ");
-				oneTo19.Add (66, " 66 ");
-				oneTo19.Add (67, " 67 ");
-				oneTo19.Add (68, " 68 ");
-				oneTo19.Add (69, " 69 ");
-				oneTo19.Add (70, " 70 ");
-				oneTo19.Add (71, " 71 ");
-				oneTo19.Add (72, " 72 ");
-				oneTo19.Add (73, " 73 ");
-				oneTo19.Add (74, " 74 ");
-				oneTo19.Add (75, " 75 ");
-				oneTo19.Add (76, " 76 ");
-				oneTo19.Add (77, " 77 ");
-				oneTo19.Add (78, " 78 ");
-				oneTo19.Add (79, " 79 ");
-				oneTo19.Add (80, " 80 ");
-				oneTo19.Add (81, " 81 ");
-				oneTo19.Add (82, " 82 ");
-				oneTo19.Add (83, " 83 ");
-				oneTo19.Add (84, " 84 ");
-				oneTo19.Add (85, " 85 ");
-				oneTo19.Add (86, " 86 ");
-				oneTo19.Add (87, " 87 ");
-				oneTo19.Add (88, " 88 ");
-				oneTo19.Add (89, " 89 ");
-				oneTo19.Add (90, " 90 ");
-				oneTo19.Add (91, " 91 ");
-				oneTo19.Add (92, " 92 ");
-				oneTo19.Add (93, " 93 ");
-				oneTo19.Add (94, " 94 ");
-				oneTo19.Add (95, " 95 ");
-				oneTo19.Add (96, " 96 ");
-				oneTo19.Add (97, " 97 ");
-				oneTo19.Add (98, " 98 ");
-				oneTo19.Add (99, " 99 ");
+				oneTo99.Add (1, " 1 ");
+				oneTo99.Add (2, " 2 ");
+				oneTo99.Add (3, " 3 ");
+				oneTo99.Add (4, " 4 ");
+				oneTo99.Add (5, " 5 ");
+				oneTo99.Add (6, " 6 ");
+				oneTo99.Add (7, " 7 ");
+				oneTo99.Add (8, " 8 ");
+				oneTo99.Add (9, " 9 ");
+				oneTo99.Add (10, " 10 ");
+				oneTo99.Add (11, " 11 ");
+				oneTo99.Add (12, " 12 ");
+				oneTo99.Add (13, " 13 ");
+				oneTo99.Add (14, " 14 ");
+				oneTo99.Add (15, " 15 ");
+				oneTo99.Add (16, " 16 ");
+				oneTo99.Add (17, " 17 ");
+				oneTo99.Add (18, " 18 ");
+				oneTo99.Add (19, " 19 ");
+				oneTo99.Add (20, " 20 ");
+				oneTo99.Add (21, " 21 ");
+				oneTo99.Add (22, " 22 ");
+				oneTo99.Add (23, " 23 ");
+				oneTo99.Add (24, " 24 ");
+				oneTo99.Add (25, " 25 ");
+				oneTo99.Add (26, " 26 ");
+				oneTo99.Add (27, " 27 ");
+				oneTo99.Add (28, " 28 ");
+				oneTo99.Add (29, " 29 ");
+				oneTo99.Add (30, " 30 ");
+				oneTo99.Add (31, " 31 ");
+				oneTo99.Add (32, " 32 ");
+				oneTo99.Add (33, " 33 ");
+				oneTo99.Add (34, " 34 ");
+				oneTo99.Add (35, " 35 ");
+				oneTo99.Add (36, " 36 ");
+				oneTo99.Add (37, " 37 ");
+				oneTo99.Add (38, " 38 ");
+				oneTo99.Add (39, " 39 ");
+				oneTo99.Add (40, " 40 ");
+				oneTo99.Add (41, " 41 ");
+				oneTo99.Add (42, " 42 ");
+				oneTo99.Add (43, " 43 ");
+				oneTo99.Add (44, " 44 ");
+				oneTo99.Add (45, " 45 ");
+				oneTo99.Add (46, " 46 ");
+				oneTo99.Add (47, " 47 ");
+				oneTo99.Add (48, " 48 ");
+				oneTo99.Add (49, " 49 ");
+				oneTo99.Add (50, " 50 ");
+				oneTo99.Add (51, " 51 ");
+				oneTo99.Add (52, " 52 ");
+				oneTo99.Add (53, " 53 ");
+				oneTo99.Add (54, " 54 ");
+				oneTo99.Add (55, " 55 ");
+				oneTo99.Add (56, " 56 ");
+				oneTo99.Add (57, " 57 ");
+				oneTo99.Add (58, " 58 ");
+				oneTo99.Add (59, " 59 ");
+				oneTo99.Add (60, " 60 ");
+				oneTo99.Add (61, " 61 ");
+				oneTo99.Add (62, " 62 ");
+				oneTo99.Add (63, " 63 ");
+				oneTo99.Add (64, " 64 ");
+				oneTo99.Add (65, " 65 ");
+				oneTo99.Add (66, " 66 ");
+				oneTo99.Add (67, " 67 ");
+				oneTo99.Add (68, " 68 ");
+				oneTo99.Add (69, " 69 ");
+				oneTo99.Add (70, " 70 ");
+				oneTo99.Add (71, " 71 ");
+				oneTo99.Add (72, " 72 ");
+				oneTo99.Add (73, " 73 ");
+				oneTo99.Add (74, " 74 ");
+				oneTo99.Add (75, " 75 ");
+				oneTo99.Add (76, " 76 ");
+				oneTo99.Add (77, " 77 ");
+				oneTo99.Add (78, " 78 ");
+				oneTo99.Add (79, " 79 ");
+				oneTo99.Add (80, " 80 ");
+				oneTo99.Add (81, " 81 ");
+				oneTo99.Add (82, " 82 ");
+				oneTo99.Add (83, " 83 ");
+				oneTo99.Add (84, " 84 ");
+				oneTo99.Add (85, " 85 ");
+				oneTo99.Add (86, " 86 ");
+				oneTo99.Add (87, " 87 ");
+				oneTo99.Add (88, " 88 ");
+				oneTo99.Add (89, " 89 ");
+				oneTo99.Add (90, " 90 ");
+				oneTo99.Add (91, " 91 ");
+				oneTo99.Add (92, " 92 ");
+				oneTo99.Add (93, " 93 ");
+				oneTo99.Add (94, " 94 ");
+				oneTo99.Add (95, " 95 ");
+				oneTo99.Add (96, " 96 ");
+				oneTo99.Add (97, " 97 ");
+				oneTo99.Add (98, " 98 ");
+				oneTo99.Add (99, " 99 ");
 			} catch (Exception ex) {
 			}
 		}
@@ -172,7 +172,7 @@ namespace PCVCClientApp
 			try {
 				//range is from 1 to 99
 				if (amount >= 1 && amount <= 99) {
-					strAmtInWords = oneTo19 [amount].ToString ();             //checks with one to ninety-nine
+					strAmtInWords = oneTo99 [amount].ToString ();             //checks with one to ninety-nine
 				} else if (amount >= 100 && amount <= 999) {                   //from 100 to 999
 					Math.DivRem (amount, 100, out rem);                      //calculates remainder
 					if (lang == 1)
