@@ -225,7 +225,7 @@ namespace PCVCClientApp
             return Task.Run(() => Request(url, "POST", data));
         }
 
-        static string E(string value)
+        static string EncryptForUrl(string value)
         {
             return Java.Net.URLEncoder.Encode(new Encry().Encrypt(value ?? ""), "utf-8");
         }
@@ -235,14 +235,14 @@ namespace PCVCClientApp
         {
             try
             {
-                string url = GetBASEURL() + "/sendotp?userid=" + E(CommonVariables.OTPUserCode)
+                string url = GetBASEURL() + "/sendotp?userid=" + EncryptForUrl(CommonVariables.OTPUserCode)
                     + (CommonVariables.ISCombo
-                        ? "&appnum=" + E(CommonVariables.PraposalDetailResultInfoComboPlan.comboid)
-                          + "&mobno=" + E(CommonVariables.PraposalDetailResultInfoComboPlan.mobileno)
-                          + "&mailid=" + E(CommonVariables.PraposalDetailResultInfoComboPlan.emailid)
-                        : "&appnum=" + E(CommonVariables.praposalDetailResultInfo.ApplicationNumber)
-                          + "&mobno=" + E(CommonVariables.praposalDetailResultInfo.Mobileno)
-                          + "&mailid=" + E(CommonVariables.praposalDetailResultInfo.EmailID));
+                        ? "&appnum=" + EncryptForUrl(CommonVariables.PraposalDetailResultInfoComboPlan.comboid)
+                          + "&mobno=" + EncryptForUrl(CommonVariables.PraposalDetailResultInfoComboPlan.mobileno)
+                          + "&mailid=" + EncryptForUrl(CommonVariables.PraposalDetailResultInfoComboPlan.emailid)
+                        : "&appnum=" + EncryptForUrl(CommonVariables.praposalDetailResultInfo.ApplicationNumber)
+                          + "&mobno=" + EncryptForUrl(CommonVariables.praposalDetailResultInfo.Mobileno)
+                          + "&mailid=" + EncryptForUrl(CommonVariables.praposalDetailResultInfo.EmailID));
                 JsonValue json = Request(url, "GET", null);
                 if ((string)json["status"] != "true")
                 {
@@ -284,7 +284,7 @@ namespace PCVCClientApp
         /// <summary>Ends the session on the server (in the background) and on the device.</summary>
         public static void LogOut(Activity act)
         {
-            string url = GetBASEURL() + "/logout?usercode=" + E(CommonVariables.LoginID) + "&sessionid="
+            string url = GetBASEURL() + "/logout?usercode=" + EncryptForUrl(CommonVariables.LoginID) + "&sessionid="
                 + Java.Net.URLEncoder.Encode(CommonVariables.iASessionID ?? CommonVariables.userManagementResultInfo?.Session ?? "", "utf-8");
             CommonVariables.iASessionID = null;
             CommonVariables.SSO_STR = null;
