@@ -552,14 +552,14 @@ namespace PCVCClientApp
                 ShowAlert(act, "", "Headphones are not allowed during the PIVC process");
                 return false;
             }
-            int toLang = CommonVariables.LangID == 2 ? 1 : 2;
+            int toLang = CommonVariables.LangID == (int)CommonEnum.Language.Hindi ? (int)CommonEnum.Language.English : (int)CommonEnum.Language.Hindi;
             if (!DownloadLangDate(toLang, act).IsDownloaded)
             {
                 ShowAlert(act, "Change Language", "Content Not Downloaded For Selected Language. Please download it from the Download menu.");
                 return false;
             }
             CommonVariables.LangID = toLang;
-            CommonVariables.Langhead = toLang == 1 ? "English" : "Hindi";
+            CommonVariables.Langhead = toLang == (int)CommonEnum.Language.English ? "English" : "Hindi";
             CommonFunctions cf = new CommonFunctions();
             cf.FillCaption(CommonVariables.LangID, act);
             cf.FillAudioMaster(act, new AudioMasterInputInfo { langId = CommonVariables.LangID });
