@@ -98,12 +98,12 @@ namespace PCVCClientApp
             // The OTP trigger count is kept as a string and starts at "0" for each fresh upload
             // result.
             CommonVariables.UploadResult.otptrigcount = "0";
-            PraopNameConfirmMsg = (CheckBox)view.FindViewById<CheckBox>(PCVCClientApp.Resource.Id.chkListenName);
-            langSelConf = (TextView)view.FindViewById<TextView>(Resource.Id.txtSelectLanguage);
-            PreLogVeriDesc = (TextView)view.FindViewById<TextView>(Resource.Id.txtSelfDec);
-            Langchoice = (TextView)view.FindViewById<TextView>(Resource.Id.textView11);
-            MobNoVeriMsg = (TextView)view.FindViewById<TextView>(Resource.Id.txtConfirmNumber);
-            btnstart = (Button)view.FindViewById<Button>(Resource.Id.btnStart);
+            PraopNameConfirmMsg = view.FindViewById<CheckBox>(PCVCClientApp.Resource.Id.chkListenName);
+            langSelConf = view.FindViewById<TextView>(Resource.Id.txtSelectLanguage);
+            PreLogVeriDesc = view.FindViewById<TextView>(Resource.Id.txtSelfDec);
+            Langchoice = view.FindViewById<TextView>(Resource.Id.textView11);
+            MobNoVeriMsg = view.FindViewById<TextView>(Resource.Id.txtConfirmNumber);
+            btnstart = view.FindViewById<Button>(Resource.Id.btnStart);
 
             // This must run after the FindViewById calls, because it writes into those views.
             ChangeCaption();
