@@ -166,8 +166,7 @@ namespace PCVCClientApp
                 }
                 else
                 {
-                    AlertDialog.Builder builder = new AlertDialog.Builder(this.Activity);
-                    var alert = builder.Create();
+                    var alert = new AlertDialog.Builder(this.Activity).Create();
                     alert.SetTitle("Change Language");
                     alert.SetMessage("Content Not Downloaded For Selected Language. Do you want to download");
                     // LangID is changed only when the user agrees. The app then moves to RESTDemo
