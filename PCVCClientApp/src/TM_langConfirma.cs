@@ -55,7 +55,7 @@ namespace PCVCClientApp
 
             // Every time the view is built, sequence, screen and language are reset to 1, so
             // English is the starting language.
-            CommonVariables.seqID = 1; CommonVariables.ScreenID = 1; CommonVariables.LangID = 1;
+            CommonVariables.seqID = 1; CommonVariables.ScreenID = 1; CommonVariables.LangID = (int)CommonEnum.Language.English;
 
             LanguageResultInfo languageResultInfo = new LanguageResultInfo();
             mtable = new Hashtable();
@@ -80,9 +80,9 @@ namespace PCVCClientApp
                     // LangID 1 and "Hindi" to LangID 2, and the spinner text is the key used for
                     // the lookup.
                     data[0] = "English";
-                    mtable.Add("English", 1);
+                    mtable.Add("English", (int)CommonEnum.Language.English);
                     data[1] = "Hindi";
-                    mtable.Add("Hindi", 2);
+                    mtable.Add("Hindi", (int)CommonEnum.Language.Hindi);
                 }
             }
             catch (Exception e)
@@ -264,12 +264,12 @@ namespace PCVCClientApp
 
                     // Langhead is set from LangID on both branches, whether or not a download was
                     // needed.
-                    if (CommonVariables.LangID == 1)
+                    if (CommonVariables.LangID == (int)CommonEnum.Language.English)
                     {
                         CommonVariables.Langhead = "English";
                     }
 
-                    if (CommonVariables.LangID == 2)
+                    if (CommonVariables.LangID == (int)CommonEnum.Language.Hindi)
                     {
                         CommonVariables.Langhead = "Hindi";
                     }
