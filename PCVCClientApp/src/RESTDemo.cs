@@ -1639,7 +1639,7 @@ namespace PCVCClientApp
 
 
                 string directory = string.Empty;
-                 directory = ((Android.Content.Context)Activity).FilesDir + "/Mp3/";
+                 directory = Activity.FilesDir + "/Mp3/";
                 //Create Directory
                 if (!System.IO.Directory.Exists(directory))
                     System.IO.Directory.CreateDirectory(directory);
