@@ -1176,8 +1176,7 @@ namespace PCVCClientApp
                                             try
                                             {
                                                 downloadattempt = attempt;
-                                                Task<JsonValue> downloadRest = downloadHelper.CreateDownloadTask(RestUserStatusUrl);
-                                                json = downloadRest.Result;
+                                                json = downloadHelper.CreateDownloadTask(RestUserStatusUrl).Result;
                                                 if (!string.IsNullOrWhiteSpace((string)json["audiofile"]))
                                                 {
                                                     result = true;
@@ -1269,8 +1268,7 @@ namespace PCVCClientApp
                             });
                             Activity.RunOnUiThread(() =>
                             {
-                                AlertDialog.Builder builder = new AlertDialog.Builder(this.Activity);  
-                                AlertDialog alert = builder.Create();
+                                AlertDialog alert = new AlertDialog.Builder(this.Activity).Create();
                                 alert.SetTitle("Alert");
                                 alert.SetMessage("Please check the internet connection on your device");
                                 alert.SetButton("Close", (s, ev) =>
