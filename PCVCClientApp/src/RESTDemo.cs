@@ -191,7 +191,7 @@ namespace PCVCClientApp
             CommonVariables.llactionbar.Visibility = ViewStates.Visible;
             // The home button is offered only once language 1 has a downloaded record. That record
             // gates leaving this screen.
-            DownloadLangDate download1 = CommonFunctions.DownloadLangDate(1, Activity);
+            DownloadLangDate download1 = CommonFunctions.DownloadLangDate((int)CommonEnum.Language.English, Activity);
             if (download1.IsDownloaded)
             {
                 btnHome.Visibility = ViewStates.Visible;
@@ -235,7 +235,7 @@ namespace PCVCClientApp
                 List<LanguageInfo> lstlanguage = new List<LanguageInfo>();
                 LanguageInfo lanuageinfo = null;
                 lanuageinfo = new Bralerio.AppServices.Info.LanguageInfo();
-                lanuageinfo.LangID = 1;
+                lanuageinfo.LangID = (int)CommonEnum.Language.English;
                 lanuageinfo.LangName = "English";
                 lstlanguage.Add(lanuageinfo);
                 langresinfo.LaugageList= lstlanguage;
@@ -335,7 +335,7 @@ namespace PCVCClientApp
             DownloadLangDate langdownload = null;
 
 
-            langdownload = CommonFunctions.DownloadLangDate(1, Activity);
+            langdownload = CommonFunctions.DownloadLangDate((int)CommonEnum.Language.English, Activity);
 
             if (langdownload != null)
             {
@@ -344,9 +344,9 @@ namespace PCVCClientApp
                 if (!langdownload.IsDownloaded)
                 {
                     spn.Enabled = false;
-                    CommonVariables.LangID = 1;
+                    CommonVariables.LangID = (int)CommonEnum.Language.English;
                 }
-                else if (CommonVariables.LangID == 1)
+                else if (CommonVariables.LangID == (int)CommonEnum.Language.English)
                 {
                     spn.Enabled = true;
                     // This format, MM/dd/yyyy HH:mm:ss, is the one ParseAndFillResult encrypts and
@@ -882,7 +882,7 @@ namespace PCVCClientApp
                     }
                     // Base captions carry no language field, so only the first entry is tagged
                     // with language 1. The Count > 0 guard above ensures that entry exists.
-                    lstCap[0].langid = 1;
+                    lstCap[0].langid = (int)CommonEnum.Language.English;
                 }
                 else
                 {
