@@ -1787,7 +1787,7 @@ namespace PCVCClientApp
             int val;
             try
             {
-                keyvalue = ((Spinner)spn).SelectedItem.ToString();
+                keyvalue = spn.SelectedItem.ToString();
                 val = (int)mtable[keyvalue];
                 CommonFunctions.getlangstatus(val, base.Activity);
                 if (CommonVariables.downloadlangdate != null && CommonVariables.downloadlangdate != "")
@@ -1804,8 +1804,7 @@ namespace PCVCClientApp
                 else
                 {
 
-                    AlertDialog.Builder builder1 = new AlertDialog.Builder(Activity);
-                    AlertDialog alertDialog = builder1.Create();
+                    AlertDialog alertDialog = new AlertDialog.Builder(Activity).Create();
                     alertDialog.SetTitle("Change Language");
                     alertDialog.SetMessage("Content Not Downloaded For Selected Language. Do you want to download");
                     alertDialog.SetButton("Yes", (s, ev) =>
