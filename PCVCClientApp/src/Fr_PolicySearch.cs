@@ -572,13 +572,13 @@ namespace PCVCClientApp
                     {
                       try
                       {
-                        bool isValidAppNo = false;
+                        bool isComboAppNo = false;
                         if (txtAgentNO.Text.ToUpper().StartsWith("EAS") ||
                             txtAgentNO.Text.ToUpper().StartsWith("EMS") ||
                             txtAgentNO.Text.ToUpper().StartsWith("EAC") ||
                             txtAgentNO.Text.ToUpper().StartsWith("EMC"))
                         {
-                            isValidAppNo = true;
+                            isComboAppNo = true;
                         }
                         else if (txtAgentNO.Text.ToUpper().StartsWith("W") ||
                             txtAgentNO.Text.ToUpper().StartsWith("A") ||
@@ -588,16 +588,16 @@ namespace PCVCClientApp
                         {
                             if (txtAgentNO.Text.ToUpper().Length > 10)
                             {
-                                isValidAppNo = true;
+                                isComboAppNo = true;
                             }
                         }
                         else
                         {
-                            isValidAppNo = false;
+                            isComboAppNo = false;
                         }
 
 
-                        if (!isValidAppNo)
+                        if (!isComboAppNo)
                         {
                             CommonVariables.ISCombo = false;
                             // Single-application path: the local store is checked before the
