@@ -339,7 +339,7 @@ namespace PCVCClientApp
                 }
             }
 
-            float left = Resources.DisplayMetrics.Density;
+            float density = Resources.DisplayMetrics.Density;
             return view;
         }
 
