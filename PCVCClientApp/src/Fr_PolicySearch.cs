@@ -140,8 +140,8 @@ namespace PCVCClientApp
 
             // Download state is checked for language IDs 1 and 2. Only language 1 decides the
             // audio-downloaded flag.
-            DownloadLangDate downloadlang = CommonFunctions.DownloadLangDate(1, Activity);
-            DownloadLangDate downloadlang1 = CommonFunctions.DownloadLangDate(2, Activity);
+            DownloadLangDate downloadlang = CommonFunctions.DownloadLangDate((int)CommonEnum.Language.English, Activity);
+            DownloadLangDate downloadlang1 = CommonFunctions.DownloadLangDate((int)CommonEnum.Language.Hindi, Activity);
 
 
             if (downloadlang.IsDownloaded)
@@ -240,7 +240,7 @@ namespace PCVCClientApp
             // default.
             CommonVariables.seqID = 1;
             CommonVariables.ScreenID = 1;
-            CommonVariables.LangID = 1;
+            CommonVariables.LangID = (int)CommonEnum.Language.English;
             Hagent = new ArrayList();
             Hcustomer = new ArrayList();
             // The sample list is replaced just below by the logged-in user's agent list. Only its
@@ -1995,11 +1995,11 @@ namespace PCVCClientApp
                             }
                             // Only language IDs 1, 2 and 3 set Langhead here. Other IDs keep the
                             // earlier value.
-                            if (CommonVariables.LangID == 1)
+                            if (CommonVariables.LangID == (int)CommonEnum.Language.English)
                             {
                                 CommonVariables.Langhead = "English";
                             }
-                            if (CommonVariables.LangID == 2)
+                            if (CommonVariables.LangID == (int)CommonEnum.Language.Hindi)
                             {
                                 CommonVariables.Langhead = "Hindi";
                             }
