@@ -118,14 +118,10 @@ namespace PCVCClientApp
             getlanguageData();
 
             Typeface ff = Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "pfhandbookprolight.otf");
-            var tv2 = view.FindViewById<TextView>(PCVCClientApp.Resource.Id.textView1);
-            tv2.Typeface = ff;
-            var tv3 = view.FindViewById<TextView>(PCVCClientApp.Resource.Id.txtname);
-            tv3.Typeface = ff;
-            var tv6 = view.FindViewById<TextView>(PCVCClientApp.Resource.Id.txtleng);
-            tv6.Typeface = ff;
-            var tv7 = view.FindViewById<TextView>(PCVCClientApp.Resource.Id.txtDownloadedPerc);
-            tv7.Typeface = ff;
+            view.FindViewById<TextView>(PCVCClientApp.Resource.Id.textView1).Typeface = ff;
+            view.FindViewById<TextView>(PCVCClientApp.Resource.Id.txtname).Typeface = ff;
+            view.FindViewById<TextView>(PCVCClientApp.Resource.Id.txtleng).Typeface = ff;
+            view.FindViewById<TextView>(PCVCClientApp.Resource.Id.txtDownloadedPerc).Typeface = ff;
             ProgressCount = 0;
             // Runs with the spinner already built, because it enables or disables spn depending on
             // whether language 1 has been downloaded.
