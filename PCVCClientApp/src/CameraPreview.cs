@@ -925,8 +925,7 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                 mMediaRecorder.SetVideoEncoder(VideoEncoder.H264);
                 mMediaRecorder.SetAudioEncoder(AudioEncoder.Aac);
                 // Maximum recording length in milliseconds; 150 seconds gives 150000.
-                int captureRateInMs = videoduration * 1000;
-                mMediaRecorder.SetMaxDuration(captureRateInMs);
+                mMediaRecorder.SetMaxDuration(videoduration * 1000);
                 mMediaRecorder.SetAudioEncodingBitRate(64000);
                 mMediaRecorder.SetVideoSize(320, 240);
 
