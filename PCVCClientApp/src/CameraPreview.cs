@@ -1081,10 +1081,10 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                     mtx.PostRotate(90);
                 }
                 // Rotating Bitmap
-                Bitmap rotatedBMP = Bitmap.CreateScaledBitmap(CommonVariables.bitmapPicture, 100
+                Bitmap scaledBMP = Bitmap.CreateScaledBitmap(CommonVariables.bitmapPicture, 100
                     , 100, true);
-                CommonVariables.bitmapPicture = Bitmap.CreateBitmap(rotatedBMP, 0, 0, rotatedBMP.Width,
-                    rotatedBMP.Height, mtx, true);
+                CommonVariables.bitmapPicture = Bitmap.CreateBitmap(scaledBMP, 0, 0, scaledBMP.Width,
+                    scaledBMP.Height, mtx, true);
                 Bitmap bitmap = CommonVariables.bitmapPicture;
                 var transaction = FragmentManager.BeginTransaction();
                 if (bitmap != null)
