@@ -424,7 +424,7 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
 
                         MediaPlayer mediaplayer;
                         mediaplayer = MediaPlayer.Create(Activity, fileUri);
-                        List<Bitmap> rev = new List<Bitmap>();
+                        List<Bitmap> frames = new List<Bitmap>();
                         // Duration in milliseconds as reported by MediaPlayer.
                         int timemilisec = mediaplayer.Duration;
                         mediaplayer.Release();
@@ -439,13 +439,13 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                             // ClosestSync returns the nearest key frame, so neighbouring samples
                             // can repeat the same image.
                             bitmapsclae = retriever.GetFrameAtTime((long)i, Android.Media.Option.ClosestSync);
-                            rev.Add(bitmapsclae);
+                            frames.Add(bitmapsclae);
                         }
 
 
                         byte[] byteArray = null;
                         bool Isfacefound = false;
-                        foreach (var bitmaptmp in rev)
+                        foreach (var bitmaptmp in frames)
                         {
                             // GetFrameAtTime can return null for a position it cannot decode; such
                             // frames are skipped.
@@ -480,7 +480,7 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                         }
                         Activity.RunOnUiThread(() =>
                         {
-                            rev = null;
+                            frames = null;
                             byteArray = null;
                             progress_dialog.Dismiss();
                             if (Isfacefound == true)
@@ -681,7 +681,7 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
 
                     MediaPlayer mediaplayer;
                     mediaplayer = MediaPlayer.Create(Activity, fileUri);
-                    List<Bitmap> rev = new List<Bitmap>();
+                    List<Bitmap> frames = new List<Bitmap>();
                     int timemilisec = mediaplayer.Duration;
                     mediaplayer.Release();
 
@@ -689,13 +689,13 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                     for (int i = 1000000; i < timemilisec * 1000; i += 1000000)
                     {
                         bitmapsclae = retriever.GetFrameAtTime((long)i, Android.Media.Option.ClosestSync);
-                        rev.Add(bitmapsclae);
+                        frames.Add(bitmapsclae);
                     }
                     retriever.Release();
 
                     byte[] byteArray = null;
                     bool Isfacefound = false;
-                    foreach (var bitmaptmp in rev)
+                    foreach (var bitmaptmp in frames)
                     {
                         if (bitmaptmp != null)
                         {
@@ -723,7 +723,7 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                     }
                     Activity.RunOnUiThread(() =>
                     {
-                        rev = null;
+                        frames = null;
                         byteArray = null;
                         progress_dialog.Dismiss();
                         // When a face is found this path only re-enables continue; the length
