@@ -54,7 +54,7 @@ namespace PCVCClientApp
 			mPreview = new Preview(Activity);
 			preview = (FrameLayout)view.FindViewById(Resource.Id.camera_preview);
 			btnCapture = (Button)view.FindViewById(Resource.Id.btnCapture);
-			btnCapture.Click += click_Click;
+			btnCapture.Click += btnCapture_Click;
 			
 			preview.AddView(mPreview);			
 			numberOfCameras = Android.Hardware.Camera.NumberOfCameras;
@@ -71,7 +71,7 @@ namespace PCVCClientApp
 			}
 			return view;
 		}
-        private void click_Click(object sender, EventArgs e)
+        private void btnCapture_Click(object sender, EventArgs e)
         {
 			try
 			{
