@@ -174,7 +174,7 @@ namespace PCVCClientApp
 					canvas.SetBitmap(bit1);
 					int faceCount = myFaceDetect.FindFaces(bit1, myFace);
 					PointF midpoint = new PointF();
-					float midValue = 0.0f;
+					float eyesDistance = 0.0f;
 					System.Console.WriteLine("Number of faces found: " + faceCount.ToString());
 					if (faceCount > 0)
 					{
@@ -205,12 +205,12 @@ namespace PCVCClientApp
                                 for (int count = 0; count < faceCount; count++)
 						{
 							myFace[count].GetMidPoint(midpoint);
-							midValue = myFace[count].EyesDistance();
+							eyesDistance = myFace[count].EyesDistance();
 							myFace[count].Confidence();
 							// Exactly one face is accepted only when the eye distance is strictly
 							// between 80 and 150 pixels of the 400-pixel image. Otherwise the
 							// camera reopens for another try, with no message shown.
-							if (midValue > 80 && midValue < 150)
+							if (eyesDistance > 80 && eyesDistance < 150)
 							{
 
 								DialogCamaraPreview dialog = new DialogCamaraPreview();
