@@ -141,23 +141,23 @@ namespace PCVCClientApp
                 Bitmap bitmapResized = Bitmap.CreateScaledBitmap(CommonVariables.bitmapPicture, 400, 400, true);
                 CommonVariables.bitmapPicture = Bitmap.CreateBitmap(bitmapResized, 0, 0, bitmapResized.Width, bitmapResized.Height, mtx, true);
 
-                Bitmap bit1 = CommonVariables.bitmapPicture;
+                Bitmap bitmap = CommonVariables.bitmapPicture;
 				FragmentTransaction fragmentTransaction = FragmentManager.BeginTransaction();
 
 
 				#region Faces Detection
-				if (bit1 != null)
+				if (bitmap != null)
 				{
-					int bitmapWidth = bit1.Width;
-					int bitmapHeight = bit1.Height;
+					int bitmapWidth = bitmap.Width;
+					int bitmapHeight = bitmap.Height;
 					FaceDetector myFaceDetect = new FaceDetector(bitmapWidth,
 							bitmapHeight, 5);
 					FaceDetector.Face[] myFace = new FaceDetector.Face[5];
 					byte[] images = null;
-					if (bit1 != null)
+					if (bitmap != null)
 					{
 						MemoryStream stream = new MemoryStream();
-						bit1.Compress(Bitmap.CompressFormat.Png, 0, stream);
+						bitmap.Compress(Bitmap.CompressFormat.Png, 0, stream);
 						images = stream.ToArray();
 					}
 					// The PNG of the rotated bitmap is kept Base64- and URL-encoded for later use,
@@ -171,8 +171,8 @@ namespace PCVCClientApp
 					drawPaint.SetStyle(Paint.Style.Stroke);
 					drawPaint.StrokeWidth = 2;
 					Canvas canvas = new Canvas();
-					canvas.SetBitmap(bit1);
-					int faceCount = myFaceDetect.FindFaces(bit1, myFace);
+					canvas.SetBitmap(bitmap);
+					int faceCount = myFaceDetect.FindFaces(bitmap, myFace);
 					PointF midpoint = new PointF();
 					float eyesDistance = 0.0f;
 					System.Console.WriteLine("Number of faces found: " + faceCount.ToString());
