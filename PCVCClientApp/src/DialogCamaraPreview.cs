@@ -23,8 +23,8 @@ namespace PCVCClientApp
         View view;
         ImageView img;
         Button btnyes, btnNo;
-        Button pButton;
-        Button negativeButton;
+        Button proceedButton;
+        Button retakeButton;
 
 
         string ScreenName;
@@ -210,10 +210,10 @@ namespace PCVCClientApp
         public void OnShow(IDialogInterface dialog)
         {
             // The Negative slot carries the "yes" caption and the proceed action, and the Positive
-            // slot carries the "no" caption and the retake action. That is why pButton holds the
-            // Negative button and negativeButton holds the Positive one.
-            pButton = ((AlertDialog)dialog).GetButton((int)DialogButtonType.Negative);
-            negativeButton = ((AlertDialog)dialog).GetButton((int)DialogButtonType.Positive);
+            // slot carries the "no" caption and the retake action. That is why proceedButton holds
+            // the Negative button and retakeButton holds the Positive one.
+            proceedButton = ((AlertDialog)dialog).GetButton((int)DialogButtonType.Negative);
+            retakeButton = ((AlertDialog)dialog).GetButton((int)DialogButtonType.Positive);
             prefs = Application.Context.GetSharedPreferences("PCVC", FileCreationMode.Private);
 
             // Both buttons are enabled only when a capture has set the "ImageCapture" flag. The
@@ -221,8 +221,8 @@ namespace PCVCClientApp
             // both buttons stay disabled.
             if (prefs.GetBoolean("ImageCapture", false))
             {
-                pButton.Enabled = true;
-                negativeButton.Enabled = true;
+                proceedButton.Enabled = true;
+                retakeButton.Enabled = true;
                 Editor = prefs.Edit();
                 Editor.PutBoolean("ImageCapture", false);
                 // Apply writes asynchronously. The in-memory value is false right away, which is
@@ -231,22 +231,22 @@ namespace PCVCClientApp
             }
             else
             {
-                pButton.Enabled = false;
-                negativeButton.Enabled = false;
+                proceedButton.Enabled = false;
+                retakeButton.Enabled = false;
 
             }
-            pButton.SetTypeface(null, TypefaceStyle.Bold);
-            pButton.SetTextSize(ComplexUnitType.Dip, 22);
-            pButton.SetTextColor(Color.ParseColor("#ffffff"));
-            pButton.SetBackgroundColor(Color.ParseColor("#c7222a"));
-            pButton.SetBackgroundResource(Resource.Drawable.roundstyle);
+            proceedButton.SetTypeface(null, TypefaceStyle.Bold);
+            proceedButton.SetTextSize(ComplexUnitType.Dip, 22);
+            proceedButton.SetTextColor(Color.ParseColor("#ffffff"));
+            proceedButton.SetBackgroundColor(Color.ParseColor("#c7222a"));
+            proceedButton.SetBackgroundResource(Resource.Drawable.roundstyle);
 
 
-            negativeButton.SetTextSize(ComplexUnitType.Dip, 22);
-            negativeButton.SetTypeface(null, TypefaceStyle.Bold);
-            negativeButton.SetTextColor(Color.ParseColor("#c7222a"));
-            negativeButton.SetBackgroundColor(Color.ParseColor("#FFFFFF"));
-            negativeButton.SetBackgroundResource(Resource.Drawable.roundstylewhite);
+            retakeButton.SetTextSize(ComplexUnitType.Dip, 22);
+            retakeButton.SetTypeface(null, TypefaceStyle.Bold);
+            retakeButton.SetTextColor(Color.ParseColor("#c7222a"));
+            retakeButton.SetBackgroundColor(Color.ParseColor("#FFFFFF"));
+            retakeButton.SetBackgroundResource(Resource.Drawable.roundstylewhite);
             // This looks up the platform's own title divider by name, so that it can be recoloured
             // black.
             int titleDividerId = Resources.GetIdentifier("titleDivider", "id", "android");
@@ -285,7 +285,7 @@ namespace PCVCClientApp
                 msg = "";
                 if (which == (int)DialogButtonType.Negative)
                 {
-                    pButton.SetTextColor(Color.ParseColor("#8B151B"));
+                    proceedButton.SetTextColor(Color.ParseColor("#8B151B"));
                     if (CommonVariables.bitmapPicture == null)
                     {
                         msg = "Please capture the photo";
