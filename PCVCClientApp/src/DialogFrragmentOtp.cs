@@ -37,8 +37,8 @@ namespace PCVCClientApp
         Button btnregenerate;
         Button btnubmit;
         Button btnCancel;
-        Button pButton;
         Button negativeButton;
+        Button positiveButton;
         Drawable errorIcon;
         Button yesBtn;
         Button noBtn;
@@ -573,18 +573,18 @@ namespace PCVCClientApp
         }
         public void OnShow(IDialogInterface dialog)
         {
-            pButton = ((AlertDialog)dialog).GetButton((int)DialogButtonType.Negative);
-            negativeButton = ((AlertDialog)dialog).GetButton((int)DialogButtonType.Positive);
-            pButton.SetTypeface(null, TypefaceStyle.Bold);
-            pButton.SetTextSize(Android.Util.ComplexUnitType.Sp, 22);
-            pButton.SetTextColor(Android.Graphics.Color.ParseColor("#ffffff"));
-            pButton.SetBackgroundColor(Android.Graphics.Color.ParseColor("#1272A9"));
-            negativeButton.SetTextSize(Android.Util.ComplexUnitType.Sp, 22);
+            negativeButton = ((AlertDialog)dialog).GetButton((int)DialogButtonType.Negative);
+            positiveButton = ((AlertDialog)dialog).GetButton((int)DialogButtonType.Positive);
             negativeButton.SetTypeface(null, TypefaceStyle.Bold);
+            negativeButton.SetTextSize(Android.Util.ComplexUnitType.Sp, 22);
             negativeButton.SetTextColor(Android.Graphics.Color.ParseColor("#ffffff"));
             negativeButton.SetBackgroundColor(Android.Graphics.Color.ParseColor("#1272A9"));
-            pButton.Enabled = false;
+            positiveButton.SetTextSize(Android.Util.ComplexUnitType.Sp, 22);
+            positiveButton.SetTypeface(null, TypefaceStyle.Bold);
+            positiveButton.SetTextColor(Android.Graphics.Color.ParseColor("#ffffff"));
+            positiveButton.SetBackgroundColor(Android.Graphics.Color.ParseColor("#1272A9"));
             negativeButton.Enabled = false;
+            positiveButton.Enabled = false;
 
         }
         public class ViewClickListener : Java.Lang.Object, View.IOnTouchListener
