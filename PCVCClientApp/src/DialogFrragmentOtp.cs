@@ -531,7 +531,7 @@ namespace PCVCClientApp
                             }
                             catch (Exception ex)
                             {
-                                string e1 = ex.Message.ToString();
+                                string message = ex.Message.ToString();
                             }
 
                             break;
@@ -559,7 +559,7 @@ namespace PCVCClientApp
             catch (Exception ex)
             {
 
-                string e2 = ex.Message.ToString();
+                string message = ex.Message.ToString();
             }
         }
         void btnubmit_Click(object sender, EventArgs e)
@@ -624,7 +624,7 @@ namespace PCVCClientApp
             }
             catch (Exception ex)
             {
-                string a = ex.Message.ToString();
+                string message = ex.Message.ToString();
             }
 
         }
