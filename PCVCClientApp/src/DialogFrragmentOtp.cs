@@ -152,7 +152,7 @@ namespace PCVCClientApp
                 {
 
                     CommonFunctions.GetOTP(Activity);
-                    CommonVariables.UploadResult.otpsentdttm = Convert.ToString(DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"));
+                    CommonVariables.UploadResult.otpsentdttm = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
                     if (CommonVariables.UploadResult.otpsentdttm.Contains("-"))
                     {
                         CommonVariables.UploadResult.otpsentdttm = CommonVariables.UploadResult.otpsentdttm.Replace("-", "/");
