@@ -232,8 +232,7 @@ namespace PCVCClientApp
                     else
                     {
                         var transaction = FragmentManager.BeginTransaction();
-                        ExitPCVC Cap = new ExitPCVC();
-                        transaction.Replace(Resource.Id.content_frame, Cap);
+                        transaction.Replace(Resource.Id.content_frame, new ExitPCVC());
                         transaction.Commit();
                     }
                     CommonFunctions.UploadUsageLog(Activity, PCVCLogEnum.Screen_AgentCapture_ClickOn, "");
