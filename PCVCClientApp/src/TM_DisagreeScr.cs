@@ -308,9 +308,8 @@ namespace PCVCClientApp
         private void btnlanguage_Click(object sender, EventArgs e)
         {
             FragmentTransaction ft = FragmentManager.BeginTransaction();
-            TM_langConfirma frag = new TM_langConfirma();
 
-            ft.Replace(Resource.Id.frameContainer, frag);
+            ft.Replace(Resource.Id.frameContainer, new TM_langConfirma());
             ft.Commit();
         }
         /// <summary>
