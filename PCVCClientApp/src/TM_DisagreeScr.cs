@@ -253,14 +253,14 @@ namespace PCVCClientApp
         {
             string lang = "";
             int downlodlang;
-            if (CommonVariables.LangID == 1)
+            if (CommonVariables.LangID == (int)CommonEnum.Language.English)
             {
-                downlodlang = 2;
+                downlodlang = (int)CommonEnum.Language.Hindi;
                 lang = "Hindi";
             }
             else
             {
-                downlodlang = 1;
+                downlodlang = (int)CommonEnum.Language.English;
                 lang = "English";
             }
 
