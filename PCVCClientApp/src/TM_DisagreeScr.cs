@@ -26,7 +26,7 @@ namespace PCVCClientApp
     public class TM_DisagreeScr : Fragment
     {
         private string sLangCode = "";
-        private TextView text1;
+        private TextView txtShortfall;
         private TextView langhead;
         private TextView KindlyDetail;
         private TextView RegretMsg;
@@ -67,7 +67,7 @@ namespace PCVCClientApp
             View = inflater.Inflate(Resource.Layout.TM_disagree, container, false);
             CommonVariables.llactionbar.Visibility = ViewStates.Visible;
             btnubmit = View.FindViewById<Button>(Resource.Id.btnupload);
-            text1 = View.FindViewById<TextView>(Resource.Id.txt_pcvc_shortfall);
+            txtShortfall = View.FindViewById<TextView>(Resource.Id.txt_pcvc_shortfall);
             ddlDisposition = View.FindViewById<Spinner>(Resource.Id.ddldispos);
             ddlCategory = View.FindViewById<Spinner>(Resource.Id.ddlcat);
             ddlDescription = View.FindViewById<Spinner>(Resource.Id.ddldesc);
@@ -85,7 +85,7 @@ namespace PCVCClientApp
             langhead = (TextView)view1.FindViewById(Resource.Id.langhead_txt);
             langhead.Visibility = ViewStates.Invisible;
             Typeface tf1 = Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "pfhandbookprolight.otf");
-            text1.Typeface = tf1;
+            txtShortfall.Typeface = tf1;
             tv_critical.Typeface = tf1;
             KindlyDetail.Typeface = tf1;
             RegretMsg.Typeface = tf1;
@@ -436,7 +436,7 @@ namespace PCVCClientApp
             // A dispstat of "0" marks this as a failed disposition. The reason, category,
             // description and scale come from the current selections.
             CommonVariables.UploadResult.dispstat = "0";
-            CommonVariables.UploadResult.cmnt = text1.Text;
+            CommonVariables.UploadResult.cmnt = txtShortfall.Text;
             CommonVariables.UploadResult.dispositionfailedresion = Disposition;
             CommonVariables.UploadResult.category = ddlCategory.SelectedItem.ToString();
             CommonVariables.UploadResult.discription = ddlDescription.SelectedItem.ToString(); ;
