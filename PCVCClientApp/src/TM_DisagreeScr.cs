@@ -75,14 +75,14 @@ namespace PCVCClientApp
             KindlyDetail = View.FindViewById<TextView>(Resource.Id.lblKindlyDetail);
             RegretMsg = View.FindViewById<TextView>(Resource.Id.lblRegretMsg);
             btnubmit.Click += btnexit_Click;
-            View view1 = Activity.FindViewById(Resource.Id.footerMessage);
-            btnReplay = (ImageView)view1.FindViewById(Resource.Id.btnreply);
-            btnPause = (ImageView)view1.FindViewById(Resource.Id.btnpause_button);
+            View footerView = Activity.FindViewById(Resource.Id.footerMessage);
+            btnReplay = (ImageView)footerView.FindViewById(Resource.Id.btnreply);
+            btnPause = (ImageView)footerView.FindViewById(Resource.Id.btnpause_button);
             // The footer's replay, pause and language controls belong to the activity and are
             // hidden while this screen is shown.
             btnPause.Visibility = ViewStates.Invisible;
             btnReplay.Visibility = ViewStates.Invisible;
-            langhead = (TextView)view1.FindViewById(Resource.Id.langhead_txt);
+            langhead = (TextView)footerView.FindViewById(Resource.Id.langhead_txt);
             langhead.Visibility = ViewStates.Invisible;
             Typeface tf1 = Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "pfhandbookprolight.otf");
             txtShortfall.Typeface = tf1;
