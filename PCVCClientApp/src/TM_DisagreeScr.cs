@@ -114,15 +114,15 @@ namespace PCVCClientApp
         {
             if (ddlDescription.SelectedItemPosition != 0)
             {
-                DisagreeMasterResult msMass = new DisagreeMasterResult();
-                msMass.DisagreeMasterResultInfo = masterlistDesc.DisagreeMasterResultInfo.FindAll
+                DisagreeMasterResult masterResult = new DisagreeMasterResult();
+                masterResult.DisagreeMasterResultInfo = masterlistDesc.DisagreeMasterResultInfo.FindAll
                 (delegate (DisagreeMasterInfo p)
                 {
                     return p.DESCRIPTION == ddlDescription.SelectedItem.ToString();
                 });
-                if (msMass.DisagreeMasterResultInfo.Count != 0)
+                if (masterResult.DisagreeMasterResultInfo.Count != 0)
                 {
-                    tv_critical.Text = msMass.DisagreeMasterResultInfo[0].SCALE;
+                    tv_critical.Text = masterResult.DisagreeMasterResultInfo[0].SCALE;
                 }
             }
         }
@@ -169,12 +169,12 @@ namespace PCVCClientApp
         /// </summary>
         public void BindDisposition()
         {
-            DisagreeMasterResult msMass = new DisagreeMasterResult();
-            msMass = PCVCCLientAppBridgeFactory.GetUserManagementUIService(CommonFunctions.GetPCLConnection(Activity)).FillDisposition();
+            DisagreeMasterResult masterResult = new DisagreeMasterResult();
+            masterResult = PCVCCLientAppBridgeFactory.GetUserManagementUIService(CommonFunctions.GetPCLConnection(Activity)).FillDisposition();
             int i = 1;
-            string[] Dispositions = new string[msMass.DisagreeMasterResultInfo.Count + 1];
+            string[] Dispositions = new string[masterResult.DisagreeMasterResultInfo.Count + 1];
             Dispositions[0] = "--Select--";
-            foreach (DisagreeMasterInfo mi in msMass.DisagreeMasterResultInfo)
+            foreach (DisagreeMasterInfo mi in masterResult.DisagreeMasterResultInfo)
             {
                 Dispositions[i] = mi.DISPOSITION;
                 i++;
@@ -191,12 +191,12 @@ namespace PCVCClientApp
         /// </summary>
         public void BindCategory(string Disposition)
         {
-            DisagreeMasterResult msMass = new DisagreeMasterResult();
-            msMass = PCVCCLientAppBridgeFactory.GetUserManagementUIService(CommonFunctions.GetPCLConnection(Activity)).FillCategory(Disposition);
+            DisagreeMasterResult masterResult = new DisagreeMasterResult();
+            masterResult = PCVCCLientAppBridgeFactory.GetUserManagementUIService(CommonFunctions.GetPCLConnection(Activity)).FillCategory(Disposition);
             int i = 1;
-            string[] Category = new string[msMass.DisagreeMasterResultInfo.Count + 1];
+            string[] Category = new string[masterResult.DisagreeMasterResultInfo.Count + 1];
             Category[0] = "--Select--";
-            foreach (DisagreeMasterInfo mi in msMass.DisagreeMasterResultInfo)
+            foreach (DisagreeMasterInfo mi in masterResult.DisagreeMasterResultInfo)
             {
                 Category[i] = mi.CATEGORY;
                 i++;
@@ -213,23 +213,23 @@ namespace PCVCClientApp
         /// </summary>
         public void GetDescription(string CATEGORY, string Disposition)
         {
-            DisagreeMasterResult msMass = new DisagreeMasterResult();
+            DisagreeMasterResult masterResult = new DisagreeMasterResult();
             IPCVCUIService uiService = null;
             uiService = PCVCCLientAppBridgeFactory.GetUserManagementUIService(CommonFunctions.GetPCLConnection(Activity));
             if (CommonVariables.praposalDetailResultInfo.AgentCode == "002651")
             {
-                msMass = uiService.FillDescriptionForTORRELIA(CATEGORY,Disposition);
+                masterResult = uiService.FillDescriptionForTORRELIA(CATEGORY,Disposition);
 
             }
             else
             {
 
-            msMass = uiService.FillDescription(CATEGORY, Disposition);
+            masterResult = uiService.FillDescription(CATEGORY, Disposition);
             }
             int i = 1;
-            string[] Description = new string[msMass.DisagreeMasterResultInfo.Count + 1];
+            string[] Description = new string[masterResult.DisagreeMasterResultInfo.Count + 1];
             Description[0] = "--Select--";
-            foreach (DisagreeMasterInfo mi in msMass.DisagreeMasterResultInfo)
+            foreach (DisagreeMasterInfo mi in masterResult.DisagreeMasterResultInfo)
             {
                 Description[i] = mi.DESCRIPTION;
                 i++;
@@ -237,9 +237,9 @@ namespace PCVCClientApp
             adapter1 = new Android.Widget.ArrayAdapter(Activity, Resource.Layout.my_spinner, Description);
             adapter1.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             ddlDescription.Adapter = adapter1;
-            if (msMass.DisagreeMasterResultInfo.Count != 0)
+            if (masterResult.DisagreeMasterResultInfo.Count != 0)
             {
-                masterlistDesc = msMass;
+                masterlistDesc = masterResult;
             }
         }
 
