@@ -439,7 +439,7 @@ namespace PCVCClientApp
             CommonVariables.UploadResult.cmnt = txtShortfall.Text;
             CommonVariables.UploadResult.dispositionfailedresion = Disposition;
             CommonVariables.UploadResult.category = ddlCategory.SelectedItem.ToString();
-            CommonVariables.UploadResult.discription = ddlDescription.SelectedItem.ToString(); ;
+            CommonVariables.UploadResult.discription = ddlDescription.SelectedItem.ToString();
             CommonVariables.UploadResult.scale = tv_critical.Text;
             // A combo plan is uploaded under its combo ID instead of the single application
             // number.
