@@ -158,10 +158,10 @@ namespace PCVCClientApp
                 // If the script sequence is empty or the first track cannot be played, the catch
                 // below logs it and unlocks Continue and the menu as after the last track; the
                 // countdown below is started outside this try, so it still runs.
-                Android.Net.Uri urutrack1 = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
+                Android.Net.Uri trackUri = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
                 CommonVariables._player = new MediaPlayer();
                 CommonVariables._player.Reset();
-                CommonVariables._player.SetDataSource(Activity, urutrack1);
+                CommonVariables._player.SetDataSource(Activity, trackUri);
                 // When the app volume status is off, audio is routed to the alarm stream instead
                 // of the default stream.
                 if (!CommonVariables.appVolumeStatus)
@@ -300,9 +300,9 @@ namespace PCVCClientApp
                     }
                     // The replacement script always restarts from its first track, and mCompleted
                     // is reset to match.
-                    Android.Net.Uri urutrack1 = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
+                    Android.Net.Uri trackUri = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
                     CommonVariables._player = new MediaPlayer();
-                    CommonVariables._player.SetDataSource(Activity, urutrack1);
+                    CommonVariables._player.SetDataSource(Activity, trackUri);
                     if (!CommonVariables.appVolumeStatus)
                     {
                         CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
@@ -493,9 +493,9 @@ namespace PCVCClientApp
                     CommonVariables._player.Release();
                     CommonVariables._player = null;
                 }
-                Android.Net.Uri urutrack1 = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
+                Android.Net.Uri trackUri = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
                 CommonVariables._player = new MediaPlayer();
-                CommonVariables._player.SetDataSource(Activity, urutrack1);
+                CommonVariables._player.SetDataSource(Activity, trackUri);
                 if (!CommonVariables.appVolumeStatus)
                 {
                     CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
@@ -546,12 +546,12 @@ namespace PCVCClientApp
                         // 3, which skips this branch and reaches the end-of-script block below.
                         if (mCompleted < CommonVariables.tracks.Count)
                         {
-                            Android.Net.Uri urutrack1 = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[mCompleted])));
-                            if (urutrack1 == null)
+                            Android.Net.Uri trackUri = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[mCompleted])));
+                            if (trackUri == null)
                             {
                                 break;
                             }
-                            CommonVariables._player.SetDataSource(Activity, urutrack1);
+                            CommonVariables._player.SetDataSource(Activity, trackUri);
                             if (!CommonVariables.appVolumeStatus)
                             {
                                 CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Alarm);
