@@ -148,9 +148,9 @@ namespace PCVCClientApp
                 string[] files = Directory.GetFiles(m);
                 CommonVariables.tracks = new ArrayList();
                 StringBuilder sb = new StringBuilder();
-                foreach (object tracks in lstScript)
+                foreach (object track in lstScript)
                 {
-                    CommonVariables.tracks.Add(sb.Append(m).Append(tracks.ToString()).ToString());
+                    CommonVariables.tracks.Add(sb.Append(m).Append(track.ToString()).ToString());
                     // Clearing the builder keeps each path to folder plus one name, instead of
                     // accumulating earlier names.
                     sb.Clear();
@@ -261,9 +261,9 @@ namespace PCVCClientApp
                     m = Activity.FilesDir + "/Mp3/";
                     CommonVariables.tracks = new ArrayList();
                     StringBuilder sb = new StringBuilder();
-                    foreach (object tracks in lstScript)
+                    foreach (object track in lstScript)
                     {
-                        CommonVariables.tracks.Add(sb.Append(m).Append(tracks.ToString()).ToString());
+                        CommonVariables.tracks.Add(sb.Append(m).Append(track.ToString()).ToString());
                         sb.Clear();
                     }
                 }
