@@ -143,14 +143,14 @@ namespace PCVCClientApp
             ArrayList lstScript = CommonFunctions.GetScriptSequence(Activity, infoAudioScript);
             try
             {
-                String m = String.Empty;
-                m = Activity.FilesDir + "/Mp3/";
-                string[] files = Directory.GetFiles(m);
+                String mp3Folder = String.Empty;
+                mp3Folder = Activity.FilesDir + "/Mp3/";
+                string[] files = Directory.GetFiles(mp3Folder);
                 CommonVariables.tracks = new ArrayList();
                 StringBuilder sb = new StringBuilder();
                 foreach (object track in lstScript)
                 {
-                    CommonVariables.tracks.Add(sb.Append(m).Append(track.ToString()).ToString());
+                    CommonVariables.tracks.Add(sb.Append(mp3Folder).Append(track.ToString()).ToString());
                     // Clearing the builder keeps each path to folder plus one name, instead of
                     // accumulating earlier names.
                     sb.Clear();
@@ -257,13 +257,13 @@ namespace PCVCClientApp
                     }
 
                     ArrayList lstScript = CommonFunctions.GetScriptSequence(Activity, infoAudioScript);
-                    String m = String.Empty;
-                    m = Activity.FilesDir + "/Mp3/";
+                    String mp3Folder = String.Empty;
+                    mp3Folder = Activity.FilesDir + "/Mp3/";
                     CommonVariables.tracks = new ArrayList();
                     StringBuilder sb = new StringBuilder();
                     foreach (object track in lstScript)
                     {
-                        CommonVariables.tracks.Add(sb.Append(m).Append(track.ToString()).ToString());
+                        CommonVariables.tracks.Add(sb.Append(mp3Folder).Append(track.ToString()).ToString());
                         sb.Clear();
                     }
                 }
