@@ -61,7 +61,7 @@ namespace PCVCClientApp
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
             AlertDialog.Builder dialog = new AlertDialog.Builder(Activity, AlertDialog.ThemeHoloLight);
-            Typeface faceamount = Typeface.CreateFromAsset(Application.Context.Assets, "pfhandbookprolight.otf");
+            Typeface font = Typeface.CreateFromAsset(Application.Context.Assets, "pfhandbookprolight.otf");
             if (CommonVariables.photo == "Agent")
             {
                 try
@@ -79,11 +79,11 @@ namespace PCVCClientApp
                     // "Code : 12345".
                     htmlString = Html.FromHtml(CommonVariables.CaptionMasterResultInfo.AgentCode) + " : <font color='#e31e24'>" + CommonVariables.userManagementResultInfo.UserCode + "</font>";
                     Photoagent2.SetText(Html.FromHtml(htmlString), TextView.BufferType.Spannable);
-                    Photoagent.Typeface = faceamount;
+                    Photoagent.Typeface = font;
 
-                    Photoagent2.Typeface = faceamount;
-                    PhotoCaptMsg.Typeface = faceamount;
-                    CaptPhotoProceed.Typeface = faceamount;
+                    Photoagent2.Typeface = font;
+                    PhotoCaptMsg.Typeface = font;
+                    CaptPhotoProceed.Typeface = font;
 
                 }
                 catch (Exception ex)
@@ -96,8 +96,8 @@ namespace PCVCClientApp
                 view = this.Activity.LayoutInflater.Inflate(Resource.Layout.CameraPreviewclientLayout, null);
                 CaptPhotoProceed = (TextView)view.FindViewById(Resource.Id.txtCapturePhotoProceed);
                 PhotoCaptMsg = (TextView)view.FindViewById(Resource.Id.txtPhotoCapnMsg);
-                CaptPhotoProceed.Typeface = faceamount;
-                PhotoCaptMsg.Typeface = faceamount;
+                CaptPhotoProceed.Typeface = font;
+                PhotoCaptMsg.Typeface = font;
             }
             img = (ImageView)view.FindViewById(Resource.Id.imgCameraPreview);
 
