@@ -718,9 +718,9 @@ namespace PCVCClientApp
                 tv_citystate.Text = Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.CaptionMasterResultInfo.City)));
                 email.Text = Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.CaptionMasterResultInfo.email)));
                 MobNo.Text = Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.CaptionMasterResultInfo.MobNo)));
-                tv_alternate_number.Text = Convert.ToString(Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.CaptionMasterResultInfo.AlternateNumber))));
-                tv_proposerIncome.Text = Convert.ToString(Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.CaptionMasterResultInfo.ProposerIncome))));
-                tv_Occupation.Text = Convert.ToString(Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.CaptionMasterResultInfo.Occupation))));
+                tv_alternate_number.Text = Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.CaptionMasterResultInfo.AlternateNumber)));
+                tv_proposerIncome.Text = Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.CaptionMasterResultInfo.ProposerIncome)));
+                tv_Occupation.Text = Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.CaptionMasterResultInfo.Occupation)));
 
 
                 if (CommonVariables.ISCombo)
@@ -733,10 +733,10 @@ namespace PCVCClientApp
                                         Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.PraposalDetailResultInfoComboPlan.state)));
                     txtemail.Text = Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.PraposalDetailResultInfoComboPlan.emailid)));
                     txtMobno.Text = Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.PraposalDetailResultInfoComboPlan.mobileno)));
-                    txtAlternate.Text = Convert.ToString(Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.PraposalDetailResultInfoComboPlan.alternatenumber))));
+                    txtAlternate.Text = Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.PraposalDetailResultInfoComboPlan.alternatenumber)));
 
-                    txtProposerIncome.Text = Convert.ToString(Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.PraposalDetailResultInfoComboPlan.proposerIncome))));
-                    txtOccupation.Text = Convert.ToString(Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.PraposalDetailResultInfoComboPlan.occupation))));
+                    txtProposerIncome.Text = Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.PraposalDetailResultInfoComboPlan.proposerIncome)));
+                    txtOccupation.Text = Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.PraposalDetailResultInfoComboPlan.occupation)));
                 }
                 else
                 {
@@ -746,10 +746,10 @@ namespace PCVCClientApp
                                         Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.praposalDetailResultInfo.State)));
                     txtemail.Text = Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.praposalDetailResultInfo.EmailID)));
                     txtMobno.Text = Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.praposalDetailResultInfo.Mobileno)));
-                    txtAlternate.Text = Convert.ToString(Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.praposalDetailResultInfo.alternatenumber))));
+                    txtAlternate.Text = Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.praposalDetailResultInfo.alternatenumber)));
 
-                    txtProposerIncome.Text = Convert.ToString(Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.praposalDetailResultInfo.proposerIncome))));
-                    txtOccupation.Text = Convert.ToString(Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.praposalDetailResultInfo.occupation))));
+                    txtProposerIncome.Text = Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.praposalDetailResultInfo.proposerIncome)));
+                    txtOccupation.Text = Convert.ToString(Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.praposalDetailResultInfo.occupation)));
                 }
 
 
