@@ -205,7 +205,7 @@ namespace PCVCClientApp
                     var sb = new StringBuilder();
                     foreach (var file in filescript)
                     {
-                        CommonVariables.tracks.Add(sb.Append(text).Append(file.ToString()).ToString()); ;
+                        CommonVariables.tracks.Add(sb.Append(text).Append(file.ToString()).ToString());
                         sb.Clear();
                     }
                 }
@@ -478,8 +478,8 @@ namespace PCVCClientApp
         private void image_Click(object sender, EventArgs e)
         {
             FragmentTransaction ft1 = FragmentManager.BeginTransaction();
-            CameraPreview CC = new CameraPreview();
-            ft1.Replace(Resource.Id.fragment_container, CC);
+            CameraPreview cameraPreview = new CameraPreview();
+            ft1.Replace(Resource.Id.fragment_container, cameraPreview);
             ft1.Commit();
         }
 
@@ -522,8 +522,8 @@ namespace PCVCClientApp
             // screens.
             btndisagree.Enabled = false;
             FragmentTransaction ft1 = FragmentManager.BeginTransaction();
-            TM_DisagreeScr TM_Comm = new TM_DisagreeScr();
-            ft1.Replace(Resource.Id.fragment_container, TM_Comm);
+            TM_DisagreeScr fragmentDisagree = new TM_DisagreeScr();
+            ft1.Replace(Resource.Id.fragment_container, fragmentDisagree);
             ft1.Commit();
             CommonFunctions.UploadUsageLog(Activity, Bralerio.AppServices.Info.PCVCLogEnum.TimeShared, "");
         }
