@@ -160,7 +160,7 @@ namespace PCVCClientApp
                     CommonVariables.llactionbar.Visibility = ViewStates.Visible;
 
 
-                    LinearLayout div_projname1 = (LinearLayout)view.FindViewById(Resource.Id.div_param);
+                    LinearLayout mainViewContent = (LinearLayout)view.FindViewById(Resource.Id.div_param);
                     LayoutInflater vi = (LayoutInflater)Activity.GetSystemService(Context.LayoutInflaterService);
 
                     comboid = (TextView)view.FindViewById(Resource.Id.comboid);
@@ -179,22 +179,22 @@ namespace PCVCClientApp
                     // Applications are shown two per row template. With 6 applications the rows
                     // get indexes (0,1), (2,3), (4,5): the first row is fixed at (0,1) and each
                     // later row uses j+1 and j+2, with j starting at 1 and growing by 2.
-                    int nHoliday = CommonVariables.PraposalDetailResultInfoComboPlan.appldetails.Count;
-                    if (nHoliday % 2 == 0)
+                    int applicationCount = CommonVariables.PraposalDetailResultInfoComboPlan.appldetails.Count;
+                    if (applicationCount % 2 == 0)
                     {
-                        for (int i = 0; i < nHoliday / 2; i++)
+                        for (int i = 0; i < applicationCount / 2; i++)
                         {
                             if (i == 0)
                             {
                                 View v = IntTemplateView(2, 0, 1, vi);
 
-                                div_projname1.AddView(v);
+                                mainViewContent.AddView(v);
                             }
                             else
                             {
                                 View v = IntTemplateView(2, j + 1, j + 2, vi);
 
-                                div_projname1.AddView(v);
+                                mainViewContent.AddView(v);
                                 j = j + 2;
                             }
                         }
@@ -202,40 +202,40 @@ namespace PCVCClientApp
                     }
                     else
                     {
-                        if (nHoliday == 1)
+                        if (applicationCount == 1)
                         {
                             View v = IntTemplateView(1, 0, 0, vi);
 
-                            div_projname1.AddView(v);
+                            mainViewContent.AddView(v);
                         }
                         else
                         {
                             // For an odd count above 1, the pairs cover all but the last
                             // application. With 5 applications the rows are (0,1), (2,3) and then
                             // a single row for index 4.
-                            int k = nHoliday / 2;
+                            int k = applicationCount / 2;
                             for (int i = 0; i < k; i++)
                             {
                                 if (i == 0)
                                 {
                                     View v = IntTemplateView(2, 0, 1, vi);
 
-                                    div_projname1.AddView(v);
+                                    mainViewContent.AddView(v);
                                 }
                                 else
                                 {
                                     View v = IntTemplateView(2, j + 1, j + 2, vi);
 
-                                    div_projname1.AddView(v);
+                                    mainViewContent.AddView(v);
                                     j = j + 2;
                                 }
                             }
 
                             // The last application sits alone; with a count of 1 the template
                             // ignores the third argument, so 0 here is never read.
-                            View v1 = IntTemplateView(1, nHoliday - 1, 0, vi);
+                            View v1 = IntTemplateView(1, applicationCount - 1, 0, vi);
 
-                            div_projname1.AddView(v1);
+                            mainViewContent.AddView(v1);
                         }
                     }
 
@@ -244,7 +244,7 @@ namespace PCVCClientApp
 
 
 
-                    View actionbar = Activity.FindViewById(Resource.Id.actionbar); ;
+                    View actionbar = Activity.FindViewById(Resource.Id.actionbar);
                     btnReplay = (ImageView)actionbar.FindViewById(Resource.Id.btnReplay);
                     btnPause = (ImageView)actionbar.FindViewById(Resource.Id.btnPause);
                     btnHome = (ImageView)actionbar.FindViewById(Resource.Id.home);
@@ -282,13 +282,13 @@ namespace PCVCClientApp
                     CommonVariables.tracks = new ArrayList();
                     // The track list is built from the channel, screen, language and combo
                     // product. Each entry becomes a full file path under FilesDir/Mp3.
-                    AudioScriptInputInfo objdata2 = new AudioScriptInputInfo();
-                    objdata2.ChannelID = CommonVariables.userManagementResultInfo.ChanID;
-                    objdata2.ScreenID = CommonVariables.ScreenID;
-                    objdata2.LangID = CommonVariables.LangID;
-                    objdata2.ProductID = CommonVariables.PraposalDetailResultInfoComboPlan.comboprodid;
+                    AudioScriptInputInfo audioInfo = new AudioScriptInputInfo();
+                    audioInfo.ChannelID = CommonVariables.userManagementResultInfo.ChanID;
+                    audioInfo.ScreenID = CommonVariables.ScreenID;
+                    audioInfo.LangID = CommonVariables.LangID;
+                    audioInfo.ProductID = CommonVariables.PraposalDetailResultInfoComboPlan.comboprodid;
 
-                    ArrayList list = CommonFunctions.GetScriptSequence(Activity, objdata2);
+                    ArrayList list = CommonFunctions.GetScriptSequence(Activity, audioInfo);
 
                     string path = Activity.FilesDir + "/Mp3/";
                     StringBuilder sb = new StringBuilder();
@@ -523,8 +523,8 @@ namespace PCVCClientApp
 
             //change the fragment
 
-            CameraPreview frag2 = new CameraPreview();
-            transaction.Replace(Resource.Id.fragment_container, frag2);
+            CameraPreview cameraPreview = new CameraPreview();
+            transaction.Replace(Resource.Id.fragment_container, cameraPreview);
             transaction.Commit();
         }
 
