@@ -153,8 +153,7 @@ namespace PCVCClientApp
                 var sb = new StringBuilder();
                 foreach (var item in plist)
                 {
-                    string filepath = sb.Append(Folderpath).Append(item.ToString()).ToString();
-                    CommonVariables.tracks.Add(filepath);
+                    CommonVariables.tracks.Add(sb.Append(Folderpath).Append(item.ToString()).ToString());
                     sb.Clear();
                 }
 
@@ -186,10 +185,10 @@ namespace PCVCClientApp
 
         void LangChange_Click(object sender, EventArgs e)
         {
-            bool m = CommonFunctions.langChange(this.Activity, mCompleted, CommonVariables.tracks,
+            bool languageChanged = CommonFunctions.langChange(this.Activity, mCompleted, CommonVariables.tracks,
                                                 btnPause, btndisagree, btnagreee, langChange);
 
-            if (m == true)
+            if (languageChanged == true)
             {
                 langhead.SetBackgroundColor(Android.Graphics.Color.ParseColor("#b2b2b2"));
             }
@@ -385,8 +384,8 @@ namespace PCVCClientApp
             btndisagree.Enabled = false;
 
             FragmentTransaction transaction1 = FragmentManager.BeginTransaction();
-            TM_DisagreeScr tmobjsponser1 = new TM_DisagreeScr();
-            transaction1.Replace(Resource.Id.fragment_container, tmobjsponser1);
+            TM_DisagreeScr fragmentDisagree = new TM_DisagreeScr();
+            transaction1.Replace(Resource.Id.fragment_container, fragmentDisagree);
             transaction1.Commit();
             CommonFunctions.UploadUsageLog(this.Activity, PCVCLogEnum._UserDisagreeScreen, "");
         }
