@@ -96,7 +96,7 @@ namespace PCVCClientApp
             txtSumassured = (TextView)view.FindViewById(Resource.Id.cid2);
             txtMatAmt = (TextView)view.FindViewById(Resource.Id.cid6);
             txtDeathBeni = (TextView)view.FindViewById(Resource.Id.cid4);
-            imgview = (ImageView)view.FindViewById<ImageView>(Resource.Id.imageViewPlay);
+            imgview = view.FindViewById<ImageView>(Resource.Id.imageViewPlay);
             btnReplay = view.FindViewById<ImageView>(Resource.Id.btnreplay);
             btnPause = view.FindViewById<ImageView>(Resource.Id.btnpause);
             btnReplay.Click += btnReplay_Click;
@@ -140,7 +140,7 @@ namespace PCVCClientApp
                     str.Clear();
                 }
             }
-            catch (System.Exception ex11) { ex11.Message.ToString(); }
+            catch (System.Exception ex) { ex.Message.ToString(); }
 
             // Narration only plays when bitmapPicture is null. If it is not null, no player is
             // created and the buttons are never enabled by completion.
@@ -358,8 +358,8 @@ namespace PCVCClientApp
             // The button is disabled at once so a second tap cannot start a second transaction.
             btndisagree.Enabled = false;
             FragmentTransaction transaction = FragmentManager.BeginTransaction();
-            TM_DisagreeScr fm = new TM_DisagreeScr();
-            transaction.Replace(Resource.Id.frame, fm);
+            TM_DisagreeScr fragmentDisagree = new TM_DisagreeScr();
+            transaction.Replace(Resource.Id.frame, fragmentDisagree);
             transaction.Commit();
 
             // The log call comes after the transaction commit and records that the process ends
