@@ -60,7 +60,7 @@ namespace PCVCClientApp
         ImageView btnPause;
         ImageView imgview;
 
-        string[] racks;
+        string[] tracks;
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
