@@ -173,8 +173,7 @@ namespace PCVCClientApp
                     CommonVariables._player.Release();
                     CommonVariables._player = null;
                 }
-                bool BtnVisiblityOnLangScreen = CommonFunctions.langChangeOnMobileScreen(Activity);
-                if (BtnVisiblityOnLangScreen)
+                if (CommonFunctions.langChangeOnMobileScreen(Activity))
                 {
                     // Grey marks the language option as not yet usable. The narration-complete
                     // branch turns it blue (#005d9b).
@@ -206,8 +205,8 @@ namespace PCVCClientApp
             // Disabled before the transaction so a double tap can't commit the replace twice.
             btndisagree.Enabled = false;
             var trans = FragmentManager.BeginTransaction();
-            TM_DisagreeScr cfrag = new TM_DisagreeScr();
-            trans.Replace(Resource.Id.fragmentView, cfrag);
+            TM_DisagreeScr fragmentDisagree = new TM_DisagreeScr();
+            trans.Replace(Resource.Id.fragmentView, fragmentDisagree);
             trans.Commit();
             CommonFunctions.UploadUsageLog(Activity, PCVCLogEnum.M_ImmidiateAnnuityScreenDisagreeButtonclick, "");
         }
