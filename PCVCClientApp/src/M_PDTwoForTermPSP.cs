@@ -150,7 +150,7 @@ namespace PCVCClientApp
                 path1 = this.Activity.FilesDir.ToString() + "/Mp3/";
                 // The returned file list is never read. This call throws if the Mp3 folder is
                 // missing, which skips building the track list.
-                string[] racks1 = System.IO.Directory.GetFiles(path1);
+                string[] files = System.IO.Directory.GetFiles(path1);
                 CommonVariables.tracks = new ArrayList();
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
                 foreach (var item in AudioSequenceList)
