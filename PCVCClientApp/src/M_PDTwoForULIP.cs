@@ -116,13 +116,13 @@ namespace PCVCClientApp
                 string[] files = System.IO.Directory.GetFiles(targetPath);
                 CommonVariables.tracks = new ArrayList();
 
-                StringBuilder sbheadtext = new StringBuilder();
+                StringBuilder sb = new StringBuilder();
                 foreach (var text in scriptSequence)
                 {
                     // The builder is cleared after each entry, so every path is built fresh rather
                     // than appended to the one before it.
-                    CommonVariables.tracks.Add(sbheadtext.Append(targetPath).Append(text.ToString()).ToString());
-                    sbheadtext.Clear();
+                    CommonVariables.tracks.Add(sb.Append(targetPath).Append(text.ToString()).ToString());
+                    sb.Clear();
                 }
                 // Playback starts only when no bitmapPicture is held. Otherwise no player is
                 // created, and the buttons stay disabled here because only completion enables
@@ -131,10 +131,10 @@ namespace PCVCClientApp
                 {
                     // tracks[0] throws when the script sequence is empty. The catch below swallows
                     // that, leaving the screen without audio; it then unlocks the buttons.
-                    Android.Net.Uri mp32 = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
+                    Android.Net.Uri contentUri = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
                     CommonVariables._player = new MediaPlayer();
                     CommonVariables._player.Reset();
-                    CommonVariables._player.SetDataSource(Activity, mp32);
+                    CommonVariables._player.SetDataSource(Activity, contentUri);
                     // The Music stream is chosen only when appVolumeStatus is false; otherwise the
                     // player keeps its default stream.
                     if (!CommonVariables.appVolumeStatus)
@@ -211,9 +211,9 @@ namespace PCVCClientApp
         {
             btndisagree.Enabled = false;
             FragmentTransaction transaction = FragmentManager.BeginTransaction();
-            TM_DisagreeScr mFragment = new TM_DisagreeScr();
+            TM_DisagreeScr fragmentDisagree = new TM_DisagreeScr();
 
-            transaction.Replace(Resource.Id.fragment_containerr, mFragment);
+            transaction.Replace(Resource.Id.fragment_containerr, fragmentDisagree);
             transaction.Commit();
             CommonFunctions.UploadUsageLog(Activity, PCVCLogEnum.Disagree, "");
         }
@@ -277,12 +277,12 @@ namespace PCVCClientApp
             if (mCompleted < CommonVariables.tracks.Count)
             {
 
-                Android.Net.Uri mp32 = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[mCompleted])));
-                if (mp32 != null)
+                Android.Net.Uri contentUri = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[mCompleted])));
+                if (contentUri != null)
                 {
                     try
                     {
-                        CommonVariables._player.SetDataSource(Activity, mp32);
+                        CommonVariables._player.SetDataSource(Activity, contentUri);
                         if (!CommonVariables.appVolumeStatus)
                         {
                             CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
