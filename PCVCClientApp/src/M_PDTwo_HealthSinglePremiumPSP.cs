@@ -113,20 +113,20 @@ namespace PCVCClientApp
 
                 CommonVariables.tracks = new ArrayList();
 
-                StringBuilder sbheadtext = new StringBuilder();
+                StringBuilder sb = new StringBuilder();
                 foreach (var text in scriptSequence)
                 {
-                    CommonVariables.tracks.Add(sbheadtext.Append(targetPath).Append(text.ToString()).ToString());
-                    sbheadtext.Clear();
+                    CommonVariables.tracks.Add(sb.Append(targetPath).Append(text.ToString()).ToString());
+                    sb.Clear();
                 }
                 // Playback starts only when bitmapPicture is null. An empty sequence throws at
                 // tracks[0] and is swallowed by the catch.
                 if (CommonVariables.bitmapPicture == null)
                 {
-                    Android.Net.Uri mp32 = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
+                    Android.Net.Uri contentUri = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[0])));
                     CommonVariables._player = new MediaPlayer();
                     CommonVariables._player.Reset();
-                    CommonVariables._player.SetDataSource(Activity, mp32);
+                    CommonVariables._player.SetDataSource(Activity, contentUri);
                     if (!CommonVariables.appVolumeStatus)
                     {
                         CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
@@ -192,9 +192,9 @@ namespace PCVCClientApp
         {
             btndisagree.Enabled = false;
             FragmentTransaction transaction = FragmentManager.BeginTransaction();
-            TM_DisagreeScr mFragment = new TM_DisagreeScr();
+            TM_DisagreeScr fragmentDisagree = new TM_DisagreeScr();
 
-            transaction.Replace(Resource.Id.fragment_containerr, mFragment);
+            transaction.Replace(Resource.Id.fragment_containerr, fragmentDisagree);
             transaction.Commit();
             CommonFunctions.UploadUsageLog(Activity, PCVCLogEnum.Disagree, "");
         }
@@ -254,12 +254,12 @@ namespace PCVCClientApp
                 // controls are enabled.
                 if (mCompleted < CommonVariables.tracks.Count)
                 {
-                    Android.Net.Uri mp32 = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[mCompleted])));
-                    if (mp32 != null)
+                    Android.Net.Uri contentUri = Android.Net.Uri.FromFile(new Java.IO.File(Convert.ToString(CommonVariables.tracks[mCompleted])));
+                    if (contentUri != null)
                     {
                         try
                         {
-                            CommonVariables._player.SetDataSource(Activity, mp32);
+                            CommonVariables._player.SetDataSource(Activity, contentUri);
                             if (!CommonVariables.appVolumeStatus)
                             {
                                 CommonVariables._player.SetAudioStreamType(Android.Media.Stream.Music);
