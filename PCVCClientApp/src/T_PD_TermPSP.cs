@@ -126,15 +126,15 @@ namespace PCVCClientApp
             {
                 string path = string.Empty;
                 path = Activity.FilesDir.ToString() + "/Mp3/";
-                var fpath = System.IO.Directory.GetFiles(path);
+                var files = System.IO.Directory.GetFiles(path);
                 // A failure while building the list is swallowed. tracks may then be empty or
                 // partial, and the tracks[0] read below throws into the next catch, which leaves
                 // no player and unlocks the actions.
                 CommonVariables.tracks = new ArrayList();
                 StringBuilder s = new StringBuilder();
-                foreach (var tip in WSMp3NameList)
+                foreach (var item in WSMp3NameList)
                 {
-                    CommonVariables.tracks.Add(s.Append(path).Append(tip.ToString()).ToString());
+                    CommonVariables.tracks.Add(s.Append(path).Append(item.ToString()).ToString());
                     s.Clear();
                 }
 
@@ -222,8 +222,8 @@ namespace PCVCClientApp
             // Prevents a second tap from pushing another disagree screen.
             btndisagree.Enabled = false;
             FragmentTransaction transaction = FragmentManager.BeginTransaction();
-            TM_DisagreeScr detmenu = new TM_DisagreeScr();
-            transaction.Replace(Resource.Id.content_frame, detmenu);
+            TM_DisagreeScr fragmentDisagree = new TM_DisagreeScr();
+            transaction.Replace(Resource.Id.content_frame, fragmentDisagree);
             transaction.Commit();
 
         }
