@@ -136,15 +136,15 @@ namespace PCVCClientApp
                 // "a.mp3" becomes ".../files/Mp3/a.mp3". Directory.GetFiles throws if the folder
                 // is absent, which skips playback through the catch below.
                 path = Activity.FilesDir.ToString() + "/Mp3/";
-                var fpath = System.IO.Directory.GetFiles(path);
+                var files = System.IO.Directory.GetFiles(path);
                 // tracks is replaced, not appended to, so the replay, language-change and
                 // completion handlers all index this screen's list. An empty script list makes
                 // tracks[0] throw, leaving no player; the catch then unlocks the buttons.
                 CommonVariables.tracks = new ArrayList();
                 StringBuilder s = new StringBuilder();
-                foreach (var tip in WSMp3NameList)
+                foreach (var item in WSMp3NameList)
                 {
-                    CommonVariables.tracks.Add(s.Append(path).Append(tip.ToString()).ToString());
+                    CommonVariables.tracks.Add(s.Append(path).Append(item.ToString()).ToString());
                     s.Clear();
                 }
 
@@ -278,8 +278,8 @@ namespace PCVCClientApp
         private void image_Click(object sender, EventArgs e)
         {
             FragmentTransaction transaction = FragmentManager.BeginTransaction();
-            CameraPreview detmenu = new CameraPreview();
-            transaction.Replace(Resource.Id.content_frame, detmenu);
+            CameraPreview cameraPreview = new CameraPreview();
+            transaction.Replace(Resource.Id.content_frame, cameraPreview);
             transaction.Commit();
         }
 
@@ -311,8 +311,8 @@ namespace PCVCClientApp
             // Disabled at once so a second tap cannot queue another fragment replacement.
             btndisagree.Enabled = false;
             FragmentTransaction transaction = FragmentManager.BeginTransaction();
-            TM_DisagreeScr detmenu = new TM_DisagreeScr();
-            transaction.Replace(Resource.Id.content_frame, detmenu);
+            TM_DisagreeScr fragmentDisagree = new TM_DisagreeScr();
+            transaction.Replace(Resource.Id.content_frame, fragmentDisagree);
             transaction.Commit();
         }
 
