@@ -281,9 +281,9 @@ namespace PCVCClientApp
                     CommonFunctions.ScreenSequence(this.Activity);
                 }
 
-                catch (Exception aw)
+                catch (Exception ex)
                 {
-                    aw.Message.ToString();
+                    ex.Message.ToString();
                 }
             }
         }
