@@ -68,7 +68,7 @@ namespace PCVCClientApp
                     CommonVariables._player = null;
                 }
             }
-            catch (Exception mp)
+            catch (Exception ex)
             {
             }
 
