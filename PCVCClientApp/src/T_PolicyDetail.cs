@@ -158,8 +158,7 @@ namespace PCVCClientApp
 
             if (CommonVariables.ProfilePic != null)
             {
-                Bitmap bitmap = CommonVariables.ProfilePic;
-                image.SetImageBitmap(bitmap);
+                image.SetImageBitmap(CommonVariables.ProfilePic);
             }
 
             try
@@ -287,9 +286,9 @@ namespace PCVCClientApp
         private void image_Click(object sender, EventArgs e)
         {
             FragmentTransaction ft = FragmentManager.BeginTransaction();
-            ImageCameraPreview cm = new ImageCameraPreview();
+            ImageCameraPreview imageCameraPreview = new ImageCameraPreview();
 
-            ft.Replace(Resource.Id.content_frame, cm);
+            ft.Replace(Resource.Id.content_frame, imageCameraPreview);
             ft.Commit();
         }
 
@@ -320,9 +319,9 @@ namespace PCVCClientApp
             btndisagree.Enabled = false;
 
             FragmentTransaction ft = FragmentManager.BeginTransaction();
-            TM_DisagreeScr cm = new TM_DisagreeScr();
+            TM_DisagreeScr fragmentDisagree = new TM_DisagreeScr();
 
-            ft.Replace(Resource.Id.content_frame, cm);
+            ft.Replace(Resource.Id.content_frame, fragmentDisagree);
             ft.Commit();
             CommonFunctions.UploadUsageLog(this.Activity, PCVCLogEnum.CLICK_DISAGRREE_BUTTON, "");
         }
