@@ -352,7 +352,7 @@ namespace PCVCClientApp
                 // This sets the shared photo tag to "ClientTwo" just before the camera preview
                 // replaces this screen.
                 CommonVariables.photo = "ClientTwo";
-                var fr1 = FragmentManager.BeginTransaction();
+                FragmentManager.BeginTransaction();
                 var ft = FragmentManager.BeginTransaction();
                 var fragment = new ImageCameraPreview();
                 ft.Replace(Resource.Id.FrameContainer, fragment);
@@ -518,8 +518,7 @@ namespace PCVCClientApp
 
         public string GetpurposeOfInsu(string puinsu)
         {
-            string purp = puinsu;
-            return purp;
+            return puinsu;
         }
 
 
