@@ -55,15 +55,15 @@ namespace PCVCClientApp
         /// </summary>
         public Android.Views.View IntTemplateView(int count ,int i, int j, LayoutInflater li)
         {
-                Android.Views.View spmsg = li.Inflate(Resource.Layout.ComboPolicyLayout, null);
+                Android.Views.View templateView = li.Inflate(Resource.Layout.ComboPolicyLayout, null);
 
-                appnum1 = spmsg.FindViewById<TextView>(Resource.Id.appnum1);
-                sumassured1 = spmsg.FindViewById<TextView>(Resource.Id.sumassured1);
-                policyterm1 = (TextView)spmsg.FindViewById(Resource.Id.policyterm1);
-                premiumpayterm1 = (TextView)spmsg.FindViewById(Resource.Id.premiumpayterm1);
-                premiumamt1 = (TextView)spmsg.FindViewById(Resource.Id.premiumamt1);
-                frequency1 = (TextView)spmsg.FindViewById(Resource.Id.frequency1);
-                purpsofinsure1 = (TextView)spmsg.FindViewById(Resource.Id.purpsofinsure1);
+                appnum1 = templateView.FindViewById<TextView>(Resource.Id.appnum1);
+                sumassured1 = templateView.FindViewById<TextView>(Resource.Id.sumassured1);
+                policyterm1 = (TextView)templateView.FindViewById(Resource.Id.policyterm1);
+                premiumpayterm1 = (TextView)templateView.FindViewById(Resource.Id.premiumpayterm1);
+                premiumamt1 = (TextView)templateView.FindViewById(Resource.Id.premiumamt1);
+                frequency1 = (TextView)templateView.FindViewById(Resource.Id.frequency1);
+                purpsofinsure1 = (TextView)templateView.FindViewById(Resource.Id.purpsofinsure1);
 
                 // The caption labels come from CaptionMasterResultInfo and are the same on every
                 // card. Only the values under them change with the index.
@@ -76,13 +76,13 @@ namespace PCVCClientApp
                 purpsofinsure1.Text = Convert.ToString(Android.Text.Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.CaptionMasterResultInfo.Purposeofinsu)));
 
 
-                txtappnum1 = spmsg.FindViewById<TextView>(Resource.Id.txtappnum1);
-                txtsumassured1 = spmsg.FindViewById<TextView>(Resource.Id.txtsumassured1);
-                txtpolicyterm1 = (TextView)spmsg.FindViewById(Resource.Id.txtpolicyterm1);
-                txtpremiumpayterm1 = (TextView)spmsg.FindViewById(Resource.Id.txtpremiumpayterm1);
-                txtpremiumamt1 = (TextView)spmsg.FindViewById(Resource.Id.txtpremiumamt1);
-                txtfrequency1 = (TextView)spmsg.FindViewById(Resource.Id.txtfrequency1);
-                txtpurpsofinsure1 = (TextView)spmsg.FindViewById(Resource.Id.txtpurpsofinsure1);
+                txtappnum1 = templateView.FindViewById<TextView>(Resource.Id.txtappnum1);
+                txtsumassured1 = templateView.FindViewById<TextView>(Resource.Id.txtsumassured1);
+                txtpolicyterm1 = (TextView)templateView.FindViewById(Resource.Id.txtpolicyterm1);
+                txtpremiumpayterm1 = (TextView)templateView.FindViewById(Resource.Id.txtpremiumpayterm1);
+                txtpremiumamt1 = (TextView)templateView.FindViewById(Resource.Id.txtpremiumamt1);
+                txtfrequency1 = (TextView)templateView.FindViewById(Resource.Id.txtfrequency1);
+                txtpurpsofinsure1 = (TextView)templateView.FindViewById(Resource.Id.txtpurpsofinsure1);
 
                 // Unlike the other fields, the application number is not passed through
                 // Html.FromHtml, so any markup in it is shown as plain text.
@@ -100,13 +100,13 @@ namespace PCVCClientApp
             // only at the views of the last card built.
             if (count == 2)
             {
-                appnum2 = spmsg.FindViewById<TextView>(Resource.Id.appnum2);
-                sumassured2 = spmsg.FindViewById<TextView>(Resource.Id.sumassured2);
-                policyterm2 = (TextView)spmsg.FindViewById(Resource.Id.policyterm2);
-                premiumpayterm2 = (TextView)spmsg.FindViewById(Resource.Id.premiumpayterm2);
-                premiumamt2 = (TextView)spmsg.FindViewById(Resource.Id.premiumamt2);
-                frequency2 = (TextView)spmsg.FindViewById(Resource.Id.frequency2);
-                purpsofinsure2 = (TextView)spmsg.FindViewById(Resource.Id.purpsofinsure2);
+                appnum2 = templateView.FindViewById<TextView>(Resource.Id.appnum2);
+                sumassured2 = templateView.FindViewById<TextView>(Resource.Id.sumassured2);
+                policyterm2 = (TextView)templateView.FindViewById(Resource.Id.policyterm2);
+                premiumpayterm2 = (TextView)templateView.FindViewById(Resource.Id.premiumpayterm2);
+                premiumamt2 = (TextView)templateView.FindViewById(Resource.Id.premiumamt2);
+                frequency2 = (TextView)templateView.FindViewById(Resource.Id.frequency2);
+                purpsofinsure2 = (TextView)templateView.FindViewById(Resource.Id.purpsofinsure2);
 
                 appnum2.Text = Android.Text.Html.FromHtml(CommonVariables.CaptionMasterResultInfo.ApplicationNo).ToString();
                 sumassured2.Text = Convert.ToString(Android.Text.Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.CaptionMasterResultInfo.SumAssured)));
@@ -116,13 +116,13 @@ namespace PCVCClientApp
                 frequency2.Text = Convert.ToString(Android.Text.Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.CaptionMasterResultInfo.Frequency)));
                 purpsofinsure2.Text = Convert.ToString(Android.Text.Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.CaptionMasterResultInfo.Purposeofinsu)));
 
-                txtappnum2 = spmsg.FindViewById<TextView>(Resource.Id.txtappnum2);
-                txtsumassured2 = spmsg.FindViewById<TextView>(Resource.Id.txtsumassured2);
-                txtpolicyterm2 = (TextView)spmsg.FindViewById(Resource.Id.txtpolicyterm2);
-                txtpremiumpayterm2 = (TextView)spmsg.FindViewById(Resource.Id.txtpremiumpayterm2);
-                txtpremiumamt2 = (TextView)spmsg.FindViewById(Resource.Id.txtpremiumamt2);
-                txtfrequency2 = (TextView)spmsg.FindViewById(Resource.Id.txtfrequency2);
-                txtpurpsofinsure2 = (TextView)spmsg.FindViewById(Resource.Id.txtpurpsofinsure2);
+                txtappnum2 = templateView.FindViewById<TextView>(Resource.Id.txtappnum2);
+                txtsumassured2 = templateView.FindViewById<TextView>(Resource.Id.txtsumassured2);
+                txtpolicyterm2 = (TextView)templateView.FindViewById(Resource.Id.txtpolicyterm2);
+                txtpremiumpayterm2 = (TextView)templateView.FindViewById(Resource.Id.txtpremiumpayterm2);
+                txtpremiumamt2 = (TextView)templateView.FindViewById(Resource.Id.txtpremiumamt2);
+                txtfrequency2 = (TextView)templateView.FindViewById(Resource.Id.txtfrequency2);
+                txtpurpsofinsure2 = (TextView)templateView.FindViewById(Resource.Id.txtpurpsofinsure2);
 
                 txtappnum2.Text = ExtentionMethods.CheckForNull(CommonVariables.PraposalDetailResultInfoComboPlan.appldetails[j].applicationNumber);
                 txtsumassured2.Text = "Rs. " + Convert.ToString(Android.Text.Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.PraposalDetailResultInfoComboPlan.appldetails[j].sumassured)));
@@ -133,7 +133,7 @@ namespace PCVCClientApp
                 txtpurpsofinsure2.Text = Convert.ToString(Android.Text.Html.FromHtml(ExtentionMethods.CheckForNull(CommonVariables.PraposalDetailResultInfoComboPlan.appldetails[j].purpsofinsure)));
             }
                 
-            return spmsg;
+            return templateView;
         }
         public override Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
@@ -411,8 +411,8 @@ namespace PCVCClientApp
         void image_Click(object sender, EventArgs e)
         {
             FragmentTransaction fragmentTransaction1 = FragmentManager.BeginTransaction();
-            ImageCameraPreview UserImage = new ImageCameraPreview();
-            fragmentTransaction1.Replace(Resource.Id.content_frame, UserImage);
+            ImageCameraPreview imageCameraPreview = new ImageCameraPreview();
+            fragmentTransaction1.Replace(Resource.Id.content_frame, imageCameraPreview);
             fragmentTransaction1.Commit();
         }
 
@@ -437,8 +437,8 @@ namespace PCVCClientApp
                 
                 FragmentManager.BeginTransaction();
                 FragmentTransaction fragmentTransaction0 = FragmentManager.BeginTransaction();
-                ImageCameraPreview UserImage = new ImageCameraPreview();
-                fragmentTransaction0.Replace(Resource.Id.content_frame, UserImage);
+                ImageCameraPreview imageCameraPreview = new ImageCameraPreview();
+                fragmentTransaction0.Replace(Resource.Id.content_frame, imageCameraPreview);
                 fragmentTransaction0.Commit();
                 CommonFunctions.UploadUsageLog(this.Activity, PCVCLogEnum.AgreeSummaryAssuredPageVisited, "");
             }
@@ -555,10 +555,10 @@ namespace PCVCClientApp
         {
             try
             {
-                CommonVariables.txt_header_title.Text = ((Java.Lang.ICharSequence)(Android.Text.Html.FromHtml(CommonVariables.CaptionMasterResultInfo.Address))).ToString();
-                txtMessage.Text = ((Java.Lang.ICharSequence)(Android.Text.Html.FromHtml(CommonVariables.CaptionMasterResultInfo.DisagreeMsg))).ToString();
-                btndisagree.Text = ((Java.Lang.ICharSequence)(Android.Text.Html.FromHtml(CommonVariables.CaptionMasterResultInfo.btndisagree))).ToString();
-                btnagreee.Text = ((Java.Lang.ICharSequence)(Android.Text.Html.FromHtml(CommonVariables.CaptionMasterResultInfo.btnagree))).ToString();
+                CommonVariables.txt_header_title.Text = Android.Text.Html.FromHtml(CommonVariables.CaptionMasterResultInfo.Address).ToString();
+                txtMessage.Text = Android.Text.Html.FromHtml(CommonVariables.CaptionMasterResultInfo.DisagreeMsg).ToString();
+                btndisagree.Text = Android.Text.Html.FromHtml(CommonVariables.CaptionMasterResultInfo.btndisagree).ToString();
+                btnagreee.Text = Android.Text.Html.FromHtml(CommonVariables.CaptionMasterResultInfo.btnagree).ToString();
             }
             catch (Exception ex)
             {
