@@ -167,32 +167,32 @@ namespace PCVCClientApp
                 //Get Audio Tracks
                 try
                 {
-                    Bralerio.AppServices.Info.AudioScriptInputInfo objif =new Bralerio.AppServices.Info. AudioScriptInputInfo();
+                    Bralerio.AppServices.Info.AudioScriptInputInfo audioInfo =new Bralerio.AppServices.Info. AudioScriptInputInfo();
 
                     // Combo plans use the combo product ID and screen 15. All other plans use the
                     // proposal's product ID and screen 6.
                     if (CommonVariables.ISCombo)
                     {
                         CommonVariables.ScreenID = 15;
-                        objif.ProductID = CommonVariables.PraposalDetailResultInfoComboPlan.comboprodid;
+                        audioInfo.ProductID = CommonVariables.PraposalDetailResultInfoComboPlan.comboprodid;
                     }
                     else
                     {
                         CommonVariables.ScreenID = 6;
-                        objif.ProductID = CommonVariables.praposalDetailResultInfo.ProductID;
+                        audioInfo.ProductID = CommonVariables.praposalDetailResultInfo.ProductID;
                     }
 
-                    objif.ChannelID = CommonVariables.userManagementResultInfo.ChanID;
-                    objif.ScreenID = CommonVariables.ScreenID;
-                    objif.LangID = CommonVariables.LangID;
-                    ArrayList LObjarrlst = CommonFunctions.GetScriptSequence(Activity, objif);
+                    audioInfo.ChannelID = CommonVariables.userManagementResultInfo.ChanID;
+                    audioInfo.ScreenID = CommonVariables.ScreenID;
+                    audioInfo.LangID = CommonVariables.LangID;
+                    ArrayList scriptSequence = CommonFunctions.GetScriptSequence(Activity, audioInfo);
                     string audiopath = string.Empty;
                     // Each script entry is treated as a file name under the app's private Mp3
                     // folder, for example FilesDir + "/Mp3/" + name.
                     audiopath = Activity.FilesDir.ToString() + "/Mp3/";
                     CommonVariables.tracks = new ArrayList();
                     StringBuilder str = new StringBuilder();
-                    foreach (var item in LObjarrlst)
+                    foreach (var item in scriptSequence)
                     {
                         // The builder is cleared after each use so the paths never run together.
                         CommonVariables.tracks.Add(str.Append(audiopath).Append(item.ToString()).ToString());
