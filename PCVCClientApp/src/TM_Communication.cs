@@ -283,8 +283,8 @@ namespace PCVCClientApp
                     // "<FilesDir>/Mp3/7".
                     ArrayList scriptdynamicsequnum = CommonFunctions.GetScriptSequence(Activity, infoScriptsvalue);
 
-                    string s2 = string.Empty;
-                    s2 =  Activity.FilesDir + @"/Mp3/" ;
+                    string path = string.Empty;
+                    path =  Activity.FilesDir + @"/Mp3/" ;
                     // tracks is replaced with a new list every time this screen is created, so
                     // replay and completion always use this screen's script.
                     CommonVariables.tracks = new ArrayList();
@@ -293,7 +293,7 @@ namespace PCVCClientApp
                     {
                         // Append and then ToString builds one path, and Clear empties the builder
                         // so the next path does not carry the previous one.
-                        CommonVariables.tracks.Add(strbuilder.Append(s2).Append(scriptnum.ToString()).ToString());
+                        CommonVariables.tracks.Add(strbuilder.Append(path).Append(scriptnum.ToString()).ToString());
                         strbuilder.Clear();
                     }
 
