@@ -196,8 +196,8 @@ namespace PCVCClientApp
                     // Mp3 folder to form a full path, e.g. "a.mp3" becomes FilesDir +
                     // "/Mp3/a.mp3".
                     ArrayList filescript = CommonFunctions.GetScriptSequence(Activity, Audioinfo);
-                    var text = string.Empty;
-                    text = Activity.FilesDir + Java.IO.File.Separator + "Mp3" + Java.IO.File.Separator;
+                    var path = string.Empty;
+                    path = Activity.FilesDir + Java.IO.File.Separator + "Mp3" + Java.IO.File.Separator;
 
                     // tracks is replaced wholesale, so a script fetch that throws before this line
                     // leaves the previous screen's list in place.
@@ -205,7 +205,7 @@ namespace PCVCClientApp
                     var sb = new StringBuilder();
                     foreach (var file in filescript)
                     {
-                        CommonVariables.tracks.Add(sb.Append(text).Append(file.ToString()).ToString());
+                        CommonVariables.tracks.Add(sb.Append(path).Append(file.ToString()).ToString());
                         sb.Clear();
                     }
                 }
