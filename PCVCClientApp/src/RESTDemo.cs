@@ -335,8 +335,6 @@ namespace PCVCClientApp
 
             if (langdownload != null)
             {
-                DateTime dt = langdownload.LastDownloadDate;
-                bool IsDownloaded = langdownload.IsDownloaded;
                 if (!langdownload.IsDownloaded)
                 {
                     spn.Enabled = false;
@@ -348,7 +346,6 @@ namespace PCVCClientApp
                     // This format, MM/dd/yyyy HH:mm:ss, is the one ParseAndFillResult encrypts and
                     // sends as lastdate.
                     CommonVariables.downloadlangdate = langdownload.LastDownloadDate.ToString("MM/dd/yyyy HH:mm:ss");
-                    CommonVariables.downloadlangdate = CommonVariables.downloadlangdate;
                 }
                 else
                 {
@@ -356,12 +353,9 @@ namespace PCVCClientApp
                     langdownload = CommonFunctions.DownloadLangDate(CommonVariables.LangID, Activity);
                     if (langdownload != null)
                     {
-                        DateTime dt1 = langdownload.LastDownloadDate;
-                        bool IsDownloaded1 = langdownload.IsDownloaded;
                         if (langdownload.IsDownloaded)
                         {
                             CommonVariables.downloadlangdate = langdownload.LastDownloadDate.ToString("MM/dd/yyyy HH:mm:ss");
-                            CommonVariables.downloadlangdate = CommonVariables.downloadlangdate;
                         }
                     }
                 }
@@ -1429,7 +1423,7 @@ namespace PCVCClientApp
             }
             else
             {
-                finalDateTime = Convert.ToDateTime(dateTime).ToString("dd/MMM/yyyy HH:mm:ss");
+                finalDateTime = dateTime.ToString("dd/MMM/yyyy HH:mm:ss");
             }
             return finalDateTime;
         }
