@@ -438,7 +438,7 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                         {
                             // ClosestSync returns the nearest key frame, so neighbouring samples
                             // can repeat the same image.
-                            bitmapsclae = retriever.GetFrameAtTime((long)i, Android.Media.Option.ClosestSync);
+                            bitmapsclae = retriever.GetFrameAtTime(i, Android.Media.Option.ClosestSync);
                             frames.Add(bitmapsclae);
                         }
 
@@ -688,7 +688,7 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                     Bitmap bitmapsclae = null;
                     for (int i = 1000000; i < timemilisec * 1000; i += 1000000)
                     {
-                        bitmapsclae = retriever.GetFrameAtTime((long)i, Android.Media.Option.ClosestSync);
+                        bitmapsclae = retriever.GetFrameAtTime(i, Android.Media.Option.ClosestSync);
                         frames.Add(bitmapsclae);
                     }
                     retriever.Release();
@@ -1108,7 +1108,6 @@ CommonVariables.praposalDetailResultInfo.PlanType.ToLower() == "a non-linked non
                     // when sent as a form or query value.
                     CommonVariables.bytearray = Java.Net.URLEncoder.Encode(Convert.ToBase64String(byteArray), "utf-8");
 
-                    int phototaken = 0;
                     int numoffaces = detector.FindFaces(bitmap, faces);
                     PointF midpoint = new PointF();
                     System.Console.WriteLine("Number of faces found: " + numoffaces);
