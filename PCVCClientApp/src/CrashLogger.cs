@@ -164,12 +164,12 @@ namespace PCVCClientApp
 		/// </summary>
 		public long getAvailableInternalMemorySize() {
 			StatFs stat = new StatFs(Android.OS.Environment.DataDirectory.Path);
-			long blockSize = (long)stat.BlockSize;
+			long blockSize = stat.BlockSize;
 			return blockSize * stat.AvailableBlocks;
 		}
 		public long getTotalInternalMemorySize() {
 			StatFs stat = new StatFs(Android.OS.Environment.DataDirectory.Path);
-			long blockSize = (long)stat.BlockSize;
+			long blockSize = stat.BlockSize;
 			return blockSize * stat.BlockCount;
 		}
 		/// <summary>
