@@ -339,7 +339,6 @@ namespace PCVCClientApp
                 }
             }
 
-            float density = Resources.DisplayMetrics.Density;
             return view;
         }
 

@@ -352,7 +352,6 @@ namespace PCVCClientApp
                 // This sets the shared photo tag to "ClientTwo" just before the camera preview
                 // replaces this screen.
                 CommonVariables.photo = "ClientTwo";
-                FragmentManager.BeginTransaction();
                 var ft = FragmentManager.BeginTransaction();
                 var fragment = new ImageCameraPreview();
                 ft.Replace(Resource.Id.FrameContainer, fragment);
