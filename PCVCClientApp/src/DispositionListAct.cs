@@ -64,7 +64,7 @@ namespace PCVCClientApp
 
             // The home button is offered only once language data for id 1 has been downloaded;
             // otherwise it stays hidden with no click handler.
-            if (CommonFunctions.DownloadLangDate(1, Activity).IsDownloaded)
+            if (CommonFunctions.DownloadLangDate((int)CommonEnum.Language.English, Activity).IsDownloaded)
             {
                 btnHome.Visibility = ViewStates.Visible;
                 btnHome.Click += btnHome_Click;

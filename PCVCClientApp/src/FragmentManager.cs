@@ -163,7 +163,7 @@ namespace PCVCClientApp
 
                     // The menu variant follows whether download set 1 is present. The "Download"
                     // check in menu_MenuItemClick relies on the item titles matching these menus.
-                    if (CommonFunctions.DownloadLangDate(1, this).IsDownloaded)
+                    if (CommonFunctions.DownloadLangDate((int)CommonEnum.Language.English, this).IsDownloaded)
                     {
                         menu.Inflate(Resource.Menu.popupmenu);
                     }
@@ -182,14 +182,13 @@ namespace PCVCClientApp
             }
 
             rtx = FragmentManager.BeginTransaction();
-            Bralerio.AppServices.Info.DownloadLangDate langDownload1 = CommonFunctions.DownloadLangDate(1, this);
-            var langDownload2 = CommonFunctions.DownloadLangDate(2, this);
+            Bralerio.AppServices.Info.DownloadLangDate langDownload = CommonFunctions.DownloadLangDate((int)CommonEnum.Language.English, this);
 
 
             // Content set 1 being downloaded decides the first screen: policy search when present,
             // otherwise the download screen. The tag "RESTDemo" is what menu_MenuItemClick later
             // looks up.
-            if (langDownload1.IsDownloaded)
+            if (langDownload.IsDownloaded)
             {
 
                 CommonVariables.IsAudioDownloaded = true;

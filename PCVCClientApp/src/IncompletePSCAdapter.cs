@@ -122,7 +122,7 @@ namespace PCVCClientApp
                     {
                         // The double negation means the branch runs when IsDownloaded is true. The
                         // check resumes only if the language data for id 1 is present locally.
-                        var rowInfo=CommonFunctions.DownloadLangDate(1,activity);
+                        var rowInfo=CommonFunctions.DownloadLangDate((int)CommonEnum.Language.English,activity);
                         if (!rowInfo.IsDownloaded==false)
                         {
                             string ApplicationNumber = (string)applNumb.Tag;
